@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Events;
+
+public class PopupFxRevRelic : MonoBehaviour, IPopup
+{
+	public Animator _aniFx;
+	public Image _imgFrame;
+	public Image _imgRevFrame;
+	public Text _tDesc;
+	
+	void Awake()
+	{
+	}
+	
+	public void GoActive()
+	{
+		PanelParam param = GetComponent<PanelParam>();
+		// The param is the revealed relic, and the index is the one shown in the first frame. Only
+		// the revealed relic is named.
+		int paramType = (int)param.GetParam();
+		int paramIndex = param.GetParamIndex();
+		_imgFrame.sprite = BTGameController.Instance.m_spriteProvider._iconRelics[paramIndex];		
+		_imgRevFrame.sprite = BTGameController.Instance.m_spriteProvider._iconRelics[paramType];		
+		_tDesc.text = BTDataManager.Instance.GetLocalizedString(string.Format("r{0}", paramType));
+		_aniFx.SetTrigger("rev");		
+	}
+
+	public void GoActive(UnityAction action)
+	{
+	}
+}
