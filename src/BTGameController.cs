@@ -1012,7 +1012,7 @@ public class BTGameController : MonoBehaviour {
 		return servant;
 	}
 
-	public BTMinion SpawnMinion(Defs.BTALLY_TYPE ally, BTMinionData mbi, bool isPvpEnemy = false, int numberPvp = 0, BTBaseActor spawner = null, bool isNoEffectRelic = false) {
+	public BTMinion SpawnMinion(Defs.BTALLY_TYPE ally, BTMinionData mbi, bool isPvpEnemy = false, int numberPvp = 0, BTBaseActor spawner = null, bool isSummon = false) {
 		Vector2 posSpawn;
 		if (spawner == null) {
 			if (ally == Defs.BTALLY_TYPE.ALLIANCE) {
@@ -1037,7 +1037,7 @@ public class BTGameController : MonoBehaviour {
 		}
 
 		BTMinion servant = this.UseServant (mbi._index);
-		if (isNoEffectRelic == true) {
+		if (isSummon == true) {
 			servant.SetNoEffectRelic();
 		}
 		servant.SetOffsetPath(new Vector2(g_randomX, g_randomY));
@@ -1192,10 +1192,10 @@ public class BTGameController : MonoBehaviour {
 		return false;
 	}
 
-	public void Start_Timer (GameObject target, string func, float dur, bool isRepeat, System.Object obj = null) {
+	public void Start_Timer (GameObject target, string func, float dur, bool isLoop = false, System.Object userData = null) {
 		// Timers call func by name on target and pass obj. TrashDone is scheduled this way with
 		// the minion as its argument.
-		this.m_timerC.Start_Timer (target, func, dur, isRepeat, obj);
+		this.m_timerC.Start_Timer (target, func, dur, isLoop, userData);
 	}
 
 	public void Stop_TimerAll() {

@@ -16,7 +16,7 @@ public class BTHit : MonoBehaviour {
 		_tr = transform;
 	}
 	
-	public void Hit(BTBase target, bool isBelong )
+	public void Hit(BTBase target, bool isBelong = false )
 	{
 		// When isBelong is false the effect stays where it was placed, because Update only follows
 		// the target while isHitting is set.

@@ -6,7 +6,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.Analytics;
 using UnityEngine.Advertisements;
 
-using Tapjoy;
 
 
 // 지금까지 얻은 목록

@@ -701,7 +701,7 @@ public class BTLocalUser : MonoBehaviour
     }
 
 
-    public bool IsFullToken(TOKEN token, int intNum)
+    public bool IsFullToken(TOKEN token, int intNum = 1)
     {
         BTDouble num = new BTDouble(intNum);
         return IsFullToken(token, num);

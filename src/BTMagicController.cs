@@ -451,7 +451,7 @@ public class BTMagicController : MonoBehaviour, ITableViewDataSource {
     #endregion
 
     #region timer
-    public void Start_Timer(GameObject target, string func, float dur, bool isRepeat, object obj = null) {
+    public void Start_Timer(GameObject target, string func, float dur, bool isRepeat = false, object obj = null) {
         m_timerC.Start_Timer(target, func, dur, isRepeat, obj);
     }
 

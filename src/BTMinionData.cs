@@ -7,6 +7,9 @@ public class BTMinionData : BTItem {
 		_level = level;
 	}
 
+	public BTMinionData(uint id, int index, int rank, int reinforce) : this(id, index, rank, 0, reinforce, false) {
+	}
+
 	/// <summary>
 	/// Copy constructor; reinforce is passed as its current value, not the source's object.
 	/// </summary>

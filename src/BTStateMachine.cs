@@ -14,7 +14,7 @@ public class BTStateMachine : MonoBehaviour
 
     private float m_delayTime;
     private float elapsedTime;
-    public void AddState(int state, System.Action enterState, System.Action updateState, System.Action exitState)
+    public void AddState(int state, System.Action enterState = null, System.Action updateState = null, System.Action exitState = null)
     {
         BTStateRecord r = new BTStateRecord();
         r.m_EnterState = enterState;

@@ -137,9 +137,9 @@ public class BTTowerGuard : BTTower {
         int currLev = 0;
         // The guard level comes from the current floor in normal mode and from the dungeon
         // reinforce value in dungeon mode; other modes use 0.
-        if (BTGameController.Instance.GetTypeIngame() == Defs.TYPE_INGAME.NORMAL) {
+        if (BTGameController.Instance.GetTypeIngame() == TYPE_INGAME.STAGE) {
             currLev = BTLocalUser.Instance.GetCurrentFloor();
-        } else if (BTGameController.Instance.GetTypeIngame() == Defs.TYPE_INGAME.DUNGEON) {
+        } else if (BTGameController.Instance.GetTypeIngame() == TYPE_INGAME.DUNGEON) {
             currLev = BTGameController.Instance.GetDungeonProperReinforce();
         }
         int reinforce = 0;

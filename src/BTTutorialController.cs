@@ -149,7 +149,7 @@ public class BTTutorialController : MonoBehaviour {
 	/// _isShow becomes true at once, before the delayed Reset runs, so IsShow already reports true
 	/// during the wait.
 	/// </summary>
-	public void ShowTutorial(TUTORIAL_INDEX tutorialIndex, float delay) {
+	public void ShowTutorial(TUTORIAL_INDEX tutorialIndex, float delay = 0f) {
 		_isShow = true;
 		StartCoroutine (DelayReset (tutorialIndex, delay));
 	}

@@ -98,7 +98,7 @@ public class BTUpgradeController : MonoBehaviour {
 	/// <summary>
 	/// A remaining time of zero or less becomes "ends now", so it completes on the next check.
 	/// </summary>
-	public void StartUpgradeWithRemainTime(int id, double remainTime, bool isAutoStart=false){
+	public void StartUpgradeWithRemainTime(int id, double remainTime, bool isAutoStart=false, bool isLog=false){
 		double endTime;
 		if (remainTime <= 0) {
 			endTime = Formula.GetUnixTimeStampUTC ();
@@ -107,7 +107,7 @@ public class BTUpgradeController : MonoBehaviour {
 		}
 		StartUpgrade( id, endTime, isAutoStart );
 	}
-	public void StartUpgrade(int id, double endTime, bool isAutoStart=false){
+	public void StartUpgrade(int id, double endTime, bool isAutoStart=false, bool isLog=false){
 
 		// An end time already in the past is clamped to now.
 		if(endTime < Formula.GetUnixTimeStampUTC()){

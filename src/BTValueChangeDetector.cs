@@ -7,7 +7,7 @@ using CodeStage.AntiCheat.Detectors;
 /// Category base values are 1000 apart. A receiver key is base plus subKey, so subKey must stay
 /// below 1000 or it overlaps the next category, e.g. PVP 6000 + 5 = 6005.
 /// </summary>
-public enum VALUE_CHANGE_CATEGORY { FIRST = 0, DEF = 1000, STAGE = 2000, PLAYER = 3000, ATTACK = 4000, MIDFIELD = 5000, PVP = 6000, DUNGOEN = 7000, LAST = 9999 }
+public enum VALUE_CHANGE_CATEGORY { FIRST = 0, DEF = 1000, STAGE = 2000, PLAYER = 3000, ATTACK = 4000, PVP_INGAME = ATTACK, MIDFIELD = 5000, PVP = 6000, DUNGOEN = 7000, LAST = 9999 }
 
 /// <summary>
 /// Key-based value broadcaster and host of the cheat and server lock screens. Receivers register

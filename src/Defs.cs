@@ -333,6 +333,13 @@ public class Defs {
     public const int MAX_BASE_LEVEL = 10000;    // 보조전사 최대 레벨
 
     public const int MAX_RANK_RELIC = 8;
+    public const int NUM_MINION_RANK = MAX_RANK_MINION;
+    public const int NUM_RELIC_RANK = MAX_RANK_RELIC;
+    public const int NUM_STAGE_MINION_NUM = 10;
+    public const int NUM_REV_NUM = 6;
+    public const int NUM_COST_LEVUP_LIST = MAX_LEVEL_MINION;
+    public const int NUM_SPEC_BASE_LIST = MAX_BASE_LEVEL;
+    public const int NUM_COST_REINFORCE_LIST = MAX_REINFORCE_MINION;
 
     // 유닛 강화 유물 종류
     public enum RELIC_EFFECT {
@@ -379,6 +386,7 @@ public class Defs {
     ///////////////////////////////////////////// Store Const /////////////////////////////////////////////////////
     public enum KIND_NOTIFY {
         BIRTH = 0,
+        MINION_BIRTH_POINT_CHANGED = BIRTH,
         MAX
     };
 

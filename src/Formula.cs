@@ -96,7 +96,7 @@ public class Formula : MonoBehaviour
 		return retSweep;
 	}
 
-	public static SpecMinion GetSpec( int index, int reinforce, int level ) 
+	public static SpecMinion GetSpec( int index, int reinforce, int level = 0 ) 
 	{
 		BT_DB.MinionParam info = BTDataManager.Instance.GetMinionInfo( index );
 		BT_DB.NumJisu jisu = BTDataManager.Instance.GetLevelBaseValue( reinforce, level );
@@ -273,7 +273,7 @@ public class Formula : MonoBehaviour
 	/// <summary>
 	/// Same computation as GetSpec, with no effects applied.
 	/// </summary>
-	public static SpecMinion GetSpecOrigin( int index, int reinforce, int level ) 
+	public static SpecMinion GetSpecOrigin( int index, int reinforce = 0, int level = 0 ) 
 	{
 		BT_DB.MinionParam info = BTDataManager.Instance.GetMinionInfo( index );
 		BT_DB.NumJisu jisu = BTDataManager.Instance.GetLevelBaseValue( reinforce, level );

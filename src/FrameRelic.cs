@@ -23,7 +23,7 @@ public class FrameRelic : MonoBehaviour
         gameObject.SetActive(false);
     }
 
-    public void Reset(int index, int reinforce, bool isOn = true, UnityAction ua = null)
+    public void Reset(int index, int reinforce, bool isInven = true, UnityAction ua = null)
     {
         gameObject.SetActive(true);
         // Zero or a negative value clears the label rather than hiding it, unlike FrameMinion.
@@ -41,7 +41,7 @@ public class FrameRelic : MonoBehaviour
         int rank = Mathf.Clamp(rpm.Rank, 0, 7);
         _imgRank.sprite = _sprRank[rank];
 
-        if (isOn)
+        if (isInven)
         {
             _imgRelic.color = Color.white;
         }

@@ -53,7 +53,7 @@ public class PopupManager : MonoBehaviour
     /// Opens a popup, reusing the cached instance if one exists, so state left on a popup object
     /// persists between openings. itemId and index go to its PanelParam before GoActive runs.
     /// </summary>
-    public void Show(POPUP popupIndex, uint itemId, object index, UnityEngine.Events.UnityAction action = null)
+    public void Show(POPUP popupIndex, uint itemId = 0, object index = null, UnityEngine.Events.UnityAction action = null)
     {
         // The shared popup root must be active before the child is activated, or the child stays
         // hidden.
@@ -262,7 +262,7 @@ public class PopupManager : MonoBehaviour
         // Parameters are set before GoActive so the popup reads the current values when it
         // refreshes.
         PanelParam pp = go.GetComponent<PanelParam>();
-        pp.SetParam(itemId, index);
+        pp.SetParam(itemId, index ?? 0);
 
         go.SetActive(true);
         // Moving to last sibling draws this popup above the others under the same root.

@@ -1,0 +1,8 @@
+public enum SHOP_CATEGORY
+{
+	ITEM,
+	BUFF,
+	RESOURCE,
+	PACKAGE,
+	RANDOM_BOX,
+}

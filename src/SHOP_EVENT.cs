@@ -1,0 +1,6 @@
+public enum SHOP_EVENT
+{
+	NONE,
+	ONE_PLUS_ONE,
+	JUST_ONE_CHANCE,
+}

@@ -1,0 +1,6 @@
+public enum TUTORIAL_TYPE
+{
+	NORMAL,
+	INPUT_TEXT,
+	TEXT_ONLY,
+}

@@ -1,0 +1,7 @@
+public enum TYPE_INGAME
+{
+	NONE,
+	STAGE,
+	DUNGEON,
+	PVP,
+}

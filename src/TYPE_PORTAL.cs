@@ -1,0 +1,6 @@
+public enum TYPE_PORTAL
+{
+	NORMAL,
+	BOSS_50,
+	BOSS_100,
+}

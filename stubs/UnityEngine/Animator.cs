@@ -1,0 +1,48 @@
+// Stand-in for Unity's Animator. No animation runs: a trigger is recorded as the state the animator
+// is in, which GetCurrentAnimatorStateInfo(...).IsName answers.
+using System;
+
+namespace UnityEngine
+{
+	public class Animator : Behaviour
+	{
+		/// <summary>Host: told of every trigger (e.g. to send the animation events its clip would).</summary>
+		public static Action<Animator, string> TriggerHook;
+
+		[NonSerialized] string m_State;
+
+		/// <summary>Host: the state last triggered, null before any.</summary>
+		public string CurrentState
+		{
+			get { return m_State; }
+		}
+
+		public void SetTrigger(string name)
+		{
+			m_State = name;
+			var hook = TriggerHook;
+			if (hook != null)
+				hook(this, name);
+		}
+
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+		{
+			return new AnimatorStateInfo(m_State);
+		}
+	}
+
+	public struct AnimatorStateInfo
+	{
+		readonly string m_Name;
+
+		internal AnimatorStateInfo(string name)
+		{
+			m_Name = name;
+		}
+
+		public bool IsName(string name)
+		{
+			return m_Name == name;
+		}
+	}
+}
