@@ -380,8 +380,10 @@ namespace UnityEngine
 		{
 			var added = new List<Component>();
 			Component c = Lifecycle.AddComponentRaw(go, type, added, true);
+			Engine.AddCompanions(go, type, added);
 			foreach (Component a in added) Lifecycle.ComponentAdded(a);
 			if (fill) Fill(c);
+			foreach (Component a in added) if (a != c) Fill(a);
 			return c;
 		}
 
