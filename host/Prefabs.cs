@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 // The prefab table: each path the code passes to Resources.Load for a prefab -> the components the code looks up on
@@ -8,28 +10,27 @@ using UnityEngine.UI;
 // serialized fields as the prefab file would; art stays a blank placeholder.
 public static partial class Program
 {
-
-	static readonly Dictionary<string, Type[]> PrefabTable = new Dictionary<string, Type[]>
+	static readonly Dictionary<string, P> PrefabTable = new Dictionary<string, P>
 	{
 		// Boot scene.
-		{ "UI/Intro/Intro 1", T(typeof(Image), typeof(BTIntro1)) },
-		{ "UI/Intro/Intro 2", T(typeof(Image), typeof(BTIntro2)) },
-		{ "UI/Intro/Intro 3", T(typeof(Image), typeof(BTIntro3)) },
-		{ "UI/Intro/Intro 4", T(typeof(Image), typeof(BTIntro4)) },
-		{ "UI/Common/NetErrorStart", T(typeof(Image), typeof(LogPopupStartError)) },
-		{ "UI/Common/NetUnknownErrorStart", T(typeof(Image)) },
+		{ "UI/Intro/Intro 1", new P(typeof(Image), typeof(BTIntro1)) },
+		{ "UI/Intro/Intro 2", new P(typeof(Image), typeof(BTIntro2)) },
+		{ "UI/Intro/Intro 3", new P(typeof(Image), typeof(BTIntro3)) },
+		{ "UI/Intro/Intro 4", new P(typeof(Image), typeof(BTIntro4)) },
+		{ "UI/Common/NetErrorStart", new P(typeof(Image), typeof(LogPopupStartError)) },
+		{ "UI/Common/NetUnknownErrorStart", new P(typeof(Image)) },
 
 		// Lock screens (BTValueChangeDetector), tutorial, net loading.
-		{ "UI/Common/CheatingDetector", T(typeof(Image)) },
-		{ "UI/Common/ServerRepair", T(typeof(Image)) },
-		{ "UI/Common/DetectAbusing", T(typeof(Image)) },
-		{ "UI/Common/VersionUpdate", T(typeof(Image)) },
-		{ "UI/Tutorial/Tutorial", T(typeof(Image), typeof(BTTutorial)) },
-		{ "UI/Tutorial/InputName", T(typeof(Image), typeof(BTInputName)) },
-		{ "UI/Popup/NetLoading", T(typeof(Image), typeof(PopupNetLoading)) },
+		{ "UI/Common/CheatingDetector", new P(typeof(Image)) },
+		{ "UI/Common/ServerRepair", new P(typeof(Image)) },
+		{ "UI/Common/DetectAbusing", new P(typeof(Image)) },
+		{ "UI/Common/VersionUpdate", new P(typeof(Image)) },
+		{ "UI/Tutorial/Tutorial", new P(typeof(Image), typeof(BTTutorial)) },
+		{ "UI/Tutorial/InputName", new P(typeof(Image), typeof(BTInputName)) },
+		{ "UI/Popup/NetLoading", new P(typeof(Image), typeof(PopupNetLoading)) },
 
 		// Popups (PopupManager.Show, one per POPUP value): an Image, PanelParam and the IPopup.
-		{ "UI/Popup/Minion Detail", Popup(typeof(PopupMinionDetail)) },
+		{ "UI/Popup/Minion Detail", Popup(typeof(PopupMinionDetail)).Part("_minionBasic", typeof(PanelMinionBasic), "_owerPanel") },
 		{ "UI/Popup/Relic Detail", Popup(typeof(PopupRelicDetail)) },
 		{ "UI/Popup/Rebirth", Popup(typeof(PopupRebirth)) },
 		{ "UI/Popup/Magic Unlock", Popup(typeof(PopupMagicUnlock)) },
@@ -52,7 +53,7 @@ public static partial class Program
 		{ "UI/Popup/Result Lose", Popup(typeof(PopupDefeat)) },
 		{ "UI/Popup/Magic Level List", Popup(typeof(PopupMagicLevelList)) },
 		{ "UI/Popup/Dungeon Detail", Popup(typeof(PopupDungeonDetail)) },
-		{ "UI/Popup/Exit", Popup(typeof(PopupExit)) },
+		{ "UI/Popup/Exit", Popup(typeof(PopupExit)).Button("BtnExit", "Exit") },
 		{ "UI/Popup/Quest Detail", Popup(typeof(PopupQuestDetail)) },
 		{ "UI/Popup/Relic Slot Change", Popup(typeof(PopupRelicSlotChange)) },
 		{ "UI/Popup/Mail Box", Popup(typeof(PopupMailBox)) },
@@ -85,60 +86,62 @@ public static partial class Program
 		{ "UI/Popup/ConfirmLanguage", Popup(typeof(PopupSelectLanguage)) },
 
 		// UI parts.
-		{ "UI/Common/Frame Minion", T(typeof(Image), typeof(FrameMinion)) },
-		{ "UI/Common/Frame Relic", T(typeof(Image), typeof(FrameRelic)) },
-		{ "UI/Common/FrameMagic", T(typeof(Image), typeof(FrameMagic)) },
-		{ "UI/Common/Magic Btn Selectable", T(typeof(Image), typeof(MagicButtonSelectable)) },
+		{ "UI/Common/Frame Minion", new P(typeof(Image), typeof(FrameMinion)) },
+		{ "UI/Common/Frame Relic", new P(typeof(Image), typeof(FrameRelic)) },
+		{ "UI/Common/FrameMagic", new P(typeof(Image), typeof(FrameMagic)) },
+		{ "UI/Common/Magic Btn Selectable", new P(typeof(Image), typeof(MagicButtonSelectable)) },
 
 		// In game.
-		{ "ingame/PortalMy", T(typeof(BTPortal)) },
-		{ "ingame/PortalEnemy", T(typeof(BTPortal)) },
-		{ "ingame/PortalEnemyBoss50", T(typeof(BTPortalBoss)) },
-		{ "ingame/PortalEnemyBoss100", T(typeof(BTPortalBoss)) },
-		{ "ingame/box", T(typeof(BTBox)) },
-		{ "ingame/tokenJump", T(typeof(JumpAndGo)) },
-		{ "ingame/hpbar", T(typeof(DisplayBar)) },
-		{ "towers/tower_magic", T(typeof(BTTower)) },
-		{ "towers/tower_cannon", T(typeof(BTTower)) },
-		{ "towers/tower_barrack_3", T(typeof(BTTowerGuard)) },
-		{ "towers/tower_barrack_1", T(typeof(BTTowerGuard)) },
-		{ "ability/effect", T(typeof(BTEffect)) },
-		{ "ability/Ability", T(typeof(BTAbility)) },
-		{ "ability/provokeEffect", T(typeof(SpriteRenderer)) },
+		{ "ingame/PortalMy", new P(typeof(BTPortal)) },
+		{ "ingame/PortalEnemy", new P(typeof(BTPortal)) },
+		{ "ingame/PortalEnemyBoss50", new P(typeof(BTPortalBoss)) },
+		{ "ingame/PortalEnemyBoss100", new P(typeof(BTPortalBoss)) },
+		{ "ingame/box", new P(typeof(BTBox)) },
+		{ "ingame/tokenJump", new P(typeof(JumpAndGo)) },
+		{ "ingame/hpbar", new P(typeof(DisplayBar)) },
+		// Towers (values as the tower sheet gives them).
+		{ "towers/tower_magic", new P(typeof(BTTower)).Set("m_rangeIndex", 4).Set("m_reach_detect", 400f).Set("m_durationRelax", 1.5f) },
+		{ "towers/tower_cannon", new P(typeof(BTTower)).Set("m_rangeIndex", 3).Set("m_reach_detect", 350f).Set("m_durationRelax", 2f) },
+		{ "towers/tower_barrack_1", new P(typeof(BTTowerGuard)).Set("m_reach_detect", 300f).Set("m_totalNum_guard", 1) },
+		{ "towers/tower_barrack_3", new P(typeof(BTTowerGuard)).Set("m_reach_detect", 300f).Set("m_totalNum_guard", 3) },
+		{ "ability/effect", new P(typeof(BTEffect)) },
+		{ "ability/Ability", new P(typeof(BTAbility)) },
+		{ "ability/provokeEffect", new P(typeof(SpriteRenderer)) },
 
 		// Magics magic_{Defs.MAGIC_INDEX}.
-		{ "magics/magic_0", T(typeof(MagicSpawnArmor)) },
-		{ "magics/magic_1", T(typeof(MagicArrowRain)) },
-		{ "magics/magic_2", T(typeof(MagicHealAngel)) },
-		{ "magics/magic_3", T(typeof(MagicFreeze)) },
-		{ "magics/magic_4", T(typeof(MagicShieldPhysic)) },
-		{ "magics/magic_5", T(typeof(MagicFireballs)) },
-		{ "magics/magic_6", T(typeof(MagicShieldMagic)) },
-		{ "magics/magic_7", T(typeof(MagicTeleport)) },
-		{ "magics/magic_8", T(typeof(MagicMorph)) },
+		{ "magics/magic_0", new P(typeof(MagicSpawnArmor)) },
+		{ "magics/magic_1", new P(typeof(MagicArrowRain)) },
+		{ "magics/magic_2", new P(typeof(MagicHealAngel)) },
+		{ "magics/magic_3", new P(typeof(MagicFreeze)) },
+		{ "magics/magic_4", new P(typeof(MagicShieldPhysic)) },
+		{ "magics/magic_5", new P(typeof(MagicFireballs)) },
+		{ "magics/magic_6", new P(typeof(MagicShieldMagic)) },
+		{ "magics/magic_7", new P(typeof(MagicTeleport)) },
+		{ "magics/magic_8", new P(typeof(MagicMorph)) },
 
 		// Projectiles skill_{n}: the minions' and towers' RangeIndex (sheets), and the indices the code names.
-		{ "skill/skill_1", T(typeof(BTArrow)) },
-		{ "skill/skill_2", T(typeof(BTBolt)) },
-		{ "skill/skill_3", T(typeof(BTBomb)) },
-		{ "skill/skill_4", T(typeof(BTRayTesla)) },
-		{ "skill/skill_8", T(typeof(BTFireball)) },
-		{ "skill/skill_11", T(typeof(BTArrow)) },
-		{ "skill/skill_20", T(typeof(BTWind)) },
-		{ "skill/skill_28", T(typeof(BTBombman)) },
-		{ "skill/skill_29", T(typeof(BTBombman)) },
-		{ "skill/skill_39", T(typeof(BTArrow)) },
+		{ "skill/skill_0", new P(typeof(BTArrow)) },
+		{ "skill/skill_1", new P(typeof(BTArrow)) },
+		{ "skill/skill_2", new P(typeof(BTBolt)) },
+		{ "skill/skill_3", new P(typeof(BTBomb)) },
+		{ "skill/skill_4", new P(typeof(BTRayTesla)) },
+		{ "skill/skill_8", new P(typeof(BTFireball)) },
+		{ "skill/skill_11", new P(typeof(BTArrow)) },
+		{ "skill/skill_20", new P(typeof(BTWind)) },
+		{ "skill/skill_28", new P(typeof(BTBombman)) },
+		{ "skill/skill_29", new P(typeof(BTBombman)) },
+		{ "skill/skill_39", new P(typeof(BTArrow)) },
 
 		// Hit effects.
-		{ "hit_effect/hit_bleeding_small", T(typeof(BTHit)) },
-		{ "hit_effect/hit_bomb", T(typeof(BTHit)) },
-		{ "hit_effect/hit_cannon_4", T(typeof(BTHit)) },
-		{ "hit_effect/hit_fireball", T(typeof(BTHit)) },
-		{ "hit_effect/hit_tesla", T(typeof(BTHit)) },
-		{ "hit_effect/hit_teleport", T(typeof(BTHit)) },
-		{ "hit_effect/teleport", T(typeof(Animator)) },
-		{ "hit_effect/shadow_fireball", T(typeof(SpriteRenderer)) },
-		{ "hit_effect/particle_fireball", T(typeof(BTParticle)) },
+		{ "hit_effect/hit_bleeding_small", new P(typeof(BTHit)) },
+		{ "hit_effect/hit_bomb", new P(typeof(BTHit)) },
+		{ "hit_effect/hit_cannon_4", new P(typeof(BTHit)) },
+		{ "hit_effect/hit_fireball", new P(typeof(BTHit)) },
+		{ "hit_effect/hit_tesla", new P(typeof(BTHit)) },
+		{ "hit_effect/hit_teleport", new P(typeof(BTHit)) },
+		{ "hit_effect/teleport", new P(typeof(Animator)) },
+		{ "hit_effect/shadow_fireball", new P(typeof(SpriteRenderer)) },
+		{ "hit_effect/particle_fireball", new P(typeof(BTParticle)) },
 	};
 
 	// Components the scene and prefab files put next to a script: what it looks up on its own object.
@@ -208,19 +211,97 @@ public static partial class Program
 		{ typeof(BTPortalBoss), T(typeof(AudioSource)) },
 	};
 
+	// Objects a field points at that carry more than the field's type (what the code looks up on them), or a subclass
+	// (the cell prefabs the table views instantiate); none: the field is left empty in the file.
+	static readonly Dictionary<string, Type[]> FieldParts = new Dictionary<string, Type[]>
+	{
+		{ "PopupMagicLevelList.m_cellPrefab", T(typeof(CellMagicLevel)) },
+		{ "PopupMailBox.m_cellPrefab", T(typeof(CellMail)) },
+		{ "PopupOptionLanguage.m_cellPrefab", T(typeof(CellLanguage)) },
+		{ "CellMagic._btnUpgrade", DisButton() },
+		{ "CellMagic._btnOpen", DisButton() },
+		{ "CellMail._btnGet", DisButton() },
+		{ "CellMinion._btnUpgrade", DisButton() },
+		{ "CellMinion._btnBuy", DisButton() },
+		{ "CellMinion._btnBuyDia", DisButton() },
+		{ "CellRelic._btnBuyDia", DisButton() },
+		{ "QuestElement.btnUpgrade", DisButton() },
+		{ "QuestElement.btnOpen", DisButton() },
+		{ "TopMenuQuest.m_BtnCostAuto", DisButton() },
+		{ "TopMenuQuest.m_BtnAutoDia", DisButton() },
+		{ "CenterText._icon", T(typeof(Image), typeof(LayoutElement)) },
+		{ "CenterText._tNum", T(typeof(Text), typeof(LayoutElement)) },
+		{ "DisplayBar.m_hpbar", T(typeof(SpriteRenderer)) },
+		{ "BTDungeonIngame._txtNumDungeonMinions", T(typeof(Text), typeof(DungeonEnemyNumReciever)) },
+		{ "DungeonBG._imgDungeons", T(typeof(Image), typeof(Button)) },
+		{ "FrameRelic._imgRelic", T(typeof(Image), typeof(Button)) },
+		{ "BTBomb._hitGO", T() },
+		{ "BTFireball._fireballGO", T(typeof(SpriteRenderer), typeof(Animator), typeof(AudioSource)) },
+	};
+
+	static Type[] DisButton() { return T(typeof(Button), typeof(DisableButton)); }
+
 	static Type[] T(params Type[] types) { return types; }
 
-	static Type[] Popup(Type popup) { return T(typeof(Image), typeof(PanelParam), popup); }
+	static P Popup(Type popup) { return new P(typeof(Image), typeof(PanelParam), popup); }
 
+	/// <summary>A prefab: its root's components, and what its file holds beyond them: values of their fields, buttons
+	/// wired to the root's handlers, children whose field points back at the root.</summary>
+	sealed class P
+	{
+		readonly Type[] _types;
+		readonly List<Action<GameObject>> _steps = new List<Action<GameObject>>();
+
+		public P(params Type[] types) { _types = types; }
+
+		public P Set(string field, object value)
+		{
+			_steps.Add(go => Engine.SetField(Holder(go, field), field, value));
+			return this;
+		}
+
+		public P Button(string name, string method)
+		{
+			_steps.Add(go => Engine.BuildChild<Button>(go, name).onClick.AddPersistentListener(
+				(UnityAction)Delegate.CreateDelegate(typeof(UnityAction), Holder(go, method), method)));
+			return this;
+		}
+
+		public P Part(string name, Type type, string rootField)
+		{
+			_steps.Add(go => Engine.SetField(Engine.BuildChild(go, name, type).GetComponent(type), rootField, go));
+			return this;
+		}
+
+		public GameObject Build(string name)
+		{
+			GameObject go = Engine.Build(name, _types);
+			foreach (Action<GameObject> step in _steps) step(go);
+			return go;
+		}
+
+		// The root's component that has the member.
+		static Component Holder(GameObject go, string member)
+		{
+			foreach (Component c in go.GetComponentsInChildren<Component>(true))
+				if (c.gameObject == go && c.GetType().GetMember(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Length > 0) return c;
+			throw new MissingMemberException(go.name, member);
+		}
+	}
 
 	static void RegisterPrefabs()
 	{
 		foreach (var kv in Companions) Engine.SetCompanions(kv.Key, kv.Value);
+		foreach (var kv in FieldParts)
+		{
+			int dot = kv.Key.IndexOf('.');
+			Engine.SetFieldComponents(GameType(kv.Key.Substring(0, dot)), kv.Key.Substring(dot + 1), kv.Value);
+		}
 		foreach (var kv in PrefabTable)
 		{
-			Type[] types = kv.Value;
+			P prefab = kv.Value;
 			string name = kv.Key.Substring(kv.Key.LastIndexOf('/') + 1);
-			Engine.RegisterPrefab(kv.Key, () => Engine.Build(name, types));
+			Engine.RegisterPrefab(kv.Key, () => prefab.Build(name));
 		}
 		// Maps maps/<name> (BTMap) for every map the game picks; minions minions/minion_{index} for every minion index.
 		foreach (string map in Maps)

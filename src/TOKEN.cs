@@ -1,6 +1,6 @@
 /// <summary>
 /// Currencies and tickets. The value indexes BTLocalUser._tokens[14], the token icons and the
-/// "token_{n}" text keys, in the order the save writes them.
+/// "token_{n}" text keys. ResetUser sets DIAMOND and, apart from it, indices 2 and 3.
 /// </summary>
 public enum TOKEN
 {
@@ -8,9 +8,9 @@ public enum TOKEN
 
 	GOLD = 0,
 	MEDAL = 1,
-	DIAMOND = 2,
+	TROPHY = 2,
 	HONOR = 3,
-	TROPHY = 4,
+	DIAMOND = 4,
 
 	// Tickets refill on their own timers (ResetUser: 600 s for dungeon and PvP, 3600 s for the
 	// others).

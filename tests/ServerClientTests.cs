@@ -1,63 +1,191 @@
 using System;
 using System.IO;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
-// BTLambdaAPI, the game's server client, with the game server stand-in behind it: the answers reach the
-// objects registered for them on a later frame, and the callers' own handlers take success and error.
+// BTLambdaAPI, the game's server client, with the game server stand-in behind it, run the way the host runs the
+// game: the answers reach the objects registered for them on a later frame, and the callers' own handlers take
+// success and error.
 [Collection("Engine")]
 public class ServerClientTests
 {
-	// A fresh start: no objects, a new persistent data folder (so a new server file), and the PopupManager
-	// with the net-loading overlay that the waiting calls show.
-	static void NewGame()
+	static string Run(params string[] lines)
 	{
-		Engine.Reset();
-		Engine.PersistentDataPath = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid().ToString("N"));
-		Engine.RegisterPrefab("UI/Popup/NetLoading", () => Engine.Build("NetLoading", typeof(Image), typeof(PopupNetLoading)));
-		Engine.Build("PopupManager", typeof(PopupManager));
+		var output = new StringWriter();
+		foreach (string line in lines) Assert.True(Program.Execute(line, output), line);
+		return output.ToString();
 	}
 
 	static void Frame() { Engine.Step(1f / 30f); }
 
+	// A start of the host in a persistent data folder (where the server keeps its file too): the boot scene asks
+	// the server, a new user reads the intro, UI10 loads.
+	static void Start(string dataPath)
+	{
+		Engine.Reset();
+		Engine.PersistentDataPath = dataPath;
+		Program.Boot();
+		Run("wait 1");
+		if (Engine.ActiveSceneName == "Title")
+			Run("click BTIntro1._btnNext", "click BTIntro2._btnNext", "click BTIntro3._btnNext", "click BTIntro4._btnNext", "wait 1");
+		Assert.Equal("UI10", Engine.ActiveSceneName);
+	}
+
+	static string NewDataPath() { return Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid().ToString("N")); }
+
+	static string Text(string key) { return BTDataManager.Instance.GetLocalizedString(key); }
+
+	static void WithExceptions(Action test)
+	{
+		bool throwing = Engine.ThrowExceptions;
+		Engine.ThrowExceptions = true;
+		try { test(); }
+		finally { Engine.ThrowExceptions = throwing; }
+	}
+
 	[Fact]
 	public void AnAnswerReachesEveryObjectRegisteredForItOnALaterFrameAndNoOther()
 	{
-		NewGame();
-		bool throws = Engine.ThrowExceptions;
-		Engine.ThrowExceptions = true;
-		try
+		WithExceptions(() =>
 		{
-			// Two name inputs (each registers for REGISTER in Start, the second once more) and the
-			// coupon popup, registered for COUPON_USE, whose NotifyReq shows its warning on any answer.
-			BTInputName a = Engine.Build<BTInputName>("InputName A");
-			BTInputName b = Engine.Build<BTInputName>("InputName B");
-			PopupOptionCoupon coupon = Engine.Build<PopupOptionCoupon>("Option Coupon");
+			Start(NewDataPath());
+			// Two name inputs of the stage-50 tutorial (each registers for REGISTER in Start, the second once more)
+			// and the coupon popup, registered for COUPON_USE, whose NotifyReq shows its warning on any answer.
+			BTInputName a = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("UI/Tutorial/InputName"))).GetComponent<BTInputName>();
+			BTInputName b = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("UI/Tutorial/InputName"))).GetComponent<BTInputName>();
+			PopupManager.Instance.Show(POPUP.OPTION_COUPON, 0, 0);
 			Frame();
 			BTLambdaAPI.Instance.RegistNotifyRequest(BT_REQUEST.REGISTER, b.gameObject);
-			coupon._tWarnning.gameObject.SetActive(false);
+			PopupOptionCoupon coupon = UnityEngine.Object.FindObjectOfType<PopupOptionCoupon>();
+			Assert.False(coupon._tWarnning.gameObject.activeSelf);
 
-			// A bot of the league holds this name.
+			// A bot of the server's league holds this name. The answer is not there inside the call; the net
+			// loading overlay waits for it.
 			a._ifName.text = "GoblinKing";
 			a._btnConfirm.onClick.Invoke();
-			string duplicate = BTDataManager.Instance.GetLocalizedString("uiNameDuplicate");
 			Assert.False(a._tWarnning.gameObject.activeSelf);
 			Assert.False(b._tWarnning.gameObject.activeSelf);
-			Assert.True(PopupManager.Instance.GetComponentInChildren<PopupNetLoading>(true).gameObject.activeSelf);
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<PopupNetLoading>());
 
 			Frame();
 			Assert.True(a._tWarnning.gameObject.activeSelf);
-			Assert.Equal(duplicate, a._tWarnning.text);
+			Assert.Equal(Text("uiNameDuplicate"), a._tWarnning.text);
 			Assert.True(b._tWarnning.gameObject.activeSelf);
-			Assert.Equal(duplicate, b._tWarnning.text);
+			Assert.Equal(Text("uiNameDuplicate"), b._tWarnning.text);
 			Assert.False(coupon._tWarnning.gameObject.activeSelf);
-			Assert.False(PopupManager.Instance.GetComponentInChildren<PopupNetLoading>(true).gameObject.activeSelf);
+			Assert.Null(UnityEngine.Object.FindObjectOfType<PopupNetLoading>());
 			Assert.Equal("770414", BTLocalUser.Instance.GetUserId());
-		}
-		finally
+		});
+	}
+
+	[Fact]
+	public void ANameIsRegisteredThroughTheStage50TutorialAndTheServersWelcomeMailPaysOnce()
+	{
+		WithExceptions(() =>
 		{
-			Engine.ThrowExceptions = throws;
-		}
+			Start(NewDataPath());
+			// The first tutorial is read, then the stage-50 one, whose last page asks for the name.
+			Run("wait 2");
+			BTTutorial tutorial = UnityEngine.Object.FindObjectOfType<BTTutorial>();
+			while (tutorial._btnContinue.gameObject.activeSelf) tutorial._btnContinue.onClick.Invoke();
+			tutorial._btnConfirm.onClick.Invoke();
+			BTGameController.Instance.m_tutoC.ShowTutorial(TUTORIAL_INDEX.FIRST_STAGE50, 0f);
+			Frame();
+			while (tutorial._btnContinue.gameObject.activeSelf) tutorial._btnContinue.onClick.Invoke();
+			tutorial._btnConfirm.onClick.Invoke();
+			Frame();
+			BTInputName input = UnityEngine.Object.FindObjectOfType<BTInputName>();
+			Func<TOKEN, long> tokens = t => BTLocalUser.Instance.GetToken(t).GetLongForSecure();
+
+			long medals = tokens(TOKEN.MEDAL);
+			input._ifName.text = "Tester";
+			input._btnConfirm.onClick.Invoke();
+			Frame();
+			// The server's uid and the name are the player's; the tutorial pays its medals and is done.
+			string uid = BTLocalUser.Instance.GetUserId();
+			Assert.NotEqual("770414", uid);
+			Assert.Equal("Tester", BTLocalUser.Instance.GetUserName());
+			Assert.True(BTLocalUser.Instance.GetTutorialDone(TUTORIAL_INDEX.FIRST_STAGE50));
+			Assert.Equal(medals + 1000, tokens(TOKEN.MEDAL));
+
+			// The mail the server holds for the new player (fetched as the map's ad box fetches it), taken as a mail
+			// cell takes it: its rewards are paid once, a second take is refused.
+			BTMailController mailC = BTGameController.Instance.m_mailC;
+			BTLambdaAPI.Instance.CallStartGetMail();
+			Assert.False(mailC.IsLoadedMail());
+			Frame();
+			Assert.True(mailC.IsLoadedMail());
+			BTMail mail = Assert.Single(mailC._mails);
+			Assert.Equal(TOKEN.DIAMOND, mail._tokenReward0);
+			Assert.Equal(100, mail._valReward0);
+			Assert.Equal(TOKEN.MEDAL, mail._tokenReward1);
+			Assert.Equal(1000, mail._valReward1);
+
+			long dia = tokens(TOKEN.DIAMOND);
+			medals = tokens(TOKEN.MEDAL);
+			BTLambdaAPI.Instance.CallStartTakeMail(mail._mailId);
+			BTLambdaAPI.Instance.CallStartTakeMail(mail._mailId);
+			Frame();
+			Assert.True(mail._isDeleted);
+			Assert.Equal(dia + 100, tokens(TOKEN.DIAMOND));
+			Assert.Equal(medals + 1000, tokens(TOKEN.MEDAL));
+			BTLambdaAPI.Instance.CallStartGetMail();
+			Frame();
+			Assert.Empty(mailC._mails);
+		});
+	}
+
+	[Fact]
+	public void ACouponPaysItsRewardOnceAndAUsedOrUnknownCodeReachesThePopupsErrors()
+	{
+		WithExceptions(() =>
+		{
+			string dataPath = NewDataPath();
+			Start(dataPath);
+			PopupManager.Instance.Show(POPUP.OPTION_COUPON, 0, 0);
+			Frame();
+			PopupOptionCoupon popup = UnityEngine.Object.FindObjectOfType<PopupOptionCoupon>();
+			Func<TOKEN, long> tokens = t => BTLocalUser.Instance.GetToken(t).GetLongForSecure();
+			// The keypad appends to the coupon buffer; the confirm button sends 8 characters.
+			Action<string> use = code =>
+			{
+				foreach (char c in code) BTGameController.Instance.m_couponC.AppendChar(c);
+				popup._btnConfirm.onClick.Invoke();
+				Frame();
+			};
+
+			long dia = tokens(TOKEN.DIAMOND);
+			foreach (char c in "WELCOME1") BTGameController.Instance.m_couponC.AppendChar(c);
+			popup._btnConfirm.onClick.Invoke();
+			Assert.Equal(dia, tokens(TOKEN.DIAMOND));
+			Frame();
+			Assert.Equal(dia + 100, tokens(TOKEN.DIAMOND));
+			Assert.Equal(string.Format(Text("uiCouponGet"), 100, Text("token_" + (int)TOKEN.DIAMOND)), popup._tWarnning.text);
+			Assert.Equal("WELCOME1", BTLocalUser.Instance.GetLastCoupon());
+			Assert.Equal("WELCOME1", popup._lastCoupon.text);
+			Assert.Equal(string.Empty, popup._currCoupon.text);
+
+			long medals = tokens(TOKEN.MEDAL);
+			use("SOULGIFT");
+			Assert.Equal(medals + 500, tokens(TOKEN.MEDAL));
+
+			// Used already by this player (the server's error 2), and a code the server doesn't hold (error 0).
+			use("WELCOME1");
+			Assert.Equal(Text("uiAlreadyUsedCoupon"), popup._tWarnning.text);
+			BTGameController.Instance.m_couponC.Reset();
+			use("NOPE1234");
+			Assert.Equal(Text("uiCouponError0"), popup._tWarnning.text);
+			Assert.Equal(dia + 100, tokens(TOKEN.DIAMOND));
+
+			// After a restart the reward is still in the save, and the server still knows the code was used.
+			Start(dataPath);
+			Assert.Equal(dia + 100, tokens(TOKEN.DIAMOND));
+			PopupManager.Instance.Show(POPUP.OPTION_COUPON, 0, 0);
+			Frame();
+			popup = UnityEngine.Object.FindObjectOfType<PopupOptionCoupon>();
+			use("WELCOME1");
+			Assert.Equal(Text("uiAlreadyUsedCoupon"), popup._tWarnning.text);
+			Assert.Equal(dia + 100, tokens(TOKEN.DIAMOND));
+		});
 	}
 }

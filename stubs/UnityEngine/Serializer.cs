@@ -288,8 +288,25 @@ namespace UnityEngine
 		/// (rules in Engine.Build).</summary>
 		internal static void Fill(Component c)
 		{
-			if (c == null || c.m_destroyed || IsEngineType(c.GetType())) return;
-			FillFields(c, c.GetType(), c, 0);
+			if (c == null || c.m_destroyed) return;
+			if (IsEngineType(c.GetType())) FillArt(c);
+			else FillFields(c, c.GetType(), c, 0);
+		}
+
+		/// <summary>An engine component of a scene or prefab holds its art (a SpriteRenderer's sprite, an AudioSource's
+		/// clip): blank placeholders.</summary>
+		static void FillArt(Component c)
+		{
+			for (Type t = c.GetType(); t != null && !IsCoreType(t); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(Declared))
+				{
+					Type ft = f.FieldType;
+					if (f.IsStatic || f.IsInitOnly || ft.IsAbstract || !typeof(Object).IsAssignableFrom(ft) || typeof(Component).IsAssignableFrom(ft)
+					    || ft == typeof(GameObject) || f.GetValue(c) != null) continue;
+					var art = (Object)CreateInstance(ft);
+					art.name = c.m_gameObject.name;
+					f.SetValue(c, art);
+				}
 		}
 
 		static bool IsFillable(FieldInfo f)
@@ -306,6 +323,8 @@ namespace UnityEngine
 					if (!IsFillable(f)) continue;
 					Type ft = f.FieldType;
 					object cur = f.GetValue(target);
+					Type[] parts;
+					if (Engine.TryGetFieldComponents(type, f.Name, out parts) && parts.Length == 0) continue;
 					if (ft.IsArray || IsList(ft))
 					{
 						Type et = ElementType(ft);
@@ -322,13 +341,13 @@ namespace UnityEngine
 						for (int i = 0; i < list.Count; i++)
 						{
 							if (list[i] != null) continue;
-							object v = MakeValue(et, f.Name + "[" + i + "]", owner, depth);
+							object v = parts != null ? MakePart(et, f.Name + "[" + i + "]", owner, parts) : MakeValue(et, f.Name + "[" + i + "]", owner, depth);
 							if (v != null) list[i] = v;
 						}
 					}
 					else if (cur == null)
 					{
-						object v = MakeValue(ft, f.Name, owner, depth);
+						object v = parts != null ? MakePart(ft, f.Name, owner, parts) : MakeValue(ft, f.Name, owner, depth);
 						if (v != null) f.SetValue(target, v);
 					}
 				}
@@ -354,14 +373,14 @@ namespace UnityEngine
 				Component found = named != null ? named.GetComponent(ft) : null;
 				if (found != null) return found;
 				if (ft.IsInterface || ft.IsAbstract) return null;
-				if (IsEngineType(ft)) return AddFilled(NewChild(owner, name), ft, false);
+				if (IsEngineType(ft)) return AddFilled(NewChild(owner, name), ft);
 				for (Transform t = owner.m_gameObject.m_transform; t != null; t = t.m_parent)
 				{
 					found = t.m_gameObject.GetComponent(ft);
 					if (found != null) return found;
 				}
 				if (IsSingleton(ft)) return Object.FindObjectOfType(ft);
-				return AddFilled(NewChild(owner, name), ft, true);
+				return AddFilled(NewChild(owner, name), ft);
 			}
 			if (typeof(Object).IsAssignableFrom(ft))
 			{
@@ -376,14 +395,36 @@ namespace UnityEngine
 			return o;
 		}
 
-		static Component AddFilled(GameObject go, Type type, bool fill)
+		/// <summary>A field whose object the host describes (Engine.SetFieldComponents): the descendant named after it,
+		/// else a new child of that name with those components, filled.</summary>
+		static object MakePart(Type ft, string name, Component owner, Type[] parts)
+		{
+			GameObject go = NamedDescendant(owner, name);
+			if (go == null)
+			{
+				go = NewChild(owner, name);
+				var added = new List<Component>();
+				foreach (Type p in parts)
+					if (go.GetComponent(p) == null)
+					{
+						Lifecycle.AddComponentRaw(go, p, added, true);
+						Engine.AddCompanions(go, p, added);
+					}
+				foreach (Component a in added) Lifecycle.ComponentAdded(a);
+				foreach (Component a in added) Fill(a);
+			}
+			if (ft == typeof(GameObject)) return go;
+			if (typeof(Transform).IsAssignableFrom(ft)) return go.m_transform;
+			return go.GetComponent(ft);
+		}
+
+		static Component AddFilled(GameObject go, Type type)
 		{
 			var added = new List<Component>();
 			Component c = Lifecycle.AddComponentRaw(go, type, added, true);
 			Engine.AddCompanions(go, type, added);
 			foreach (Component a in added) Lifecycle.ComponentAdded(a);
-			if (fill) Fill(c);
-			foreach (Component a in added) if (a != c) Fill(a);
+			foreach (Component a in added) Fill(a);
 			return c;
 		}
 
