@@ -11,14 +11,6 @@ using Xunit;
 [Collection("Engine")]
 public class FloorBattleTests
 {
-	// Runs the command lines through the host; returns what they printed.
-	static string Run(params string[] lines)
-	{
-		var output = new StringWriter();
-		foreach (string line in lines) Assert.True(Program.Execute(line, output), line);
-		return output.ToString();
-	}
-
 	static int Floor(string screen) { return int.Parse(Regex.Match(screen, @"_panelHead: STAGE (\d+)").Groups[1].Value); }
 
 	static string Gold(string screen) { return Regex.Match(screen, @"GOLD: (\S+)").Groups[1].Value; }
@@ -26,29 +18,19 @@ public class FloorBattleTests
 	[Fact]
 	public void FirstFloorIsWonForGoldAndTheNextFloorIsKeptAcrossARestart()
 	{
-		bool throwing = Engine.ThrowExceptions;
-		Engine.ThrowExceptions = true;
-		string dir = Path.Combine(Path.GetTempPath(), "floorbattle-" + Guid.NewGuid().ToString("N"));
-		try
+		// The server answers START_FIRST; a new user gets the intro, whose last page loads UI10.
+		using (var session = new HostSession())
 		{
-			Engine.Reset();
-			Engine.PersistentDataPath = dir;
-			Program.Boot();
-
-			// The server answers START_FIRST; a new user gets the intro, whose last page loads UI10.
-			Run("wait 1");
-			Assert.Equal("Title", Engine.ActiveSceneName);
-			Run("click BTIntro1._btnNext", "click BTIntro2._btnNext", "click BTIntro3._btnNext", "click BTIntro4._btnNext", "wait 1");
-			Assert.Equal("UI10", Engine.ActiveSceneName);
-			string screen = Run("screen");
+			Assert.True(session.SawIntro);
+			string screen = session.Run("screen");
 			Assert.Equal(1, Floor(screen));
 			Assert.Equal("100", Gold(screen));
 
 			// Our portal's minions fight the first floor's minions until the enemy portal falls: the curtain closes,
 			// the next floor loads with its map, portals and enemies.
-			for (int i = 0; i < 60 && Floor(screen) == 1; i++) screen = Run("wait 5", "screen");
+			for (int i = 0; i < 60 && Floor(screen) == 1; i++) screen = session.Run("wait 5", "screen");
 			Assert.True(Floor(screen) == 2, screen);
-			Run("wait 5");
+			session.Run("wait 5");
 			Assert.Equal(2, BTLocalUser.Instance.GetCurrentFloor());
 			Assert.NotNull(UnityEngine.Object.FindObjectOfType<BTMap>());
 			Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<BTPortal>().Length);
@@ -57,24 +39,14 @@ public class FloorBattleTests
 			BTDouble gold = new BTDouble(BTLocalUser.Instance.GetToken(TOKEN.GOLD));
 			Assert.True(new BTDouble(100).IsLess(gold), "kills pay gold: " + gold.GetStringNum());
 
-			Assert.False(Program.Execute("quit", TextWriter.Null));
-
 			// A new start: no intro again, UI10 with the floor and the gold the floor change saved.
-			Engine.Reset();
-			Program.Boot();
-			screen = Run("wait 1", "screen");
-			Assert.Equal("UI10", Engine.ActiveSceneName);
+			session.Restart();
+			Assert.False(session.SawIntro);
+			screen = session.Run("screen");
 			Assert.Equal(2, Floor(screen));
 			BTDouble kept = BTLocalUser.Instance.GetToken(TOKEN.GOLD);
 			Assert.True(new BTDouble(100).IsLess(kept) && kept.IsLessEqual(gold), "gold kept: " + kept.GetStringNum());
 			Assert.Equal(kept.GetStringNum(), Gold(screen));
-		}
-		finally
-		{
-			Engine.ThrowExceptions = throwing;
-			Engine.Reset();
-			Engine.PersistentDataPath = null;
-			Directory.Delete(dir, true);
 		}
 	}
 }

@@ -9,52 +9,17 @@ using Xunit;
 [Collection("Engine")]
 public class ServerClientTests
 {
-	static string Run(params string[] lines)
-	{
-		var output = new StringWriter();
-		foreach (string line in lines) Assert.True(Program.Execute(line, output), line);
-		return output.ToString();
-	}
-
-	static void Frame() { Engine.Step(1f / 30f); }
-
-	// A start of the host in a persistent data folder (where the server keeps its file too): the boot scene asks
-	// the server, a new user reads the intro, UI10 loads.
-	static void Start(string dataPath)
-	{
-		Engine.Reset();
-		Engine.PersistentDataPath = dataPath;
-		Program.Boot();
-		Run("wait 1");
-		if (Engine.ActiveSceneName == "Title")
-			Run("click BTIntro1._btnNext", "click BTIntro2._btnNext", "click BTIntro3._btnNext", "click BTIntro4._btnNext", "wait 1");
-		Assert.Equal("UI10", Engine.ActiveSceneName);
-	}
-
-	static string NewDataPath() { return Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid().ToString("N")); }
-
-	static string Text(string key) { return BTDataManager.Instance.GetLocalizedString(key); }
-
-	static void WithExceptions(Action test)
-	{
-		bool throwing = Engine.ThrowExceptions;
-		Engine.ThrowExceptions = true;
-		try { test(); }
-		finally { Engine.ThrowExceptions = throwing; }
-	}
-
 	[Fact]
 	public void AnAnswerReachesEveryObjectRegisteredForItOnALaterFrameAndNoOther()
 	{
-		WithExceptions(() =>
+		using (var session = new HostSession())
 		{
-			Start(NewDataPath());
 			// Two name inputs of the stage-50 tutorial (each registers for REGISTER in Start, the second once more)
 			// and the coupon popup, registered for COUPON_USE, whose NotifyReq shows its warning on any answer.
 			BTInputName a = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("UI/Tutorial/InputName"))).GetComponent<BTInputName>();
 			BTInputName b = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("UI/Tutorial/InputName"))).GetComponent<BTInputName>();
 			PopupManager.Instance.Show(POPUP.OPTION_COUPON, 0, 0);
-			Frame();
+			HostSession.Frame();
 			BTLambdaAPI.Instance.RegistNotifyRequest(BT_REQUEST.REGISTER, b.gameObject);
 			PopupOptionCoupon coupon = UnityEngine.Object.FindObjectOfType<PopupOptionCoupon>();
 			Assert.False(coupon._tWarnning.gameObject.activeSelf);
@@ -67,40 +32,39 @@ public class ServerClientTests
 			Assert.False(b._tWarnning.gameObject.activeSelf);
 			Assert.NotNull(UnityEngine.Object.FindObjectOfType<PopupNetLoading>());
 
-			Frame();
+			HostSession.Frame();
 			Assert.True(a._tWarnning.gameObject.activeSelf);
-			Assert.Equal(Text("uiNameDuplicate"), a._tWarnning.text);
+			Assert.Equal(HostSession.Text("uiNameDuplicate"), a._tWarnning.text);
 			Assert.True(b._tWarnning.gameObject.activeSelf);
-			Assert.Equal(Text("uiNameDuplicate"), b._tWarnning.text);
+			Assert.Equal(HostSession.Text("uiNameDuplicate"), b._tWarnning.text);
 			Assert.False(coupon._tWarnning.gameObject.activeSelf);
 			Assert.Null(UnityEngine.Object.FindObjectOfType<PopupNetLoading>());
 			Assert.Equal("770414", BTLocalUser.Instance.GetUserId());
-		});
+		}
 	}
 
 	[Fact]
 	public void ANameIsRegisteredThroughTheStage50TutorialAndTheServersWelcomeMailPaysOnce()
 	{
-		WithExceptions(() =>
+		using (var session = new HostSession())
 		{
-			Start(NewDataPath());
 			// The first tutorial is read, then the stage-50 one, whose last page asks for the name.
-			Run("wait 2");
+			session.Run("wait 2");
 			BTTutorial tutorial = UnityEngine.Object.FindObjectOfType<BTTutorial>();
 			while (tutorial._btnContinue.gameObject.activeSelf) tutorial._btnContinue.onClick.Invoke();
 			tutorial._btnConfirm.onClick.Invoke();
 			BTGameController.Instance.m_tutoC.ShowTutorial(TUTORIAL_INDEX.FIRST_STAGE50, 0f);
-			Frame();
+			HostSession.Frame();
 			while (tutorial._btnContinue.gameObject.activeSelf) tutorial._btnContinue.onClick.Invoke();
 			tutorial._btnConfirm.onClick.Invoke();
-			Frame();
+			HostSession.Frame();
 			BTInputName input = UnityEngine.Object.FindObjectOfType<BTInputName>();
 			Func<TOKEN, long> tokens = t => BTLocalUser.Instance.GetToken(t).GetLongForSecure();
 
 			long medals = tokens(TOKEN.MEDAL);
 			input._ifName.text = "Tester";
 			input._btnConfirm.onClick.Invoke();
-			Frame();
+			HostSession.Frame();
 			// The server's uid and the name are the player's; the tutorial pays its medals and is done.
 			string uid = BTLocalUser.Instance.GetUserId();
 			Assert.NotEqual("770414", uid);
@@ -113,7 +77,7 @@ public class ServerClientTests
 			BTMailController mailC = BTGameController.Instance.m_mailC;
 			BTLambdaAPI.Instance.CallStartGetMail();
 			Assert.False(mailC.IsLoadedMail());
-			Frame();
+			HostSession.Frame();
 			Assert.True(mailC.IsLoadedMail());
 			BTMail mail = Assert.Single(mailC._mails);
 			Assert.Equal(TOKEN.DIAMOND, mail._tokenReward0);
@@ -125,25 +89,23 @@ public class ServerClientTests
 			medals = tokens(TOKEN.MEDAL);
 			BTLambdaAPI.Instance.CallStartTakeMail(mail._mailId);
 			BTLambdaAPI.Instance.CallStartTakeMail(mail._mailId);
-			Frame();
+			HostSession.Frame();
 			Assert.True(mail._isDeleted);
 			Assert.Equal(dia + 100, tokens(TOKEN.DIAMOND));
 			Assert.Equal(medals + 1000, tokens(TOKEN.MEDAL));
 			BTLambdaAPI.Instance.CallStartGetMail();
-			Frame();
+			HostSession.Frame();
 			Assert.Empty(mailC._mails);
-		});
+		}
 	}
 
 	[Fact]
 	public void ACouponPaysItsRewardOnceAndAUsedOrUnknownCodeReachesThePopupsErrors()
 	{
-		WithExceptions(() =>
+		using (var session = new HostSession())
 		{
-			string dataPath = NewDataPath();
-			Start(dataPath);
 			PopupManager.Instance.Show(POPUP.OPTION_COUPON, 0, 0);
-			Frame();
+			HostSession.Frame();
 			PopupOptionCoupon popup = UnityEngine.Object.FindObjectOfType<PopupOptionCoupon>();
 			Func<TOKEN, long> tokens = t => BTLocalUser.Instance.GetToken(t).GetLongForSecure();
 			// The keypad appends to the coupon buffer; the confirm button sends 8 characters.
@@ -151,16 +113,16 @@ public class ServerClientTests
 			{
 				foreach (char c in code) BTGameController.Instance.m_couponC.AppendChar(c);
 				popup._btnConfirm.onClick.Invoke();
-				Frame();
+				HostSession.Frame();
 			};
 
 			long dia = tokens(TOKEN.DIAMOND);
 			foreach (char c in "WELCOME1") BTGameController.Instance.m_couponC.AppendChar(c);
 			popup._btnConfirm.onClick.Invoke();
 			Assert.Equal(dia, tokens(TOKEN.DIAMOND));
-			Frame();
+			HostSession.Frame();
 			Assert.Equal(dia + 100, tokens(TOKEN.DIAMOND));
-			Assert.Equal(string.Format(Text("uiCouponGet"), 100, Text("token_" + (int)TOKEN.DIAMOND)), popup._tWarnning.text);
+			Assert.Equal(string.Format(HostSession.Text("uiCouponGet"), 100, HostSession.Text("token_" + (int)TOKEN.DIAMOND)), popup._tWarnning.text);
 			Assert.Equal("WELCOME1", BTLocalUser.Instance.GetLastCoupon());
 			Assert.Equal("WELCOME1", popup._lastCoupon.text);
 			Assert.Equal(string.Empty, popup._currCoupon.text);
@@ -171,21 +133,21 @@ public class ServerClientTests
 
 			// Used already by this player (the server's error 2), and a code the server doesn't hold (error 0).
 			use("WELCOME1");
-			Assert.Equal(Text("uiAlreadyUsedCoupon"), popup._tWarnning.text);
+			Assert.Equal(HostSession.Text("uiAlreadyUsedCoupon"), popup._tWarnning.text);
 			BTGameController.Instance.m_couponC.Reset();
 			use("NOPE1234");
-			Assert.Equal(Text("uiCouponError0"), popup._tWarnning.text);
+			Assert.Equal(HostSession.Text("uiCouponError0"), popup._tWarnning.text);
 			Assert.Equal(dia + 100, tokens(TOKEN.DIAMOND));
 
 			// After a restart the reward is still in the save, and the server still knows the code was used.
-			Start(dataPath);
+			session.Restart();
 			Assert.Equal(dia + 100, tokens(TOKEN.DIAMOND));
 			PopupManager.Instance.Show(POPUP.OPTION_COUPON, 0, 0);
-			Frame();
+			HostSession.Frame();
 			popup = UnityEngine.Object.FindObjectOfType<PopupOptionCoupon>();
 			use("WELCOME1");
-			Assert.Equal(Text("uiAlreadyUsedCoupon"), popup._tWarnning.text);
+			Assert.Equal(HostSession.Text("uiAlreadyUsedCoupon"), popup._tWarnning.text);
 			Assert.Equal(dia + 100, tokens(TOKEN.DIAMOND));
-		});
+		}
 	}
 }

@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// A start of the game the way `dotnet run --project host` starts it, for the tests: a fresh engine, a persistent
+// data folder of its own (saves, PlayerPrefs, the game server's file), the host's scene and prefab tables and its
+// typed commands, script exceptions thrown. Tests that use it belong to the collection "Engine" (one engine).
+public sealed class HostSession : IDisposable
+{
+	readonly bool _throwing = Engine.ThrowExceptions;
+	public readonly string DataPath = Path.Combine(Path.GetTempPath(), "host-" + Guid.NewGuid().ToString("N"));
+
+	public bool SawIntro;	// whether the last Start showed the intro
+
+	public HostSession()
+	{
+		Engine.ThrowExceptions = true;
+		Start();
+	}
+
+	// Boot scene: the server answers START_FIRST; a new user clicks through the intro, whose last page loads UI10.
+	public void Start()
+	{
+		Engine.Reset();
+		Engine.PersistentDataPath = DataPath;
+		Program.Boot();
+		Run("wait 1");
+		SawIntro = Engine.ActiveSceneName == "Title";
+		if (SawIntro)
+			Run("click BTIntro1._btnNext", "click BTIntro2._btnNext", "click BTIntro3._btnNext", "click BTIntro4._btnNext", "wait 1");
+		Assert.Equal("UI10", Engine.ActiveSceneName);
+	}
+
+	// Quit and start again in the same data folder.
+	public void Restart()
+	{
+		Assert.False(Program.Execute("quit", TextWriter.Null));
+		Start();
+	}
+
+	// Runs the command lines through the host; returns what they printed.
+	public string Run(params string[] lines)
+	{
+		var output = new StringWriter();
+		foreach (string line in lines) Assert.True(Program.Execute(line, output), line);
+		return output.ToString();
+	}
+
+	public static void Frame() { Engine.Step(1f / 30f); }
+
+	public static string Text(string key) { return BTDataManager.Instance.GetLocalizedString(key); }
+
+	public void Dispose()
+	{
+		Engine.ThrowExceptions = _throwing;
+		Engine.Reset();
+		Engine.PersistentDataPath = null;
+		if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
+	}
+}
