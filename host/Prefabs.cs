@@ -30,8 +30,9 @@ public static partial class Program
 		{ "UI/Popup/NetLoading", new P(typeof(Image), typeof(PopupNetLoading)) },
 
 		// Popups (PopupManager.Show, one per POPUP value): an Image, PanelParam and the IPopup.
-		{ "UI/Popup/Minion Detail", Popup(typeof(PopupMinionDetail)).Part("_minionBasic", typeof(PanelMinionBasic), "_owerPanel") },
-		{ "UI/Popup/Relic Detail", Popup(typeof(PopupRelicDetail)) },
+		{ "UI/Popup/Minion Detail", Popup(typeof(PopupMinionDetail)).Part("_minionBasic", typeof(PanelMinionBasic), "_owerPanel")
+			.Child("Close", typeof(PanelCloseForMinionDetail)) },
+		{ "UI/Popup/Relic Detail", Popup(typeof(PopupRelicDetail)).Child("Close", typeof(PanelCloseForRelicDetail)) },
 		{ "UI/Popup/Rebirth", Popup(typeof(PopupRebirth)) },
 		{ "UI/Popup/Magic Unlock", Popup(typeof(PopupMagicUnlock)) },
 		{ "UI/Popup/Magic Select", Popup(typeof(PopupMagicSelect)) },
@@ -39,7 +40,12 @@ public static partial class Program
 		{ "UI/Popup/Common", Popup(typeof(PopupCommon)) },
 		{ "UI/Popup/Item Purchase", Popup(typeof(PopupItemPurchase)) },
 		{ "UI/Popup/Gacha Purchase", Popup(typeof(PopupRandomBoxPurchase)) },
-		{ "UI/Popup/Option", Popup(typeof(PopupOption)) },
+		// The option popup's buttons, each a script that wires its own button in Start.
+		{ "UI/Popup/Option", Popup(typeof(PopupOption)).Child("BtnSave", typeof(OptionShowSave)).Child("BtnLoad", typeof(OptionShowLoad))
+			.Child("BtnMail", typeof(OptionShowMail)).Child("BtnCoupon", typeof(OptionShowCoupon)).Child("BtnMyInfo", typeof(OptionShowMyInfo))
+			.Child("BtnContact", typeof(OptionShowContact)).Child("BtnCommunity", typeof(OptionShowCommunity))
+			.Child("BtnAchievement", typeof(OptionShowAchievement)).Child("BtnLeaderBoard", typeof(OptionShowLeaderBoard))
+			.Child("ToggleSound", typeof(OptionToggleSound)) },
 		{ "UI/Popup/Minion Rev", Popup(typeof(PopupMinionRev)) },
 		{ "UI/Popup/Minion Change", Popup(typeof(PopupMinionRevChange)) },
 		{ "UI/Popup/CommonDia", Popup(typeof(PopupCommonDia)) },
@@ -51,12 +57,12 @@ public static partial class Program
 		{ "UI/Popup/Result Win Dungeon", Popup(typeof(PopupWinDungeon)) },
 		{ "UI/Popup/Result Win Pvp", Popup(typeof(PopupWinPvp)) },
 		{ "UI/Popup/Result Lose", Popup(typeof(PopupDefeat)) },
-		{ "UI/Popup/Magic Level List", Popup(typeof(PopupMagicLevelList)) },
+		{ "UI/Popup/Magic Level List", Popup(typeof(PopupMagicLevelList)).Cell("m_cellPrefab", typeof(CellMagicLevel)) },
 		{ "UI/Popup/Dungeon Detail", Popup(typeof(PopupDungeonDetail)) },
 		{ "UI/Popup/Exit", Popup(typeof(PopupExit)).Button("BtnExit", "Exit") },
 		{ "UI/Popup/Quest Detail", Popup(typeof(PopupQuestDetail)) },
 		{ "UI/Popup/Relic Slot Change", Popup(typeof(PopupRelicSlotChange)) },
-		{ "UI/Popup/Mail Box", Popup(typeof(PopupMailBox)) },
+		{ "UI/Popup/Mail Box", Popup(typeof(PopupMailBox)).Cell("m_cellPrefab", typeof(CellMail)) },
 		{ "UI/Popup/ReportGold", Popup(typeof(PopupReportGold)) },
 		{ "UI/Popup/Option Info", Popup(typeof(PopupOptionInfo)) },
 		{ "UI/Fx/FxPurchaseAfter", Popup(typeof(PopupFxPurchase)) },
@@ -68,7 +74,7 @@ public static partial class Program
 		{ "UI/Popup/Result Lose Pvp", Popup(typeof(PopupPvp)) },
 		{ "UI/Fx/FxReward", Popup(typeof(PopupFxDailyReward)) },
 		{ "UI/Popup/Option Save", Popup(typeof(PopupOptionSave)) },
-		{ "UI/Popup/Option Load", Popup(typeof(PopupOptionLoad)) },
+		{ "UI/Popup/Option Load", Popup(typeof(PopupOptionLoad)).Keypad(typeof(BTLoadButton)) },
 		{ "UI/Popup/ExitForGameLoad", Popup(typeof(PopupExitForGameLoad)) },
 		{ "UI/Popup/Common Strict", Popup(typeof(PopupCommon)) },
 		{ "UI/Fx/FxGachaRelic", Popup(typeof(PopupFxRandomBox)) },
@@ -82,7 +88,7 @@ public static partial class Program
 		{ "UI/Popup/MinorVersionUpdate", Popup(typeof(PopupMinorUpdate)) },
 		{ "UI/Popup/PrivacyPopup", Popup(typeof(PopupPrivacyMail)) },
 		{ "UI/Popup/Mail Detail", Popup(typeof(PopupMailDetail)) },
-		{ "UI/Popup/Option Language", Popup(typeof(PopupOptionLanguage)) },
+		{ "UI/Popup/Option Language", Popup(typeof(PopupOptionLanguage)).Cell("m_cellPrefab", typeof(CellLanguage)) },
 		{ "UI/Popup/ConfirmLanguage", Popup(typeof(PopupSelectLanguage)) },
 
 		// UI parts.
@@ -211,13 +217,10 @@ public static partial class Program
 		{ typeof(BTPortalBoss), T(typeof(AudioSource)) },
 	};
 
-	// Objects a field points at that carry more than the field's type (what the code looks up on them), or a subclass
-	// (the cell prefabs the table views instantiate); none: the field is left empty in the file.
+	// Objects a field points at that carry more than the field's type (what the code looks up on them); none: the field
+	// is left empty in the file.
 	static readonly Dictionary<string, Type[]> FieldParts = new Dictionary<string, Type[]>
 	{
-		{ "PopupMagicLevelList.m_cellPrefab", T(typeof(CellMagicLevel)) },
-		{ "PopupMailBox.m_cellPrefab", T(typeof(CellMail)) },
-		{ "PopupOptionLanguage.m_cellPrefab", T(typeof(CellLanguage)) },
 		{ "CellMagic._btnUpgrade", DisButton() },
 		{ "CellMagic._btnOpen", DisButton() },
 		{ "CellMail._btnGet", DisButton() },
@@ -246,7 +249,8 @@ public static partial class Program
 	static P Popup(Type popup) { return new P(typeof(Image), typeof(PanelParam), popup); }
 
 	/// <summary>A prefab: its root's components, and what its file holds beyond them: values of their fields, buttons
-	/// wired to the root's handlers, children whose field points back at the root.</summary>
+	/// wired to the root's handlers, children whose field points back at the root, other children, the cell prefab of
+	/// its table view.</summary>
 	sealed class P
 	{
 		readonly Type[] _types;
@@ -273,6 +277,37 @@ public static partial class Program
 			return this;
 		}
 
+		public P Child(string name, params Type[] types)
+		{
+			_steps.Add(go => Engine.BuildChild(go, name, types));
+			return this;
+		}
+
+		// A code keypad: a key Key_<c> per letter and digit, KeyBack and KeyReset (keyType's _ch, _isBackKey, _isResetKey).
+		public P Keypad(Type keyType)
+		{
+			_steps.Add(go =>
+			{
+				foreach (char c in "ABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789")
+					Engine.SetField(Engine.BuildChild(go, "Key_" + c, keyType).GetComponent(keyType), "_ch", c);
+				Engine.SetField(Engine.BuildChild(go, "KeyBack", keyType).GetComponent(keyType), "_isBackKey", true);
+				Engine.SetField(Engine.BuildChild(go, "KeyReset", keyType).GetComponent(keyType), "_isResetKey", true);
+			});
+			return this;
+		}
+
+		// The cell prefab a table view copies (another prefab in the project): kept inactive, never shown itself.
+		public P Cell(string field, Type cell)
+		{
+			_steps.Add(go =>
+			{
+				GameObject template = Engine.BuildChild(go, cell.Name, cell);
+				Engine.SetField(Holder(go, field), field, template.GetComponent(cell));
+				template.SetActive(false);
+			});
+			return this;
+		}
+
 		public GameObject Build(string name)
 		{
 			GameObject go = Engine.Build(name, _types);
@@ -292,6 +327,8 @@ public static partial class Program
 	static void RegisterPrefabs()
 	{
 		foreach (var kv in Companions) Engine.SetCompanions(kv.Key, kv.Value);
+		// DisableButton greys out the Button it sits next to.
+		Engine.SetFieldOnOwnObject(typeof(DisableButton), "_btn");
 		foreach (var kv in FieldParts)
 		{
 			int dot = kv.Key.IndexOf('.');

@@ -593,7 +593,7 @@ public class BTPVPController : MonoBehaviour, ITableViewDataSource {
 			BTLocalUser.Instance.AddToken(TOKEN.DIAMOND, new BTDouble(10));
 			BTLocalUser.Instance.AddToken(TOKEN.HONOR, new BTDouble(15));
 
-			BTPlayGameManager.Instance.SendScore_MaxStage (rating);
+			BTPlayGameManager.Instance.SendScore_Rating (rating);
 		}
 		else {
 			PopupManager.Instance.Show(POPUP.DEFEATED_PVP, 0, 0, null);

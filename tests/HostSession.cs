@@ -39,6 +39,49 @@ public sealed class HostSession : IDisposable
 		Start();
 	}
 
+	// Quit, stay closed for the given seconds (the device clock, UnbiasedTime, runs on) and start again.
+	public void RestartAfter(float seconds)
+	{
+		Assert.False(Program.Execute("quit", TextWriter.Null));
+		Engine.Reset();
+		Engine.Run(seconds, 60f);
+		Start();
+	}
+
+	// A name registered the way a new player registers it: the first tutorial is read, then the stage-50 one (shown
+	// from floor 30 on), whose last page asks for the name; the server takes it and the player rebirths. Returns
+	// when the rebirth tutorial is read and the tutorials' diamond popups are confirmed.
+	public void Register(string name)
+	{
+		Run("wait 2");
+		ReadTutorial();
+		BTGameController.Instance.m_tutoC.ShowTutorial(TUTORIAL_INDEX.FIRST_STAGE50, 0f);
+		Frame();
+		ReadTutorial();
+		BTInputName input = UnityEngine.Object.FindObjectOfType<BTInputName>();
+		input._ifName.text = name;
+		input._btnConfirm.onClick.Invoke();
+		Run("wait 3");
+		Assert.Equal(name, BTLocalUser.Instance.GetUserName());
+		ReadTutorial();
+		GameObject popup;
+		while ((popup = PopupManager.Instance.FindShowedPopup(POPUP.COMMON_STRICT)) != null)
+		{
+			popup.GetComponent<PopupCommon>()._btnConfirm.onClick.Invoke();
+			Frame();
+		}
+	}
+
+	// The open tutorial, if any, read to its last page and confirmed.
+	public static void ReadTutorial()
+	{
+		BTTutorial tutorial = UnityEngine.Object.FindObjectOfType<BTTutorial>();
+		if (tutorial == null) return;
+		while (tutorial._btnContinue.gameObject.activeSelf) tutorial._btnContinue.onClick.Invoke();
+		tutorial._btnConfirm.onClick.Invoke();
+		Frame();
+	}
+
 	// Runs the command lines through the host; returns what they printed.
 	public string Run(params string[] lines)
 	{

@@ -40,7 +40,7 @@ namespace GameServer
 		{
 			JObject req = JObject.Parse(request);
 			JObject state = File.Exists(FilePath) ? JObject.Parse(File.ReadAllText(FilePath)) : NewState();
-			JObject answer = Answer((string)req["cmd"], req, state, DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+			JObject answer = Answer((string)req["cmd"], req, state, new DateTimeOffset(UnbiasedTime.Instance.Now()).ToUnixTimeSeconds());
 			Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
 			File.WriteAllText(FilePath, state.ToString(Formatting.None));
 			return answer.ToString(Formatting.None);

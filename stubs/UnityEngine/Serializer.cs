@@ -347,7 +347,8 @@ namespace UnityEngine
 					}
 					else if (cur == null)
 					{
-						object v = parts != null ? MakePart(ft, f.Name, owner, parts) : MakeValue(ft, f.Name, owner, depth);
+						object v = Engine.IsFieldOnOwnObject(type, f.Name) ? owner.m_gameObject.GetComponent(ft) : null;
+						if (v == null) v = parts != null ? MakePart(ft, f.Name, owner, parts) : MakeValue(ft, f.Name, owner, depth);
 						if (v != null) f.SetValue(target, v);
 					}
 				}

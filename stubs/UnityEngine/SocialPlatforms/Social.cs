@@ -1,9 +1,12 @@
 // Stand-in for UnityEngine.Social (namespace UnityEngine, kept here with the SocialPlatforms types) and the
 // sign-in service behind it (Google Play Games once activated): no service is reached. Authenticate signs
-// in a local player at once; reported achievement progress and scores are kept in memory for this run,
-// LoadAchievements gives back what was reported, and the Show*UI calls print the records with Debug.Log.
+// in a local player at once; the player's reported achievement progress and best scores are kept in
+// persistentDataPath/social.json (the service's records of this player), LoadAchievements gives back what was
+// reported, and the Show*UI calls print the records with Debug.Log.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json.Linq;
 using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine
@@ -34,18 +37,35 @@ namespace UnityEngine
 		}
 
 		private static readonly LocalUser s_localUser = new LocalUser();
-		private static readonly Dictionary<string, Achievement> s_achievements = new Dictionary<string, Achievement>();
-		private static readonly Dictionary<string, long> s_scores = new Dictionary<string, long>();
 
 		public static ILocalUser localUser {
 			get { return s_localUser; }
+		}
+
+		// The records: {"achievements": {id: {"percent", "date"}}, "scores": {board: best}}.
+		private static string FilePath {
+			get { return Path.Combine(Application.persistentDataPath, "social.json"); }
+		}
+
+		private static JObject Records()
+		{
+			if (File.Exists(FilePath))
+				return JObject.Parse(File.ReadAllText(FilePath));
+			return new JObject { ["achievements"] = new JObject(), ["scores"] = new JObject() };
+		}
+
+		private static void Keep(JObject records)
+		{
+			Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
+			File.WriteAllText(FilePath, records.ToString());
 		}
 
 		public static void LoadAchievements(Action<IAchievement[]> callback)
 		{
 			var list = new List<IAchievement>();
 			if (s_localUser.authenticated)
-				list.AddRange(s_achievements.Values);
+				foreach (JProperty a in Records()["achievements"])
+					list.Add(new Achievement { id = a.Name, percentCompleted = (double)a.Value["percent"], lastReportedDate = (DateTime)a.Value["date"] });
 			if (callback != null)
 				callback(list.ToArray());
 		}
@@ -54,13 +74,11 @@ namespace UnityEngine
 		{
 			bool ok = s_localUser.authenticated;
 			if (ok) {
-				Achievement a;
-				if (!s_achievements.TryGetValue(achievementID, out a)) {
-					a = new Achievement { id = achievementID };
-					s_achievements.Add(achievementID, a);
-				}
-				a.percentCompleted = Math.Max(a.percentCompleted, progress);
-				a.lastReportedDate = DateTime.Now;
+				JObject records = Records();
+				JToken old = records["achievements"][achievementID];
+				double percent = old != null ? Math.Max((double)old["percent"], progress) : progress;
+				records["achievements"][achievementID] = new JObject { ["percent"] = percent, ["date"] = DateTime.Now };
+				Keep(records);
 			}
 			if (callback != null)
 				callback(ok);
@@ -70,9 +88,12 @@ namespace UnityEngine
 		{
 			bool ok = s_localUser.authenticated;
 			if (ok) {
-				long best;
-				if (!s_scores.TryGetValue(board, out best) || score > best)
-					s_scores[board] = score;
+				JObject records = Records();
+				JToken best = records["scores"][board];
+				if (best == null || score > (long)best) {
+					records["scores"][board] = score;
+					Keep(records);
+				}
 			}
 			if (callback != null)
 				callback(ok);
@@ -80,16 +101,18 @@ namespace UnityEngine
 
 		public static void ShowAchievementsUI()
 		{
-			Debug.Log("Achievements: " + s_achievements.Count);
-			foreach (Achievement a in s_achievements.Values)
-				Debug.Log("  " + a.id + " " + a.percentCompleted + "%");
+			JObject achievements = (JObject)Records()["achievements"];
+			Debug.Log("Achievements: " + achievements.Count);
+			foreach (JProperty a in achievements.Properties())
+				Debug.Log("  " + a.Name + " " + (double)a.Value["percent"] + "%");
 		}
 
 		public static void ShowLeaderboardUI()
 		{
-			Debug.Log("Leaderboards: " + s_scores.Count);
-			foreach (KeyValuePair<string, long> s in s_scores)
-				Debug.Log("  " + s.Key + " " + s.Value);
+			JObject scores = (JObject)Records()["scores"];
+			Debug.Log("Leaderboards: " + scores.Count);
+			foreach (JProperty s in scores.Properties())
+				Debug.Log("  " + s.Name + " " + (long)s.Value);
 		}
 	}
 }

@@ -1,0 +1,98 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+using Xunit;
+
+// The map's treasure box and the attendance reward (J14). A stage may put a box on the map; a tap on it (the
+// camera turns the touch into a map point) pays 15 s of the quests' income in gold, or 1 to 4 diamonds, once. The
+// attendance button shows 15 s after its time has run out, pays 100 to 200 diamonds and comes back 4 h later, also
+// while the game is closed.
+[Collection("Engine")]
+public class BoxAndAttendanceTests
+{
+	static long Token(TOKEN t) { return BTLocalUser.Instance.GetToken(t).GetLongForSecure(); }
+
+	// A touch on the screen point the main camera shows the map point at.
+	static string Tap(Vector3 point)
+	{
+		Camera camera = Camera.main;
+		Vector3 d = (point - camera.transform.position) * (Screen.height / (2f * camera.orthographicSize));
+		return string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", Screen.width / 2f + d.x, Screen.height / 2f + d.y);
+	}
+
+	[Fact]
+	public void ATappedBoxPaysGoldOrDiamondsOnce()
+	{
+		using (var session = new HostSession())
+		{
+			bool sawGold = false, sawDia = false;
+			for (int floor = 0; floor < 40 && !(sawGold && sawDia); floor++)
+			{
+				session.Run("call BTGameController.Test_SkipStage 1", "wait 3");
+				BTBox box = UnityEngine.Object.FindObjectOfType<BTBox>();
+				if (box == null || box._type == BoxController.BoxType.ADS) continue;
+				string tap = Tap(box.transform.position + new Vector3(0, 40, 0));
+				long gold = Token(TOKEN.GOLD), dia = Token(TOKEN.DIAMOND);
+				if (box._type == BoxController.BoxType.GOLD)
+				{
+					// The coins fly for 2 s, then 15 s of 10 gold (no quest open) land; the battle's kills pay 10 each
+					// meanwhile.
+					sawGold = true;
+					session.Run(tap, "wait 1.9");
+					Assert.InRange(Token(TOKEN.GOLD) - gold, 0, 140);
+					gold = Token(TOKEN.GOLD);
+					session.Run("wait 0.2");
+					Assert.InRange(Token(TOKEN.GOLD) - gold, 150, 160);
+				}
+				else
+				{
+					sawDia = true;
+					session.Run(tap, "wait 2");
+					Assert.InRange(Token(TOKEN.DIAMOND) - dia, 1, 4);
+				}
+				// The same box again: nothing more.
+				gold = Token(TOKEN.GOLD);
+				dia = Token(TOKEN.DIAMOND);
+				session.Run(tap, "wait 2.1");
+				Assert.InRange(Token(TOKEN.GOLD) - gold, 0, 140);
+				Assert.Equal(dia, Token(TOKEN.DIAMOND));
+			}
+			Assert.True(sawGold && sawDia);
+		}
+	}
+
+	[Fact]
+	public void TheAttendanceRewardPaysDiamondsAndComesBackFourHoursLaterWhileTheGameIsClosed()
+	{
+		using (var session = new HostSession())
+		{
+			// A new player's time has run out: the button shows after the 15 s pause.
+			GameObject button = BTGameController.Instance.m_boxC._attendRewardGO;
+			session.Run("wait 14");
+			Assert.False(button.activeSelf);
+			session.Run("wait 1");
+			Assert.True(button.activeSelf);
+
+			// Its diamonds land with their effect, whose popup closes itself.
+			long dia = Token(TOKEN.DIAMOND);
+			session.Run("click AttendReward", "wait 0.1");
+			Assert.False(button.activeSelf);
+			string shown = UnityEngine.Object.FindObjectOfType<PopupFxDailyReward>()._desc.text;
+			Assert.Equal(dia, Token(TOKEN.DIAMOND));
+			session.Run("wait 2.5");
+			long paid = Token(TOKEN.DIAMOND) - dia;
+			Assert.Contains(paid, new long[] { 100, 130, 150, 170, 200 });
+			Assert.Equal(string.Format(HostSession.Text("uiDailyRewardDesc"), paid), shown);
+			Assert.Null(UnityEngine.Object.FindObjectOfType<PopupFxDailyReward>());
+
+			// The next one is 4 h away, across starts: not after a minute closed, but after 4 h.
+			session.RestartAfter(60);
+			Assert.Equal(dia + paid, Token(TOKEN.DIAMOND));
+			session.Run("wait 20");
+			Assert.False(BTGameController.Instance.m_boxC._attendRewardGO.activeSelf);
+			session.RestartAfter(4 * 3600);
+			session.Run("wait 15");
+			Assert.True(BTGameController.Instance.m_boxC._attendRewardGO.activeSelf);
+		}
+	}
+}

@@ -1,0 +1,193 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The PvP league (J9), the way a registered player plays it: the PvP button enters the league with the deck, the
+// match button finds an opponent's deck, a ticket starts the fight against it (the PvP loading panel, then the
+// battle), and its end is reported to the server, which answers the new rating; records and ranking come from it.
+[Collection("Engine")]
+public class PvpTests
+{
+	static long Tokens(TOKEN t) { return BTLocalUser.Instance.GetToken(t).GetLongForSecure(); }
+
+	static BTPVPController PvpC { get { return BTGameController.Instance.m_pvpC; } }
+
+	// The league entered through the PvP button (its first tutorial read) and an opponent matched.
+	static void EnterAndMatch(HostSession session)
+	{
+		session.Run("click BTFloorController._btnPvp", "wait 0.1");
+		HostSession.ReadTutorial();
+		session.Run("click BTPvpMain._btnMatch", "wait 0.1");
+	}
+
+	// A fight started from the match popup and left through the exit button and its confirmation.
+	static void StartAndLeave(HostSession session)
+	{
+		session.Run("click PopupPvpMatch._btnStartPvp", "wait 2", "click BTPvpIngame._btnExit");
+		PopupManager.Instance.FindShowedPopup(POPUP.COMMON).GetComponent<PopupCommon>()._btnConfirm.onClick.Invoke();
+		session.Run("wait 0.5");
+	}
+
+	[Fact]
+	public void ANamedPlayerEntersWithItsDeckBeatsTheMatchedDeckAndGainsRatingARecordAndARank()
+	{
+		using (var session = new HostSession())
+		{
+			session.Register("Champion");
+			DungeonTests.ReinforceDeck(50);
+
+			// Entered: the league's main view with the player's name, no rating yet and five tickets.
+			session.Run("click BTFloorController._btnPvp", "wait 0.1");
+			HostSession.ReadTutorial();
+			Assert.Contains("m_goLeague: " + HostSession.Text("uiLeagueTitle"), session.Run("screen"));
+			Assert.Equal("Champion", PvpC._pvpMenu._pvpMain._tName.text);
+			Assert.Equal("0", PvpC._pvpMenu._pvpMain._tRating.text);
+			Assert.Equal("(5/5)", PvpC._pvpMenu._pvpMain._tTickets.text);
+
+			// Matched: a league deck near the player's rating, shown beside the player's own deck.
+			session.Run("click BTPvpMain._btnMatch", "wait 0.1");
+			PopupPvpMatch match = PopupManager.Instance.FindShowedPopup(POPUP.PVP_MATCH).GetComponent<PopupPvpMatch>();
+			string enemy = PvpC.GetLastEnemyName();
+			Assert.Contains(enemy, new[] { "GoblinKing", "AshWarden" });
+			Assert.Equal(enemy, match._tEnemyName.text);
+			Assert.Equal("Champion", match._tUserName.text);
+			Assert.NotEmpty(PvpC._pvpMinions);
+			int[] enemyMinions = PvpC._pvpMinions.Select(m => m._index).ToArray();
+
+			// Started with a ticket: the PvP loading panel, then the battle against that deck (and its magic).
+			session.Run("click PopupPvpMatch._btnStartPvp");
+			Assert.True(PvpC._loadingPvp.gameObject.activeSelf);
+			session.Run("wait 0.1");
+			Assert.Equal(4, PvpC._tickets);
+			session.Run("wait 1.5");
+			Assert.False(PvpC._loadingPvp.gameObject.activeSelf);
+			Assert.Equal(TYPE_INGAME.PVP, BTGameController.Instance.GetTypeIngame());
+			Assert.True(PvpC._pvpMenu._pvpIngame.gameObject.activeSelf);
+			session.Run("wait 10");
+			BTMinion[] foes = UnityEngine.Object.FindObjectsOfType<BTMinion>().Where(m => m.GetAllyIndex() == Defs.BTALLY_TYPE.ENEMY).ToArray();
+			Assert.Contains(foes, m => enemyMinions.Contains(m.GetIndex()));
+			Assert.True(PvpC._pvpEnemyMagicButtons[0].gameObject.activeSelf);
+
+			// Won: the server's rating, 10 diamonds and 15 honor, the result popup.
+			long dia = Tokens(TOKEN.DIAMOND), honor = Tokens(TOKEN.HONOR);
+			for (int i = 0; i < 150 && PopupManager.Instance.FindShowedPopup(POPUP.WIN_PVP) == null; i++) session.Run("wait 1");
+			PopupWinPvp win = PopupManager.Instance.FindShowedPopup(POPUP.WIN_PVP).GetComponent<PopupWinPvp>();
+			int rating = PvpC._rating;
+			Assert.InRange(rating, 5, 40);
+			Assert.Equal("+" + rating, win._txtPvpReward.text);
+			Assert.Equal(1, PvpC._ground);
+			Assert.Equal(dia + 10, Tokens(TOKEN.DIAMOND));
+			Assert.Equal(honor + 15, Tokens(TOKEN.HONOR));
+			session.Run("wait 1");
+			Assert.Equal(TYPE_INGAME.STAGE, BTGameController.Instance.GetTypeIngame());
+			Assert.Equal(rating.ToString(), PvpC._pvpMenu._pvpMain._tRating.text);
+
+			// The record tab lists the won attack, the ranking tab the player among the league's decks.
+			session.Run("wait 0.3", "key escape", "click TabPvp._toggle[2]", "wait 0.1");
+			PvpRecord record = Assert.Single(PvpC._pvpRecords);
+			Assert.True(record._isAttack && record._isVictory);
+			Assert.Equal(enemy, record._enemyName);
+			Assert.Contains(HostSession.Text("uiAttackVictory"), session.Run("screen"));
+			Assert.False(PvpC.m_goLeague.activeSelf);
+			session.Run("click TabPvp._toggle[1]", "wait 0.1");
+			PvpRanking mine = PvpC._pvpRankings.Single(r => r._name == "Champion");
+			Assert.Equal(rating, mine._rating);
+			Assert.Equal(1, mine._winNum);
+
+			// After a restart the head shows the rating the server keeps.
+			session.Restart();
+			session.Run("wait 0.1");
+			Assert.Equal(rating, PvpC._rating);
+			Assert.Equal(rating.ToString(), BTGameController.Instance._goUserInfo._tRating.text);
+		}
+	}
+
+	[Fact]
+	public void ALeftFightLosesRatingAndEmptyTicketsComeBackWithTimeOrForDiamonds()
+	{
+		using (var session = new HostSession())
+		{
+			session.Register("Leaver");
+			DungeonTests.ReinforceDeck(50);
+			EnterAndMatch(session);
+			session.Run("click PopupPvpMatch._btnStartPvp", "wait 2");
+			for (int i = 0; i < 150 && PopupManager.Instance.FindShowedPopup(POPUP.WIN_PVP) == null; i++) session.Run("wait 1");
+			int rating = PvpC._rating;
+			Assert.True(rating > 0);
+
+			// Another opponent for 3 diamonds; left, the fight is lost: the server takes the match's rating.
+			session.Run("wait 1", "key escape", "click BTPvpMain._btnMatch", "wait 0.1");
+			string first = PvpC.GetLastEnemyName();
+			long dia = Tokens(TOKEN.DIAMOND);
+			session.Run("click PopupPvpMatch._btnChange", "wait 0.1");
+			Assert.NotEqual(first, PvpC.GetLastEnemyName());
+			Assert.Equal(dia - 3, Tokens(TOKEN.DIAMOND));
+			int loss = PvpC._loaseRating;
+			StartAndLeave(session);
+			Assert.NotNull(PopupManager.Instance.FindShowedPopup(POPUP.DEFEATED_PVP));
+			Assert.Equal(Math.Max(0, rating - loss), PvpC._rating);
+			Assert.Equal(TYPE_INGAME.STAGE, BTGameController.Instance.GetTypeIngame());
+			Assert.Equal(3, PvpC._tickets);
+
+			// The tickets spent, the match popup offers them back for 150 diamonds; ...
+			for (int i = 0; i < 3; i++)
+			{
+				session.Run("wait 0.3", "key escape", "click BTPvpMain._btnMatch", "wait 0.1");
+				StartAndLeave(session);
+			}
+			Assert.Equal(0, PvpC._tickets);
+			session.Run("wait 0.3", "key escape", "click BTPvpMain._btnMatch", "wait 0.1", "click PopupPvpMatch._btnStartPvp");
+			Assert.Equal("150", UnityEngine.Object.FindObjectOfType<PopupCommonDia>()._tCost.text);
+			Assert.NotEqual(TYPE_INGAME.PVP, BTGameController.Instance.GetTypeIngame());
+
+			// ... or, closed for half an hour after the first fight, one has come back.
+			session.RestartAfter(1800);
+			EnterAndMatch(session);
+			Assert.Equal(1, PvpC._tickets);
+			Assert.InRange(PvpC.GetTicketRemainTime(), 1500, 1800);
+			dia = Tokens(TOKEN.DIAMOND);
+			StartAndLeave(session);
+			session.Run("wait 0.3", "key escape", "click BTPvpMain._btnMatch", "wait 0.1", "click PopupPvpMatch._btnStartPvp",
+				"click PopupCommonDia._btnConfirm", "wait 0.1");
+			Assert.Equal(5, PvpC._tickets);
+			Assert.Equal(dia - 150, Tokens(TOKEN.DIAMOND));
+			session.Run("click PopupPvpMatch._btnStartPvp", "wait 2");
+			Assert.Equal(TYPE_INGAME.PVP, BTGameController.Instance.GetTypeIngame());
+			Assert.Equal(4, PvpC._tickets);
+		}
+	}
+
+	[Fact]
+	public void TheLeagueClosesForItsLastHourAndTheNextOneMailsTheGroundsReward()
+	{
+		using (var session = new HostSession())
+		{
+			// A fight of this league puts the player on the first ground.
+			session.Register("Veteran");
+			EnterAndMatch(session);
+			StartAndLeave(session);
+			Assert.Equal(1, PvpC._ground);
+			int league = PvpC._leagueVer;
+
+			// Its last hour the league is closed: the lobby says so and matches nothing.
+			session.RestartAfter(PvpC._secCloseLeague + 60);
+			session.Run("click BTFloorController._btnPvp", "wait 0.1");
+			Assert.StartsWith(HostSession.Text("uiLeagueClose:"), System.Text.RegularExpressions.Regex.Replace(PvpC._pvpMenu._pvpMain._tTitle.text, "<[^>]*>", ""));
+			Assert.False(PvpC._pvpMenu._pvpMain._btnMatch.interactable);
+
+			// The next league starts the record afresh and mails the last one's reward for the ground.
+			session.RestartAfter(3600);
+			session.Run("click BTFloorController._btnPvp", "wait 0.1");
+			Assert.Equal(league + 1, PvpC._leagueVer);
+			Assert.Equal(0, PvpC._loseNum);
+			Assert.True(PvpC._pvpMenu._pvpMain._btnMatch.interactable);
+			BTLambdaAPI.Instance.CallStartGetMail();
+			HostSession.Frame();
+			BTMail mail = Assert.Single(BTGameController.Instance.m_mailC._mails, m => m._typeMsg == 1);
+			Assert.Equal(league, mail._lver);
+			Assert.Equal(TOKEN.DIAMOND, mail._tokenReward0);
+			Assert.True(mail._valReward0 > 0);
+		}
+	}
+}
