@@ -32,7 +32,8 @@ public static partial class Program
 		// Popups (PopupManager.Show, one per POPUP value): an Image, PanelParam and the IPopup.
 		{ "UI/Popup/Minion Detail", Popup(typeof(PopupMinionDetail)).Part("_minionBasic", typeof(PanelMinionBasic), "_owerPanel")
 			.Child("Close", typeof(PanelCloseForMinionDetail)) },
-		{ "UI/Popup/Relic Detail", Popup(typeof(PopupRelicDetail)).Child("Close", typeof(PanelCloseForRelicDetail)) },
+		{ "UI/Popup/Relic Detail", Popup(typeof(PopupRelicDetail)).Child("Close", typeof(PanelCloseForRelicDetail))
+			.ButtonWith("_relicDetail", typeof(PanelRelicDetail), "_btnUpgrade", "_btnUpgradeRelic", typeof(ButtonRelic)) },
 		{ "UI/Popup/Rebirth", Popup(typeof(PopupRebirth)) },
 		{ "UI/Popup/Magic Unlock", Popup(typeof(PopupMagicUnlock)) },
 		{ "UI/Popup/Magic Select", Popup(typeof(PopupMagicSelect)) },
@@ -123,7 +124,8 @@ public static partial class Program
 		{ "magics/magic_5", new P(typeof(MagicFireballs)) },
 		{ "magics/magic_6", new P(typeof(MagicShieldMagic)) },
 		{ "magics/magic_7", new P(typeof(MagicTeleport)) },
-		{ "magics/magic_8", new P(typeof(MagicMorph)) },
+		// The morph's bolt animation and how long the enemy stays a sheep (counted from the cast).
+		{ "magics/magic_8", new P(typeof(MagicMorph)).Set("m_timeMorphAnimation", 0.5f).Set("m_timeMorphing", 10f) },
 
 		// Projectiles skill_{n}: the minions' and towers' RangeIndex (sheets), and the indices the code names.
 		{ "skill/skill_0", new P(typeof(BTArrow)) },
@@ -280,6 +282,18 @@ public static partial class Program
 		public P Child(string name, params Type[] types)
 		{
 			_steps.Add(go => Engine.BuildChild(go, name, types));
+			return this;
+		}
+
+		// A child `child` (a `type`) whose Button field `button` and field `field` (a `part`) hold one object.
+		public P ButtonWith(string child, Type type, string button, string field, Type part)
+		{
+			_steps.Add(go =>
+			{
+				GameObject holder = Engine.BuildChild(go, child, type);
+				GameObject both = Engine.BuildChild(holder, field, typeof(Button), part);
+				Engine.SetField(holder.GetComponent(type), button, both.GetComponent<Button>());
+			});
 			return this;
 		}
 

@@ -61,7 +61,8 @@ public class QuestTests
 			Assert.Equal(9, QuestPay(session, "wait 0.2"));
 
 			// Back, the exit prompt saves, the game ends; closed for an hour, on the next start the automated quest
-			// pays 60% of its 720 cycles, reported.
+			// pays 60% of its 720 cycles (719 when the game's clock, set to the server's whole seconds, lost one),
+			// reported.
 			session.Run("key escape");
 			gold = Gold();
 			Assert.False(Program.Execute("click PopupExit.BtnExit", System.IO.TextWriter.Null));
@@ -69,7 +70,7 @@ public class QuestTests
 			long offline = Gold() - gold;
 			PopupReportGold report = UnityEngine.Object.FindObjectOfType<PopupReportGold>();
 			Assert.NotNull(report);
-			Assert.Equal(720 * 9 * 6 / 10, offline);
+			Assert.InRange(offline, 719 * 9 * 6 / 10, 720 * 9 * 6 / 10);
 			Assert.Equal("3.88A", report._tGold.text);
 			Assert.True(BTGameController.Instance.m_questC.GetQuestData(0)._isAuto);
 		}
