@@ -69,7 +69,7 @@ public static partial class Program
 		{ "UI/Fx/FxPurchaseAfter", Popup(typeof(PopupFxPurchase)) },
 		{ "UI/Fx/FxRevMinion", Popup(typeof(PopupFxRevMinion)) },
 		{ "UI/Fx/FxRevRelic", Popup(typeof(PopupFxRevRelic)) },
-		{ "UI/Popup/Option Coupon", Popup(typeof(PopupOptionCoupon)) },
+		{ "UI/Popup/Option Coupon", Popup(typeof(PopupOptionCoupon)).Keypad(typeof(BTCouponButton)) },
 		{ "UI/Popup/Notice Ad", Popup(typeof(PopupNoAds)) },
 		{ "UI/Fx/FxMagic", Popup(typeof(PopupFxMagic)) },
 		{ "UI/Popup/Result Lose Pvp", Popup(typeof(PopupPvp)) },

@@ -108,16 +108,16 @@ public class ServerClientTests
 			HostSession.Frame();
 			PopupOptionCoupon popup = UnityEngine.Object.FindObjectOfType<PopupOptionCoupon>();
 			Func<TOKEN, long> tokens = t => BTLocalUser.Instance.GetToken(t).GetLongForSecure();
-			// The keypad appends to the coupon buffer; the confirm button sends 8 characters.
+			// The keypad's keys append to the coupon buffer; the confirm button sends 8 characters.
 			Action<string> use = code =>
 			{
-				foreach (char c in code) BTGameController.Instance.m_couponC.AppendChar(c);
+				foreach (char c in code) session.Run("click PopupOptionCoupon.Key_" + c);
 				popup._btnConfirm.onClick.Invoke();
 				HostSession.Frame();
 			};
 
 			long dia = tokens(TOKEN.DIAMOND);
-			foreach (char c in "WELCOME1") BTGameController.Instance.m_couponC.AppendChar(c);
+			foreach (char c in "WELCOME1") session.Run("click PopupOptionCoupon.Key_" + c);
 			popup._btnConfirm.onClick.Invoke();
 			Assert.Equal(dia, tokens(TOKEN.DIAMOND));
 			HostSession.Frame();
@@ -134,7 +134,7 @@ public class ServerClientTests
 			// Used already by this player (the server's error 2), and a code the server doesn't hold (error 0).
 			use("WELCOME1");
 			Assert.Equal(HostSession.Text("uiAlreadyUsedCoupon"), popup._tWarnning.text);
-			BTGameController.Instance.m_couponC.Reset();
+			session.Run("click PopupOptionCoupon.KeyReset");
 			use("NOPE1234");
 			Assert.Equal(HostSession.Text("uiCouponError0"), popup._tWarnning.text);
 			Assert.Equal(dia + 100, tokens(TOKEN.DIAMOND));
