@@ -12,14 +12,6 @@ public class BoxAndAttendanceTests
 {
 	static long Token(TOKEN t) { return BTLocalUser.Instance.GetToken(t).GetLongForSecure(); }
 
-	// A touch on the screen point the main camera shows the map point at.
-	static string Tap(Vector3 point)
-	{
-		Camera camera = Camera.main;
-		Vector3 d = (point - camera.transform.position) * (Screen.height / (2f * camera.orthographicSize));
-		return string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", Screen.width / 2f + d.x, Screen.height / 2f + d.y);
-	}
-
 	[Fact]
 	public void ATappedBoxPaysGoldOrDiamondsOnce()
 	{
@@ -31,7 +23,7 @@ public class BoxAndAttendanceTests
 				session.Run("call BTGameController.Test_SkipStage 1", "wait 3");
 				BTBox box = UnityEngine.Object.FindObjectOfType<BTBox>();
 				if (box == null || box._type == BoxController.BoxType.ADS) continue;
-				string tap = Tap(box.transform.position + new Vector3(0, 40, 0));
+				string tap = HostSession.Tap(box.transform.position + new Vector3(0, 40, 0));
 				long gold = Token(TOKEN.GOLD), dia = Token(TOKEN.DIAMOND);
 				if (box._type == BoxController.BoxType.GOLD)
 				{

@@ -179,8 +179,11 @@ public class DungeonTests
 			Assert.Equal(1, Tokens(TOKEN.DUNGEON_TICKET));
 			Assert.Equal(0, DungeonC.GetDungeonProgress(1));
 
-			// Eight hours later the search is free again; the dungeons stay open for their day, then close.
+			// Eight hours later the search is free again; the dungeons stay open for their day, then close. (A timer that
+			// ran out while the game was closed ends on the start's next second: the server's whole-second clock may set
+			// the game's back by up to one.)
 			session.RestartAfter(8 * 3600);
+			session.Run("wait 1");
 			OpenTab(session);
 			Assert.False(DungeonC.GetIsSearchDungeon());
 			long dia = Tokens(TOKEN.DIAMOND);
@@ -188,6 +191,7 @@ public class DungeonTests
 			Assert.Equal(dia, Tokens(TOKEN.DIAMOND));
 			Assert.True(DungeonC.IsOpenDungeon(100) && DungeonC.IsOpenDungeon(101) && DungeonC.IsOpenDungeon(102));
 			session.RestartAfter(16 * 3600 + 60);
+			session.Run("wait 1");
 			OpenTab(session);
 			Assert.False(DungeonC.IsOpenDungeon(100) || DungeonC.IsOpenDungeon(101));
 			Assert.True(DungeonC.IsOpenDungeon(102));

@@ -13,11 +13,24 @@ public class PvpTests
 
 	static BTPVPController PvpC { get { return BTGameController.Instance.m_pvpC; } }
 
-	// The league entered through the PvP button (its first tutorial read) and an opponent matched.
-	static void EnterAndMatch(HostSession session)
+	// The league entered through the PvP button (its first tutorial read). A league runs a week by the date (this
+	// clock starts at the real one) and is closed its last hour (the lobby's close time stays 0): at a test's first
+	// entry, one that closes within two hours is waited out.
+	static void Enter(HostSession session, bool first)
 	{
 		session.Run("click BTFloorController._btnPvp", "wait 0.1");
 		HostSession.ReadTutorial();
+		if (first && PvpC._secCloseLeague <= 7200)
+		{
+			session.RestartAfter(PvpC._secCloseLeague + 3660);
+			Enter(session, false);
+		}
+	}
+
+	// Entered and an opponent matched.
+	static void EnterAndMatch(HostSession session, bool first = false)
+	{
+		Enter(session, first);
 		session.Run("click BTPvpMain._btnMatch", "wait 0.1");
 	}
 
@@ -38,8 +51,7 @@ public class PvpTests
 			DungeonTests.ReinforceDeck(50);
 
 			// Entered: the league's main view with the player's name, no rating yet and five tickets.
-			session.Run("click BTFloorController._btnPvp", "wait 0.1");
-			HostSession.ReadTutorial();
+			Enter(session, true);
 			Assert.Contains("m_goLeague: " + HostSession.Text("uiLeagueTitle"), session.Run("screen"));
 			Assert.Equal("Champion", PvpC._pvpMenu._pvpMain._tName.text);
 			Assert.Equal("0", PvpC._pvpMenu._pvpMain._tRating.text);
@@ -64,9 +76,13 @@ public class PvpTests
 			Assert.False(PvpC._loadingPvp.gameObject.activeSelf);
 			Assert.Equal(TYPE_INGAME.PVP, BTGameController.Instance.GetTypeIngame());
 			Assert.True(PvpC._pvpMenu._pvpIngame.gameObject.activeSelf);
-			session.Run("wait 10");
-			BTMinion[] foes = UnityEngine.Object.FindObjectsOfType<BTMinion>().Where(m => m.GetAllyIndex() == Defs.BTALLY_TYPE.ENEMY).ToArray();
-			Assert.Contains(foes, m => enemyMinions.Contains(m.GetIndex()));
+			bool fielded = false;	// watched for 10 s: the deck's minions die as they come, so none may be left at its end
+			for (int i = 0; i < 100; i++)
+			{
+				session.Run("wait 0.1");
+				fielded |= UnityEngine.Object.FindObjectsOfType<BTMinion>().Any(m => m.GetAllyIndex() == Defs.BTALLY_TYPE.ENEMY && enemyMinions.Contains(m.GetIndex()));
+			}
+			Assert.True(fielded);
 			Assert.True(PvpC._pvpEnemyMagicButtons[0].gameObject.activeSelf);
 
 			// Won: the server's rating, 10 diamonds and 15 honor, the result popup.
@@ -110,7 +126,7 @@ public class PvpTests
 		{
 			session.Register("Leaver");
 			DungeonTests.ReinforceDeck(50);
-			EnterAndMatch(session);
+			EnterAndMatch(session, true);
 			session.Run("click PopupPvpMatch._btnStartPvp", "wait 2");
 			for (int i = 0; i < 150 && PopupManager.Instance.FindShowedPopup(POPUP.WIN_PVP) == null; i++) session.Run("wait 1");
 			int rating = PvpC._rating;
@@ -165,7 +181,7 @@ public class PvpTests
 		{
 			// A fight of this league puts the player on the first ground.
 			session.Register("Veteran");
-			EnterAndMatch(session);
+			EnterAndMatch(session, true);
 			StartAndLeave(session);
 			Assert.Equal(1, PvpC._ground);
 			int league = PvpC._leagueVer;

@@ -32,14 +32,6 @@ public class ShopTests
 
 	static string TopCommonText() { return Top<PopupCommon>()._desc.text; }
 
-	// A touch on the screen point the main camera shows the map point at.
-	static string Tap(Vector3 point)
-	{
-		Camera camera = Camera.main;
-		Vector3 d = (point - camera.transform.position) * (Screen.height / (2f * camera.orthographicSize));
-		return string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", Screen.width / 2f + d.x, Screen.height / 2f + d.y);
-	}
-
 	[Fact]
 	public void DiamondOffersAreConfirmedThenPaidForAndTheirBoostAndRisingPriceOutliveARestart()
 	{
@@ -116,7 +108,7 @@ public class ShopTests
 			}
 			Assert.Equal(BoxController.BoxType.ADS, box._type);
 			long dia = Tokens(TOKEN.DIAMOND);
-			session.Run(Tap(box.transform.position + new Vector3(0, 40, 0)), "wait 0.1");
+			session.Run(HostSession.Tap(box.transform.position + new Vector3(0, 40, 0)), "wait 0.1");
 			Assert.Equal(HostSession.Text("uiPopup" + (int)POPUP_COMMON.AD_SHOW_NOW), TopCommonText());
 			Press(Top<PopupCommon>()._btnConfirm);
 			Assert.NotNull(PopupManager.Instance.FindShowedPopup(POPUP.NO_AD));
