@@ -10,8 +10,6 @@ using Xunit;
 [Collection("Engine")]
 public class BoxAndAttendanceTests
 {
-	static long Token(TOKEN t) { return BTLocalUser.Instance.GetToken(t).GetLongForSecure(); }
-
 	[Fact]
 	public void ATappedBoxPaysGoldOrDiamondsOnce()
 	{
@@ -24,30 +22,30 @@ public class BoxAndAttendanceTests
 				BTBox box = UnityEngine.Object.FindObjectOfType<BTBox>();
 				if (box == null || box._type == BoxController.BoxType.ADS) continue;
 				string tap = HostSession.Tap(box.transform.position + new Vector3(0, 40, 0));
-				long gold = Token(TOKEN.GOLD), dia = Token(TOKEN.DIAMOND);
+				long gold = HostSession.Tokens(TOKEN.GOLD), dia = HostSession.Tokens(TOKEN.DIAMOND);
 				if (box._type == BoxController.BoxType.GOLD)
 				{
 					// The coins fly for 2 s, then 15 s of 10 gold (no quest open) land; the battle's kills pay 10 each
 					// meanwhile.
 					sawGold = true;
 					session.Run(tap, "wait 1.9");
-					Assert.InRange(Token(TOKEN.GOLD) - gold, 0, 140);
-					gold = Token(TOKEN.GOLD);
+					Assert.InRange(HostSession.Tokens(TOKEN.GOLD) - gold, 0, 140);
+					gold = HostSession.Tokens(TOKEN.GOLD);
 					session.Run("wait 0.2");
-					Assert.InRange(Token(TOKEN.GOLD) - gold, 150, 160);
+					Assert.InRange(HostSession.Tokens(TOKEN.GOLD) - gold, 150, 160);
 				}
 				else
 				{
 					sawDia = true;
 					session.Run(tap, "wait 2");
-					Assert.InRange(Token(TOKEN.DIAMOND) - dia, 1, 4);
+					Assert.InRange(HostSession.Tokens(TOKEN.DIAMOND) - dia, 1, 4);
 				}
 				// The same box again: nothing more.
-				gold = Token(TOKEN.GOLD);
-				dia = Token(TOKEN.DIAMOND);
+				gold = HostSession.Tokens(TOKEN.GOLD);
+				dia = HostSession.Tokens(TOKEN.DIAMOND);
 				session.Run(tap, "wait 2.1");
-				Assert.InRange(Token(TOKEN.GOLD) - gold, 0, 140);
-				Assert.Equal(dia, Token(TOKEN.DIAMOND));
+				Assert.InRange(HostSession.Tokens(TOKEN.GOLD) - gold, 0, 140);
+				Assert.Equal(dia, HostSession.Tokens(TOKEN.DIAMOND));
 			}
 			Assert.True(sawGold && sawDia);
 		}
@@ -66,20 +64,20 @@ public class BoxAndAttendanceTests
 			Assert.True(button.activeSelf);
 
 			// Its diamonds land with their effect, whose popup closes itself.
-			long dia = Token(TOKEN.DIAMOND);
+			long dia = HostSession.Tokens(TOKEN.DIAMOND);
 			session.Run("click AttendReward", "wait 0.1");
 			Assert.False(button.activeSelf);
 			string shown = UnityEngine.Object.FindObjectOfType<PopupFxDailyReward>()._desc.text;
-			Assert.Equal(dia, Token(TOKEN.DIAMOND));
+			Assert.Equal(dia, HostSession.Tokens(TOKEN.DIAMOND));
 			session.Run("wait 2.5");
-			long paid = Token(TOKEN.DIAMOND) - dia;
+			long paid = HostSession.Tokens(TOKEN.DIAMOND) - dia;
 			Assert.Contains(paid, new long[] { 100, 130, 150, 170, 200 });
 			Assert.Equal(string.Format(HostSession.Text("uiDailyRewardDesc"), paid), shown);
 			Assert.Null(UnityEngine.Object.FindObjectOfType<PopupFxDailyReward>());
 
 			// The next one is 4 h away, across starts: not after a minute closed, but after 4 h.
 			session.RestartAfter(60);
-			Assert.Equal(dia + paid, Token(TOKEN.DIAMOND));
+			Assert.Equal(dia + paid, HostSession.Tokens(TOKEN.DIAMOND));
 			session.Run("wait 20");
 			Assert.False(BTGameController.Instance.m_boxC._attendRewardGO.activeSelf);
 			session.RestartAfter(4 * 3600);

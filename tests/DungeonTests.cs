@@ -7,8 +7,6 @@ using Xunit;
 [Collection("Engine")]
 public class DungeonTests
 {
-	static long Tokens(TOKEN t) { return BTLocalUser.Instance.GetToken(t).GetLongForSecure(); }
-
 	static BTDungeonController DungeonC { get { return BTGameController.Instance.m_dungeonC; } }
 
 	static double Now { get { return Formula.GetUnixTimeStampUTC(); } }
@@ -70,8 +68,8 @@ public class DungeonTests
 			Assert.Contains("Dungeon Detail: " + HostSession.Text("m85") + " 0 (" + HostSession.Text("uiDifficulty0") + ") | +5 |", session.Run("screen"));
 			Assert.Equal("10", detail._tReward.text);
 			Assert.True(detail._btnEnter.interactable);
-			long material = Tokens(TOKEN.MATERIAL_1);
-			Assert.Equal(1, Tokens(TOKEN.DUNGEON_TICKET));
+			long material = HostSession.Tokens(TOKEN.MATERIAL_1);
+			Assert.Equal(1, HostSession.Tokens(TOKEN.DUNGEON_TICKET));
 
 			// Entered: the loading panel, then the boss's map with the boss as the enemy's hero and its minions.
 			session.Run("click PopupDungeonDetail._btnEnter", "wait 0.5");
@@ -90,8 +88,8 @@ public class DungeonTests
 			var win = PopupManager.Instance.FindShowedPopup(POPUP.WIN_DUNGEON).GetComponent<PopupWinDungeon>();
 			Assert.Equal("10", win._txtDugeonReward.text);
 			Assert.Equal(HostSession.Text("token_" + (int)TOKEN.MATERIAL_1), win._txtDugeonRewardName.text);
-			Assert.Equal(material + 10, Tokens(TOKEN.MATERIAL_1));
-			Assert.Equal(0, Tokens(TOKEN.DUNGEON_TICKET));
+			Assert.Equal(material + 10, HostSession.Tokens(TOKEN.MATERIAL_1));
+			Assert.Equal(0, HostSession.Tokens(TOKEN.DUNGEON_TICKET));
 			Assert.InRange(DungeonC.GetTicketEndTime() - Now, 590, 600);
 			Assert.Equal(1, DungeonC.GetDungeonProgress(1));
 			session.Run("wait 1");
@@ -108,10 +106,10 @@ public class DungeonTests
 			// (a start credits one ticket for every full 600 s past the refill's saved end time).
 			session.RestartAfter(1200);
 			Assert.Equal(1, DungeonC.GetDungeonProgress(1));
-			Assert.Equal(material + 10, Tokens(TOKEN.MATERIAL_1));
+			Assert.Equal(material + 10, HostSession.Tokens(TOKEN.MATERIAL_1));
 			Assert.True(DungeonC.IsOpenDungeon(101));
 			Assert.True(DungeonC.GetIsSearchDungeon());
-			Assert.Equal(1, Tokens(TOKEN.DUNGEON_TICKET));
+			Assert.Equal(1, HostSession.Tokens(TOKEN.DUNGEON_TICKET));
 		}
 	}
 
@@ -137,7 +135,7 @@ public class DungeonTests
 				Assert.Equal(slot < 104, DungeonC.IsOpenDungeon(slot));
 				Assert.Equal(slot < 104, PopupManager.Instance.FindShowedPopup(POPUP.COMMON_DIAMOND) == null);
 			}
-			Assert.Equal(50, Tokens(TOKEN.DIAMOND));
+			Assert.Equal(50, HostSession.Tokens(TOKEN.DIAMOND));
 			session.Run("wait 0.3", "key escape");
 
 			// The only ticket spent on a won fight, the next entry offers to fill the tickets for 20 diamonds each.
@@ -145,14 +143,14 @@ public class DungeonTests
 			session.Run("click PopupDungeonDetail._btnEnter", "wait 2");
 			Fight(session);
 			Assert.NotNull(PopupManager.Instance.FindShowedPopup(POPUP.WIN_DUNGEON));
-			Assert.Equal(0, Tokens(TOKEN.DUNGEON_TICKET));
+			Assert.Equal(0, HostSession.Tokens(TOKEN.DUNGEON_TICKET));
 			session.Run("wait 1");
 			Detail(session, 0, 1);
 			session.Run("click PopupDungeonDetail._btnEnter");
 			Assert.Equal("20", UnityEngine.Object.FindObjectOfType<PopupCommonDia>()._tCost.text);
 			session.Run("click PopupCommonDia._btnConfirm", "wait 0.1");
-			Assert.Equal(1, Tokens(TOKEN.DUNGEON_TICKET));
-			Assert.Equal(30, Tokens(TOKEN.DIAMOND));
+			Assert.Equal(1, HostSession.Tokens(TOKEN.DUNGEON_TICKET));
+			Assert.Equal(30, HostSession.Tokens(TOKEN.DIAMOND));
 			Assert.False(DungeonC._loading.gameObject.activeSelf);
 			session.Run("click PopupDungeonDetail._btnEnter", "wait 2");
 			Assert.Equal(TYPE_INGAME.DUNGEON, BTGameController.Instance.GetTypeIngame());
@@ -176,7 +174,7 @@ public class DungeonTests
 			session.Run("wait 1.5");
 			Assert.NotNull(PopupManager.Instance.FindShowedPopup(POPUP.DEFEATED));
 			Assert.Equal(TYPE_INGAME.STAGE, BTGameController.Instance.GetTypeIngame());
-			Assert.Equal(1, Tokens(TOKEN.DUNGEON_TICKET));
+			Assert.Equal(1, HostSession.Tokens(TOKEN.DUNGEON_TICKET));
 			Assert.Equal(0, DungeonC.GetDungeonProgress(1));
 
 			// Eight hours later the search is free again; the dungeons stay open for their day, then close. (A timer that
@@ -186,9 +184,9 @@ public class DungeonTests
 			session.Run("wait 1");
 			OpenTab(session);
 			Assert.False(DungeonC.GetIsSearchDungeon());
-			long dia = Tokens(TOKEN.DIAMOND);
+			long dia = HostSession.Tokens(TOKEN.DIAMOND);
 			session.Run("click MenuDungeon._btnSearch", "wait 0.1");
-			Assert.Equal(dia, Tokens(TOKEN.DIAMOND));
+			Assert.Equal(dia, HostSession.Tokens(TOKEN.DIAMOND));
 			Assert.True(DungeonC.IsOpenDungeon(100) && DungeonC.IsOpenDungeon(101) && DungeonC.IsOpenDungeon(102));
 			session.RestartAfter(16 * 3600 + 60);
 			session.Run("wait 1");

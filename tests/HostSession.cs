@@ -64,6 +64,12 @@ public sealed class HostSession : IDisposable
 		Run("wait 3");
 		Assert.Equal(name, BTLocalUser.Instance.GetUserName());
 		ReadTutorial();
+		ConfirmRewards();
+	}
+
+	// The tutorials' diamond popups confirmed.
+	public static void ConfirmRewards()
+	{
 		GameObject popup;
 		while ((popup = PopupManager.Instance.FindShowedPopup(POPUP.COMMON_STRICT)) != null)
 		{
@@ -71,6 +77,8 @@ public sealed class HostSession : IDisposable
 			Frame();
 		}
 	}
+
+	public static long Tokens(TOKEN t) { return BTLocalUser.Instance.GetToken(t).GetLongForSecure(); }
 
 	// The open tutorial, if any, read to its last page and confirmed.
 	public static void ReadTutorial()

@@ -11,8 +11,6 @@ public class MagicTests
 {
 	static BTMagicController MagicC { get { return BTGameController.Instance.m_magicC; } }
 
-	static long Tokens(TOKEN t) { return BTLocalUser.Instance.GetToken(t).GetLongForSecure(); }
-
 	// Our minions of the sheet's index on the field (the prefab minions/minion_{index}).
 	static int Minions(int index, Defs.BTALLY_TYPE ally)
 	{
@@ -27,18 +25,7 @@ public class MagicTests
 		BTLocalUser.Instance.AddToken(TOKEN.DIAMOND, new BTDouble(1000));
 		session.Run("click TabStart.toggleMagic", "wait 0.1");
 		HostSession.ReadTutorial();
-		ConfirmRewards();
-	}
-
-	// The tutorials' diamond popups confirmed.
-	internal static void ConfirmRewards()
-	{
-		GameObject popup;
-		while ((popup = PopupManager.Instance.FindShowedPopup(POPUP.COMMON_STRICT)) != null)
-		{
-			popup.GetComponent<PopupCommon>()._btnConfirm.onClick.Invoke();
-			HostSession.Frame();
-		}
+		HostSession.ConfirmRewards();
 	}
 
 	[Fact]
@@ -49,7 +36,7 @@ public class MagicTests
 			// Before the stage-50 tutorial the tab refuses (popup 36): no panel, no tutorial.
 			session.Run("wait 2");
 			HostSession.ReadTutorial();
-			ConfirmRewards();
+			HostSession.ConfirmRewards();
 			session.Run("click TabStart.toggleMagic", "wait 0.1");
 			Assert.Equal(HostSession.Text("uiPopup36"), PopupManager.Instance.GetLastPopup().GetComponent<PopupCommon>()._desc.text);
 			Assert.Null(Object.FindObjectOfType<TopMenuMagic>());
@@ -58,17 +45,17 @@ public class MagicTests
 
 			OpenMagicTab(session, "Wizard");
 			Assert.True(BTLocalUser.Instance.GetTutorialDone(TUTORIAL_INDEX.FIRST_MAGIC));
-			long diamonds = Tokens(TOKEN.DIAMOND), honor = Tokens(TOKEN.HONOR);
+			long diamonds = HostSession.Tokens(TOKEN.DIAMOND), honor = HostSession.Tokens(TOKEN.HONOR);
 			Assert.Contains("CellMagic: " + HostSession.Text("magic0") + " Lv.1 |", session.Run("screen"));
 
 			// Arrow Rain (magic 1) is unlocked for its 150 diamonds after the confirm popup.
 			session.Run("click CellMagic#2._btnOpen", "wait 0.1", "click PopupCommonDia._btnConfirm", "wait 0.1");
 			Assert.True(MagicC.IsOpened(1));
-			Assert.Equal(diamonds - 150, Tokens(TOKEN.DIAMOND));
+			Assert.Equal(diamonds - 150, HostSession.Tokens(TOKEN.DIAMOND));
 			// The summon (magic 0) goes up a level for 100 honor (CostStart + CostUnit * 0).
 			session.Run("click CellMagic#1._btnUpgrade", "wait 0.1");
 			Assert.Equal(1, MagicC.GetMagicLevel(0));
-			Assert.Equal(honor - 100, Tokens(TOKEN.HONOR));
+			Assert.Equal(honor - 100, HostSession.Tokens(TOKEN.HONOR));
 			string screen = session.Run("screen");
 			Assert.Contains("CellMagic: " + HostSession.Text("magic0") + " Lv.2 |", screen);
 			Assert.Contains("CellMagic: " + HostSession.Text("magic1") + " Lv.1 |", screen);
@@ -76,7 +63,7 @@ public class MagicTests
 			// The second slot is bought for 500 diamonds; Arrow Rain is chosen for it and the game saves.
 			session.Run("click TopMenuMagic._btnUnlock[1]", "wait 0.1", "click PopupMagicUnlock._btnMagicSlot", "wait 0.1");
 			Assert.Equal(1, MagicC.GetUnlocakMagicIndex());
-			Assert.Equal(diamonds - 650, Tokens(TOKEN.DIAMOND));
+			Assert.Equal(diamonds - 650, HostSession.Tokens(TOKEN.DIAMOND));
 			session.Run("click TopMenuMagic._btnSelect[1]", "wait 0.1", "click MagicButtonSelectable#2._btnMagic",
 				"click PopupMagicSelect._btnSelectMagic", "wait 0.1");
 			Assert.Equal(1, MagicC.GetMagicData(1)._deckNum);
@@ -99,7 +86,7 @@ public class MagicTests
 			// Clearing slot 1 costs 10 diamonds; its button goes.
 			session.Run("click TopMenuMagic._btnRelease[1]", "wait 0.1", "click PopupMagicRelease._btnReleaseMagic", "wait 0.1");
 			Assert.False(MagicC.IsOnDeck(1));
-			Assert.Equal(diamonds - 660, Tokens(TOKEN.DIAMOND));
+			Assert.Equal(diamonds - 660, HostSession.Tokens(TOKEN.DIAMOND));
 			Assert.Equal(new[] { 0 }, Object.FindObjectsOfType<BtnMagic>().Select(b => b.GetIndex()).ToArray());
 
 			// A new start holds what the select popup saved: the unlock, the level, the bought slot.

@@ -42,17 +42,16 @@ public class MailTests
 			session.Run("key Escape", "wait 0.4");
 			Assert.Null(PopupManager.Instance.FindShowedPopup(POPUP.MAIL_DEAIL));
 
-			Func<TOKEN, long> tokens = t => BTLocalUser.Instance.GetToken(t).GetLongForSecure();
-			long dia = tokens(TOKEN.DIAMOND), medals = tokens(TOKEN.MEDAL);
+			long dia = HostSession.Tokens(TOKEN.DIAMOND), medals = HostSession.Tokens(TOKEN.MEDAL);
 			session.Run("click CellMail._btnGet", "wait 0.1");
-			Assert.Equal(dia + 100, tokens(TOKEN.DIAMOND));
-			Assert.Equal(medals + 1000, tokens(TOKEN.MEDAL));
+			Assert.Equal(dia + 100, HostSession.Tokens(TOKEN.DIAMOND));
+			Assert.Equal(medals + 1000, HostSession.Tokens(TOKEN.MEDAL));
 			Assert.False(cell._btnGet.interactable);
 			Assert.Equal(Color.clear, badge.color);
 
 			// Kept across a restart; the box is empty then.
 			session.Restart();
-			Assert.Equal(dia + 100, tokens(TOKEN.DIAMOND));
+			Assert.Equal(dia + 100, HostSession.Tokens(TOKEN.DIAMOND));
 			session.Run("click IngameMail", "wait 0.1");
 			Assert.True(UnityEngine.Object.FindObjectOfType<PopupMailBox>()._tNoneMail.gameObject.activeSelf);
 			Assert.Empty(UnityEngine.Object.FindObjectsOfType<CellMail>());

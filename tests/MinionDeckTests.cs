@@ -12,8 +12,6 @@ public class MinionDeckTests
 {
 	static BTDeckController DeckC { get { return BTGameController.Instance.m_myDeckC; } }
 
-	static long Tokens(TOKEN t) { return BTLocalUser.Instance.GetToken(t).GetLongForSecure(); }
-
 	static BTMinionData[] Minions(int index)
 	{
 		return DeckC.GetAllItemList().Cast<BTMinionData>().Where(m => m._index == index).ToArray();
@@ -51,7 +49,7 @@ public class MinionDeckTests
 		BTLocalUser.Instance.AddToken(TOKEN.GOLD, new BTDouble(100000));
 		session.Run("click TabStart.toggleMinion", "wait 0.1");
 		HostSession.ReadTutorial();
-		MagicTests.ConfirmRewards();
+		HostSession.ConfirmRewards();
 	}
 
 	[Fact]
@@ -65,18 +63,18 @@ public class MinionDeckTests
 			Assert.Equal(0, DeckC.GetCountOnInven());
 
 			// A tap on the zombie's level-up button: level 1 for the rank's gold cost.
-			long gold = Tokens(TOKEN.GOLD);
+			long gold = HostSession.Tokens(TOKEN.GOLD);
 			TapLevelUp(7);
 			Assert.Equal(1, Minions(7)[0]._level);
-			Assert.Equal(gold - BTDataManager.Instance.GetCostLevupMinion(0, 0).GetLongForSecure(), Tokens(TOKEN.GOLD));
+			Assert.Equal(gold - BTDataManager.Instance.GetCostLevupMinion(0, 0).GetLongForSecure(), HostSession.Tokens(TOKEN.GOLD));
 			Assert.Contains("CellMinion: " + HostSession.Text("m7") + " Lv.1 |", session.Run("screen"));
 
 			// The shop offers the zombie's materials (3 and 11); each costs the rank's medals and, the deck being
 			// full, goes to the barracks.
-			long medals = Tokens(TOKEN.MEDAL);
+			long medals = HostSession.Tokens(TOKEN.MEDAL);
 			Offer(false, 3, 11);
 			session.Run("click TopMenuMinion._btnBuyMain", "wait 0.1", "click CellMinion#1._btnBuy", "click CellMinion#1._btnBuy");
-			Assert.Equal(medals - 2 * Defs.COST_MINION[0], Tokens(TOKEN.MEDAL));
+			Assert.Equal(medals - 2 * Defs.COST_MINION[0], HostSession.Tokens(TOKEN.MEDAL));
 			Assert.False(Minions(3)[0]._isOnDeck);
 			Assert.False(Minions(11)[0]._isOnDeck);
 			Assert.Empty(DeckC.GetShopList());
@@ -96,11 +94,11 @@ public class MinionDeckTests
 
 			// The wraith reinforced by 10 for medals; closing the popup saves.
 			Detail(session, 15);
-			medals = Tokens(TOKEN.MEDAL);
+			medals = HostSession.Tokens(TOKEN.MEDAL);
 			session.Run("click PanelMinionDetail._btnShowInforce", "click PanelMinionDetail._btnInforce10", "wait 0.1");
 			HostSession.ReadTutorial();
 			Assert.Equal(10, wraith._reinforce.GetValue());
-			Assert.Equal(medals - BTDataManager.Instance.GetCostReinforce_from_to(0, 10).GetLongForSecure(), Tokens(TOKEN.MEDAL));
+			Assert.Equal(medals - BTDataManager.Instance.GetCostReinforce_from_to(0, 10).GetLongForSecure(), HostSession.Tokens(TOKEN.MEDAL));
 			Assert.Equal(10, BTLocalUser.Instance.GetArchievement_totalReinforce());
 			session.Run("click PanelCloseForMinionDetail._btnExit", "wait 0.1");
 			Assert.False(PopupManager.Instance.IsPopup());
@@ -114,25 +112,25 @@ public class MinionDeckTests
 			TapLevelUp(15);
 			Assert.Equal(1, wraith._level);
 			Detail(session, 15);
-			medals = Tokens(TOKEN.MEDAL);
-			long diamonds = Tokens(TOKEN.DIAMOND);
+			medals = HostSession.Tokens(TOKEN.MEDAL);
+			long diamonds = HostSession.Tokens(TOKEN.DIAMOND);
 			session.Run("click PanelMinionDetail._btnWithDrawMedal", "wait 0.1", "click PopupWithdrawMinion._btnSell", "wait 0.1");
 			Assert.Equal(0, wraith._reinforce.GetValue());
-			Assert.Equal(medals + BTDataManager.Instance.GetCostReinforce_from_to(0, 10).GetLongForSecure(), Tokens(TOKEN.MEDAL));
-			Assert.Equal(diamonds - 100, Tokens(TOKEN.DIAMOND));
+			Assert.Equal(medals + BTDataManager.Instance.GetCostReinforce_from_to(0, 10).GetLongForSecure(), HostSession.Tokens(TOKEN.MEDAL));
+			Assert.Equal(diamonds - 100, HostSession.Tokens(TOKEN.DIAMOND));
 			session.Run("click PanelMinionDetail._btnMove", "wait 0.1");
 			Assert.False(wraith._isOnDeck);
 			Assert.Equal(0, wraith._level);
 			Assert.Equal(4, DeckC.GetCountOnDeck());
 
 			// Sold from the barracks (its frame opens the detail): the rank's price comes back.
-			medals = Tokens(TOKEN.MEDAL);
+			medals = HostSession.Tokens(TOKEN.MEDAL);
 			session.Run("click TopMenuMinion._btnInvenMain", "wait 0.1");
 			CellPartMinionInven part = UnityEngine.Object.FindObjectsOfType<CellPartMinionInven>().Single(p => p._item != null && p._item._index == 15);
 			part.GetComponentInChildren<FrameMinion>()._btn.onClick.Invoke();
 			session.Run("wait 0.1", "click PanelMinionDetail._btnSell", "wait 0.1", "click PopupSellMinion._btnSell", "wait 0.1");
 			Assert.Empty(Minions(15));
-			Assert.Equal(medals + Defs.COST_MINION[wraith._rank], Tokens(TOKEN.MEDAL));
+			Assert.Equal(medals + Defs.COST_MINION[wraith._rank], HostSession.Tokens(TOKEN.MEDAL));
 			Assert.Null(PopupManager.Instance.FindShowedPopup(POPUP.MINION_DETAIL));
 		}
 	}
@@ -147,22 +145,22 @@ public class MinionDeckTests
 
 			// The refresh without a ticket costs diamonds by the refill time left (100 for a whole hour) and draws
 			// five new offers.
-			long diamonds = Tokens(TOKEN.DIAMOND);
+			long diamonds = HostSession.Tokens(TOKEN.DIAMOND);
 			Offer(false, 3);
 			session.Run("click TopMenuMinion._btnRefreshShop", "wait 0.1");
 			Assert.Equal("100", UnityEngine.Object.FindObjectOfType<PopupCommonDia>()._tCost.text);
 			session.Run("click PopupCommonDia._btnConfirm", "wait 0.1");
-			Assert.Equal(diamonds - 100, Tokens(TOKEN.DIAMOND));
+			Assert.Equal(diamonds - 100, HostSession.Tokens(TOKEN.DIAMOND));
 			Assert.True(DeckC.GetShopList().Count >= 5);
 
 			// The diamond offer: 5000 diamonds after the confirm popup.
 			BTLocalUser.Instance.AddToken(TOKEN.DIAMOND, new BTDouble(5000));
-			diamonds = Tokens(TOKEN.DIAMOND);
+			diamonds = HostSession.Tokens(TOKEN.DIAMOND);
 			Offer(true, 40);
 			session.Run("click TopMenuMinion._btnExitShop", "click TopMenuMinion._btnBuyMain", "wait 0.1");
 			session.Run("click CellMinion#1._btnBuyDia", "wait 0.1", "click PopupCommonDia._btnConfirm", "wait 0.1");
 			Assert.Single(Minions(40));
-			Assert.Equal(diamonds - Defs.COST_MINION_DIA, Tokens(TOKEN.DIAMOND));
+			Assert.Equal(diamonds - Defs.COST_MINION_DIA, HostSession.Tokens(TOKEN.DIAMOND));
 
 			// Too few medals: popup 1, nothing bought.
 			Offer(false, 3);
@@ -189,11 +187,11 @@ public class MinionDeckTests
 			session.Run("key escape", "wait 0.1");
 
 			// Five more barracks places for 50 diamonds (the barracks view's slot button); then the purchase goes in.
-			diamonds = Tokens(TOKEN.DIAMOND);
+			diamonds = HostSession.Tokens(TOKEN.DIAMOND);
 			int size = BTLocalUser.Instance.GetSize(SUB_TOKEN.INVEN_MINION);
 			session.Run("click TopMenuMinion._btnInvenShop", "wait 0.1", "click SlotBuyF#1", "wait 0.1", "click PopupSlotBuy._btnBuy", "wait 0.1");
 			Assert.Equal(size + 5, BTLocalUser.Instance.GetSize(SUB_TOKEN.INVEN_MINION));
-			Assert.Equal(diamonds - 50, Tokens(TOKEN.DIAMOND));
+			Assert.Equal(diamonds - 50, HostSession.Tokens(TOKEN.DIAMOND));
 			session.Run("click TopMenuMinion._btnExitInven", "click TopMenuMinion._btnBuyMain", "wait 0.1", "click CellMinion#1._btnBuy");
 			Assert.Single(Minions(11));
 		}

@@ -9,8 +9,6 @@ using Xunit;
 [Collection("Engine")]
 public class PvpTests
 {
-	static long Tokens(TOKEN t) { return BTLocalUser.Instance.GetToken(t).GetLongForSecure(); }
-
 	static BTPVPController PvpC { get { return BTGameController.Instance.m_pvpC; } }
 
 	// The league entered through the PvP button (its first tutorial read). A league runs a week by the date (this
@@ -86,15 +84,15 @@ public class PvpTests
 			Assert.True(PvpC._pvpEnemyMagicButtons[0].gameObject.activeSelf);
 
 			// Won: the server's rating, 10 diamonds and 15 honor, the result popup.
-			long dia = Tokens(TOKEN.DIAMOND), honor = Tokens(TOKEN.HONOR);
+			long dia = HostSession.Tokens(TOKEN.DIAMOND), honor = HostSession.Tokens(TOKEN.HONOR);
 			for (int i = 0; i < 150 && PopupManager.Instance.FindShowedPopup(POPUP.WIN_PVP) == null; i++) session.Run("wait 1");
 			PopupWinPvp win = PopupManager.Instance.FindShowedPopup(POPUP.WIN_PVP).GetComponent<PopupWinPvp>();
 			int rating = PvpC._rating;
 			Assert.InRange(rating, 5, 40);
 			Assert.Equal("+" + rating, win._txtPvpReward.text);
 			Assert.Equal(1, PvpC._ground);
-			Assert.Equal(dia + 10, Tokens(TOKEN.DIAMOND));
-			Assert.Equal(honor + 15, Tokens(TOKEN.HONOR));
+			Assert.Equal(dia + 10, HostSession.Tokens(TOKEN.DIAMOND));
+			Assert.Equal(honor + 15, HostSession.Tokens(TOKEN.HONOR));
 			session.Run("wait 1");
 			Assert.Equal(TYPE_INGAME.STAGE, BTGameController.Instance.GetTypeIngame());
 			Assert.Equal(rating.ToString(), PvpC._pvpMenu._pvpMain._tRating.text);
@@ -135,10 +133,10 @@ public class PvpTests
 			// Another opponent for 3 diamonds; left, the fight is lost: the server takes the match's rating.
 			session.Run("wait 1", "key escape", "click BTPvpMain._btnMatch", "wait 0.1");
 			string first = PvpC.GetLastEnemyName();
-			long dia = Tokens(TOKEN.DIAMOND);
+			long dia = HostSession.Tokens(TOKEN.DIAMOND);
 			session.Run("click PopupPvpMatch._btnChange", "wait 0.1");
 			Assert.NotEqual(first, PvpC.GetLastEnemyName());
-			Assert.Equal(dia - 3, Tokens(TOKEN.DIAMOND));
+			Assert.Equal(dia - 3, HostSession.Tokens(TOKEN.DIAMOND));
 			int loss = PvpC._loaseRating;
 			StartAndLeave(session);
 			Assert.NotNull(PopupManager.Instance.FindShowedPopup(POPUP.DEFEATED_PVP));
@@ -162,12 +160,12 @@ public class PvpTests
 			EnterAndMatch(session);
 			Assert.Equal(1, PvpC._tickets);
 			Assert.InRange(PvpC.GetTicketRemainTime(), 1500, 1800);
-			dia = Tokens(TOKEN.DIAMOND);
+			dia = HostSession.Tokens(TOKEN.DIAMOND);
 			StartAndLeave(session);
 			session.Run("wait 0.3", "key escape", "click BTPvpMain._btnMatch", "wait 0.1", "click PopupPvpMatch._btnStartPvp",
 				"click PopupCommonDia._btnConfirm", "wait 0.1");
 			Assert.Equal(5, PvpC._tickets);
-			Assert.Equal(dia - 150, Tokens(TOKEN.DIAMOND));
+			Assert.Equal(dia - 150, HostSession.Tokens(TOKEN.DIAMOND));
 			session.Run("click PopupPvpMatch._btnStartPvp", "wait 2");
 			Assert.Equal(TYPE_INGAME.PVP, BTGameController.Instance.GetTypeIngame());
 			Assert.Equal(4, PvpC._tickets);

@@ -9,7 +9,7 @@ using Xunit;
 [Collection("Engine")]
 public class QuestTests
 {
-	static long Gold() { return BTLocalUser.Instance.GetToken(TOKEN.GOLD).GetLongForSecure(); }
+	static long Gold() { return HostSession.Tokens(TOKEN.GOLD); }
 
 	// The gold the first quest paid while the commands ran: the floor battle goes on meanwhile, and each kill pays
 	// 10 gold this early (5% of the quests' income a second, at least 10), the quest 8 or 9 a cycle.
@@ -50,9 +50,9 @@ public class QuestTests
 			Assert.Equal("9", herbs.textReward.text);
 
 			// Automated for 50 diamonds through the confirm popup: it starts now and again after every cycle.
-			long dia = BTLocalUser.Instance.GetToken(TOKEN.DIAMOND).GetLongForSecure();
+			long dia = HostSession.Tokens(TOKEN.DIAMOND);
 			session.Run("click TopMenuQuest.m_BtnAutoDia", "click PopupCommonDia._btnConfirm");
-			Assert.Equal(dia - 50, BTLocalUser.Instance.GetToken(TOKEN.DIAMOND).GetLongForSecure());
+			Assert.Equal(dia - 50, HostSession.Tokens(TOKEN.DIAMOND));
 			Assert.Null(UnityEngine.Object.FindObjectOfType<PopupCommonDia>());
 			Assert.Equal(1, questC.GetAutoQuestNextIndex());
 			Assert.Equal(0, QuestPay(session, "wait 4.9"));

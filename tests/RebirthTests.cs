@@ -9,8 +9,6 @@ using Xunit;
 [Collection("Engine")]
 public class RebirthTests
 {
-	static long Token(TOKEN t) { return BTLocalUser.Instance.GetToken(t).GetLongForSecure(); }
-
 	[Fact]
 	public void ARebirthAtStage50PaysMedalsStartsOverAndRaisesTheRebirthLevelAndQuestBuff()
 	{
@@ -30,19 +28,19 @@ public class RebirthTests
 			BTLocalUser.Instance.AddToken(TOKEN.GOLD, new BTDouble(1000));
 			session.Run("click QuestElement#1.btnOpen", "wait 0.1", "click TopMenuQuest.m_BtnCostAuto", "call BTGameController.Test_SkipStage 49", "wait 3");
 			Assert.Equal(1, questC.GetAutoQuestNextIndex());
-			long medals = Token(TOKEN.MEDAL);
+			long medals = HostSession.Tokens(TOKEN.MEDAL);
 			session.Run("call BTFloorController.ClickRebirthButton");
 			PopupRebirth popup = UnityEngine.Object.FindObjectOfType<PopupRebirth>();
 			Assert.Equal("215", popup._tRebirthReward.text);
 
 			// The server's answer comes a frame later: medals paid, quests, gold and floor start over.
 			session.Run("click PopupRebirth._btnRebirth");
-			Assert.Equal(medals, Token(TOKEN.MEDAL));
+			Assert.Equal(medals, HostSession.Tokens(TOKEN.MEDAL));
 			HostSession.Frame();
-			Assert.Equal(medals + 215, Token(TOKEN.MEDAL));
+			Assert.Equal(medals + 215, HostSession.Tokens(TOKEN.MEDAL));
 			Assert.Null(UnityEngine.Object.FindObjectOfType<PopupRebirth>());
 			Assert.Equal(1, BTLocalUser.Instance.GetCurrentFloor());
-			Assert.Equal(10, Token(TOKEN.GOLD));
+			Assert.Equal(10, HostSession.Tokens(TOKEN.GOLD));
 			Assert.Equal(0, questC.GetAutoQuestNextIndex());
 			Assert.False(questC.GetQuestData(0)._isOpened);
 			Assert.Equal(rebirths + 1, BTLocalUser.Instance.GetArchievement_totalRebirth());
@@ -59,7 +57,7 @@ public class RebirthTests
 			// All of it is in the save.
 			session.Restart();
 			Assert.Equal(1, BTLocalUser.Instance.GetCurrentFloor());
-			Assert.Equal(medals + 215, Token(TOKEN.MEDAL));
+			Assert.Equal(medals + 215, HostSession.Tokens(TOKEN.MEDAL));
 			Assert.Equal(1, BTLocalUser.Instance.GetLevel_RebirthStage50());
 			Assert.Equal(rebirths + 1, BTLocalUser.Instance.GetArchievement_totalRebirth());
 		}

@@ -11,8 +11,6 @@ public class RelicTests
 {
 	static BTRelicController RelicC { get { return BTGameController.Instance.m_relicC; } }
 
-	static long Tokens(TOKEN t) { return BTLocalUser.Instance.GetToken(t).GetLongForSecure(); }
-
 	static BTRelicData[] Relics(int index)
 	{
 		return RelicC.GetAllItemList().Cast<BTRelicData>().Where(r => r._index == index).ToArray();
@@ -29,7 +27,7 @@ public class RelicTests
 		for (TOKEN t = TOKEN.MATERIAL_0; t <= TOKEN.MATERIAL_4; t++) BTLocalUser.Instance.AddToken(t, new BTDouble(1000));
 		session.Run("click TabStart.toggleRelic", "wait 0.1");
 		HostSession.ReadTutorial();
-		MagicTests.ConfirmRewards();
+		HostSession.ConfirmRewards();
 	}
 
 	// The shop's offers as a refresh could draw them, bought one after the other from the first cell.
@@ -63,10 +61,10 @@ public class RelicTests
 			OpenRelicTab(session, "Collector");
 			// The old sword (relic 0, quest gold, sword slot) and the old gloves (relic 1, its evolution's material)
 			// for 10 of their materials each.
-			long m0 = Tokens(TOKEN.MATERIAL_0), m1 = Tokens(TOKEN.MATERIAL_1);
+			long m0 = HostSession.Tokens(TOKEN.MATERIAL_0), m1 = HostSession.Tokens(TOKEN.MATERIAL_1);
 			Buy(session, 0, 1);
-			Assert.Equal(m0 - 10, Tokens(TOKEN.MATERIAL_0));
-			Assert.Equal(m1 - 10, Tokens(TOKEN.MATERIAL_1));
+			Assert.Equal(m0 - 10, HostSession.Tokens(TOKEN.MATERIAL_0));
+			Assert.Equal(m1 - 10, HostSession.Tokens(TOKEN.MATERIAL_1));
 			BTRelicData sword = Relics(0).Single();
 			Assert.False(RelicC.IsOnDeck(sword.GetId()));
 
@@ -74,7 +72,7 @@ public class RelicTests
 			TapInInventory(session, 0);
 			session.Run("click PanelRelicDetail._btnUpgrade", "wait 0.1");
 			Assert.Equal(1, sword._reinforce.GetValue());
-			Assert.Equal(m0 - 20, Tokens(TOKEN.MATERIAL_0));
+			Assert.Equal(m0 - 20, HostSession.Tokens(TOKEN.MATERIAL_0));
 			session.Run("click PanelRelicDetail._btnEquip", "wait 0.1");
 			Assert.False(PopupManager.Instance.IsPopup());
 			Assert.Equal(STATUS_GEAR.EQUIPED, Gear(0)._statusGear);
@@ -92,8 +90,8 @@ public class RelicTests
 			Assert.Empty(Relics(1));
 			BTRelicData fine = Relics(10).Single();
 			Assert.Equal(fine.GetId(), Gear(0)._idRelic);
-			Assert.Equal(m0, Tokens(TOKEN.MATERIAL_0));
-			Assert.Equal(m1, Tokens(TOKEN.MATERIAL_1));
+			Assert.Equal(m0, HostSession.Tokens(TOKEN.MATERIAL_0));
+			Assert.Equal(m1, HostSession.Tokens(TOKEN.MATERIAL_1));
 			Assert.Equal(HostSession.Text("r10"), PopupManager.Instance.FindShowedPopup(POPUP.FX_REV_RELIC).GetComponent<PopupFxRevRelic>()._tDesc.text);
 			session.Run("key escape", "wait 0.1");
 
@@ -106,11 +104,11 @@ public class RelicTests
 			// Sold from the slot: the slot opens and its purchase price (90) comes back.
 			session.Run("click TabStart.toggleRelic", "wait 0.1");
 			Tap(RelicC._uiEquipGears[0]);
-			m0 = Tokens(TOKEN.MATERIAL_0);
+			m0 = HostSession.Tokens(TOKEN.MATERIAL_0);
 			session.Run("click PanelRelicDetail._btnSell", "wait 0.1", "click PopupSellRelic._btnSell", "wait 0.1");
 			Assert.Empty(Relics(10));
 			Assert.Equal(STATUS_GEAR.OPEN, Gear(0)._statusGear);
-			Assert.Equal(m0 + 90, Tokens(TOKEN.MATERIAL_0));
+			Assert.Equal(m0 + 90, HostSession.Tokens(TOKEN.MATERIAL_0));
 			Assert.False(PopupManager.Instance.IsPopup());
 		}
 	}
@@ -132,10 +130,10 @@ public class RelicTests
 			session.Run("key escape", "key escape", "wait 0.1", "click TopMenuRelic._btnExitInven", "wait 0.1");
 
 			// The locked slot sells itself: 100 diamonds with four slots open; then the gloves go in.
-			long diamonds = Tokens(TOKEN.DIAMOND);
+			long diamonds = HostSession.Tokens(TOKEN.DIAMOND);
 			session.Run("click EquipGearUI#2", "wait 0.1", "click PopupRelicSlotBuy._btnBuy", "wait 0.1");
 			Assert.Equal(STATUS_GEAR.OPEN, Gear(1)._statusGear);
-			Assert.Equal(diamonds - 100, Tokens(TOKEN.DIAMOND));
+			Assert.Equal(diamonds - 100, HostSession.Tokens(TOKEN.DIAMOND));
 			TapInInventory(session, 1);
 			session.Run("click PanelRelicDetail._btnEquip", "wait 0.1");
 			Assert.Equal(STATUS_GEAR.EQUIPED, Gear(1)._statusGear);
@@ -148,10 +146,10 @@ public class RelicTests
 			session.Run("click TopMenuRelic._btnBuyMain", "wait 0.1", "click CellRelic#1._btnBuyRelic", "wait 0.1");
 			Assert.Equal(HostSession.Text("uiPopup" + (int)PopupCommon.DESC.FULL_INVEN_RELIC), Message());
 			Assert.Empty(Relics(3));
-			diamonds = Tokens(TOKEN.DIAMOND);
+			diamonds = HostSession.Tokens(TOKEN.DIAMOND);
 			session.Run("key escape", "click TopMenuRelic._btnInvenShop", "wait 0.1", "click SlotBuy_relicInven#1", "wait 0.1",
 				"click PopupSlotBuy._btnBuy", "wait 0.1");
-			Assert.Equal(diamonds - 50, Tokens(TOKEN.DIAMOND));
+			Assert.Equal(diamonds - 50, HostSession.Tokens(TOKEN.DIAMOND));
 			Assert.False(RelicC.IsFullInven());
 			session.Run("click TopMenuRelic._btnExitInven", "click TopMenuRelic._btnBuyMain", "wait 0.1", "click CellRelic#1._btnBuyRelic");
 			Assert.Single(Relics(3));
@@ -175,16 +173,16 @@ public class RelicTests
 			BTLocalUser.Instance.AddToken(TOKEN.HONOR, new BTDouble(1000));
 			session.Run("click TabStart.toggleShop", "wait 0.1");
 			HostSession.ReadTutorial();
-			MagicTests.ConfirmRewards();
+			HostSession.ConfirmRewards();
 			session.Run("click BTShopController._toggleRandomBox", "wait 0.1");
 
 			// The basic box (shop item 30): 100 honor after the confirm popup, a relic of rank 0 or 1 in the inventory,
 			// named by the effect popup.
-			long honor = Tokens(TOKEN.HONOR);
+			long honor = HostSession.Tokens(TOKEN.HONOR);
 			session.Run("click CellShopPart#1._btnHonor", "wait 0.1", "click PopupRandomBoxPurchase._btnBuy", "wait 0.1");
 			BTRelicData drawn = RelicC.GetAllItemList().Cast<BTRelicData>().Single();
 			Assert.InRange(drawn._rank, 0, 1);
-			Assert.Equal(honor - 100, Tokens(TOKEN.HONOR));
+			Assert.Equal(honor - 100, HostSession.Tokens(TOKEN.HONOR));
 			Assert.Equal(HostSession.Text("r" + drawn._index), PopupManager.Instance.FindShowedPopup(POPUP.FX_RANDOM_BOX).GetComponent<PopupFxRandomBox>()._tDesc.text);
 			Assert.Equal(1, BTLocalUser.Instance.GetNumBuyShopItem(30));
 			session.Run("key escape", "wait 0.1");

@@ -59,9 +59,8 @@ public class ServerClientTests
 			tutorial._btnConfirm.onClick.Invoke();
 			HostSession.Frame();
 			BTInputName input = UnityEngine.Object.FindObjectOfType<BTInputName>();
-			Func<TOKEN, long> tokens = t => BTLocalUser.Instance.GetToken(t).GetLongForSecure();
 
-			long medals = tokens(TOKEN.MEDAL);
+			long medals = HostSession.Tokens(TOKEN.MEDAL);
 			input._ifName.text = "Tester";
 			input._btnConfirm.onClick.Invoke();
 			HostSession.Frame();
@@ -70,7 +69,7 @@ public class ServerClientTests
 			Assert.NotEqual("770414", uid);
 			Assert.Equal("Tester", BTLocalUser.Instance.GetUserName());
 			Assert.True(BTLocalUser.Instance.GetTutorialDone(TUTORIAL_INDEX.FIRST_STAGE50));
-			Assert.Equal(medals + 1000, tokens(TOKEN.MEDAL));
+			Assert.Equal(medals + 1000, HostSession.Tokens(TOKEN.MEDAL));
 
 			// The mail the server holds for the new player (fetched as the map's ad box fetches it), taken as a mail
 			// cell takes it: its rewards are paid once, a second take is refused.
@@ -85,14 +84,14 @@ public class ServerClientTests
 			Assert.Equal(TOKEN.MEDAL, mail._tokenReward1);
 			Assert.Equal(1000, mail._valReward1);
 
-			long dia = tokens(TOKEN.DIAMOND);
-			medals = tokens(TOKEN.MEDAL);
+			long dia = HostSession.Tokens(TOKEN.DIAMOND);
+			medals = HostSession.Tokens(TOKEN.MEDAL);
 			BTLambdaAPI.Instance.CallStartTakeMail(mail._mailId);
 			BTLambdaAPI.Instance.CallStartTakeMail(mail._mailId);
 			HostSession.Frame();
 			Assert.True(mail._isDeleted);
-			Assert.Equal(dia + 100, tokens(TOKEN.DIAMOND));
-			Assert.Equal(medals + 1000, tokens(TOKEN.MEDAL));
+			Assert.Equal(dia + 100, HostSession.Tokens(TOKEN.DIAMOND));
+			Assert.Equal(medals + 1000, HostSession.Tokens(TOKEN.MEDAL));
 			BTLambdaAPI.Instance.CallStartGetMail();
 			HostSession.Frame();
 			Assert.Empty(mailC._mails);
@@ -107,7 +106,6 @@ public class ServerClientTests
 			PopupManager.Instance.Show(POPUP.OPTION_COUPON, 0, 0);
 			HostSession.Frame();
 			PopupOptionCoupon popup = UnityEngine.Object.FindObjectOfType<PopupOptionCoupon>();
-			Func<TOKEN, long> tokens = t => BTLocalUser.Instance.GetToken(t).GetLongForSecure();
 			// The keypad's keys append to the coupon buffer; the confirm button sends 8 characters.
 			Action<string> use = code =>
 			{
@@ -116,20 +114,20 @@ public class ServerClientTests
 				HostSession.Frame();
 			};
 
-			long dia = tokens(TOKEN.DIAMOND);
+			long dia = HostSession.Tokens(TOKEN.DIAMOND);
 			foreach (char c in "WELCOME1") session.Run("click PopupOptionCoupon.Key_" + c);
 			popup._btnConfirm.onClick.Invoke();
-			Assert.Equal(dia, tokens(TOKEN.DIAMOND));
+			Assert.Equal(dia, HostSession.Tokens(TOKEN.DIAMOND));
 			HostSession.Frame();
-			Assert.Equal(dia + 100, tokens(TOKEN.DIAMOND));
+			Assert.Equal(dia + 100, HostSession.Tokens(TOKEN.DIAMOND));
 			Assert.Equal(string.Format(HostSession.Text("uiCouponGet"), 100, HostSession.Text("token_" + (int)TOKEN.DIAMOND)), popup._tWarnning.text);
 			Assert.Equal("WELCOME1", BTLocalUser.Instance.GetLastCoupon());
 			Assert.Equal("WELCOME1", popup._lastCoupon.text);
 			Assert.Equal(string.Empty, popup._currCoupon.text);
 
-			long medals = tokens(TOKEN.MEDAL);
+			long medals = HostSession.Tokens(TOKEN.MEDAL);
 			use("SOULGIFT");
-			Assert.Equal(medals + 500, tokens(TOKEN.MEDAL));
+			Assert.Equal(medals + 500, HostSession.Tokens(TOKEN.MEDAL));
 
 			// Used already by this player (the server's error 2), and a code the server doesn't hold (error 0).
 			use("WELCOME1");
@@ -137,17 +135,17 @@ public class ServerClientTests
 			session.Run("click PopupOptionCoupon.KeyReset");
 			use("NOPE1234");
 			Assert.Equal(HostSession.Text("uiCouponError0"), popup._tWarnning.text);
-			Assert.Equal(dia + 100, tokens(TOKEN.DIAMOND));
+			Assert.Equal(dia + 100, HostSession.Tokens(TOKEN.DIAMOND));
 
 			// After a restart the reward is still in the save, and the server still knows the code was used.
 			session.Restart();
-			Assert.Equal(dia + 100, tokens(TOKEN.DIAMOND));
+			Assert.Equal(dia + 100, HostSession.Tokens(TOKEN.DIAMOND));
 			PopupManager.Instance.Show(POPUP.OPTION_COUPON, 0, 0);
 			HostSession.Frame();
 			popup = UnityEngine.Object.FindObjectOfType<PopupOptionCoupon>();
 			use("WELCOME1");
 			Assert.Equal(HostSession.Text("uiAlreadyUsedCoupon"), popup._tWarnning.text);
-			Assert.Equal(dia + 100, tokens(TOKEN.DIAMOND));
+			Assert.Equal(dia + 100, HostSession.Tokens(TOKEN.DIAMOND));
 		}
 	}
 }

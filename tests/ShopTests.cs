@@ -13,8 +13,6 @@ using Xunit;
 [Collection("Engine")]
 public class ShopTests
 {
-	static long Tokens(TOKEN t) { return BTLocalUser.Instance.GetToken(t).GetLongForSecure(); }
-
 	// The offer shown in the shop's table for the shop index.
 	static CellShopPart Offer(int shopIndex)
 	{
@@ -39,7 +37,7 @@ public class ShopTests
 		{
 			BTShopController shop = BTGameController.Instance.m_shopC;
 			session.Run("click TabStart.toggleShop", "wait 1");
-			long dia = Tokens(TOKEN.DIAMOND);
+			long dia = HostSession.Tokens(TOKEN.DIAMOND);
 			Assert.True(dia < 1000);
 
 			// 12 hours at double speed for 1000 diamonds: short of them, the refusal and no confirm popup.
@@ -55,10 +53,10 @@ public class ShopTests
 			PopupItemPurchase confirm = Top<PopupItemPurchase>();
 			Assert.Equal(HostSession.Text("shop1"), confirm._tItemName.text);
 			Assert.Equal("1000", confirm._tItemCost.text);
-			Assert.Equal(dia, Tokens(TOKEN.DIAMOND));
+			Assert.Equal(dia, HostSession.Tokens(TOKEN.DIAMOND));
 			Press(confirm._btnBuy);
 			Assert.Null(PopupManager.Instance.FindShowedPopup(POPUP.ITEM_PURCHASE));
-			Assert.Equal(dia - 1000, Tokens(TOKEN.DIAMOND));
+			Assert.Equal(dia - 1000, HostSession.Tokens(TOKEN.DIAMOND));
 			Assert.True(shop.IsSpeed2State());
 			Assert.Equal(2f, Time.timeScale);
 			Assert.InRange(shop.GetUpgradeRemainTime(BTShopController.UPGRADE_INDEX_SPEED_UP), 43190, 43200);
@@ -67,7 +65,7 @@ public class ShopTests
 
 			// The dungeon ticket buff: each purchase gives a ticket and costs 100 more than the one before.
 			session.Run("click BTShopController._toggleBuff", "wait 0.1");
-			long tickets = Tokens(TOKEN.DUNGEON_TICKET);
+			long tickets = HostSession.Tokens(TOKEN.DUNGEON_TICKET);
 			foreach (int cost in new[] { 300, 400 })
 			{
 				Assert.Equal(cost.ToString(), Offer(7)._tbtnCostDiaDesc.text);
@@ -75,8 +73,8 @@ public class ShopTests
 				Assert.Equal(cost.ToString(), Top<PopupItemPurchase>()._tItemCost.text);
 				Press(Top<PopupItemPurchase>()._btnBuy);
 			}
-			Assert.Equal(dia - 1700, Tokens(TOKEN.DIAMOND));
-			Assert.Equal(tickets + 2, Tokens(TOKEN.DUNGEON_TICKET));
+			Assert.Equal(dia - 1700, HostSession.Tokens(TOKEN.DIAMOND));
+			Assert.Equal(tickets + 2, HostSession.Tokens(TOKEN.DUNGEON_TICKET));
 			Assert.Equal(HostSession.Text("shop7") + " <color=#851111FF>+2</color>", Offer(7)._tName.text);
 			Assert.Equal("500", Offer(7)._tbtnCostDiaDesc.text);
 
@@ -86,7 +84,7 @@ public class ShopTests
 			Assert.True(shop.IsSpeed2State());
 			Assert.Equal(2f, Time.timeScale);
 			Assert.InRange(shop.GetUpgradeRemainTime(BTShopController.UPGRADE_INDEX_SPEED_UP), 43150, 43200);
-			Assert.Equal(dia - 1700, Tokens(TOKEN.DIAMOND));
+			Assert.Equal(dia - 1700, HostSession.Tokens(TOKEN.DIAMOND));
 			session.Run("click TabStart.toggleShop", "wait 0.1", "click BTShopController._toggleBuff", "wait 0.1");
 			Assert.Equal("500", Offer(7)._tbtnCostDiaDesc.text);
 		}
@@ -107,13 +105,13 @@ public class ShopTests
 				box = UnityEngine.Object.FindObjectOfType<BTBox>();
 			}
 			Assert.Equal(BoxController.BoxType.ADS, box._type);
-			long dia = Tokens(TOKEN.DIAMOND);
+			long dia = HostSession.Tokens(TOKEN.DIAMOND);
 			session.Run(HostSession.Tap(box.transform.position + new Vector3(0, 40, 0)), "wait 0.1");
 			Assert.Equal(HostSession.Text("uiPopup" + (int)POPUP_COMMON.AD_SHOW_NOW), TopCommonText());
 			Press(Top<PopupCommon>()._btnConfirm);
 			Assert.NotNull(PopupManager.Instance.FindShowedPopup(POPUP.NO_AD));
 			session.Run("wait 1.2");
-			Assert.Equal(dia + 20, Tokens(TOKEN.DIAMOND));
+			Assert.Equal(dia + 20, HostSession.Tokens(TOKEN.DIAMOND));
 			session.Run("key escape", "wait 0.5");
 
 			BTShopController shop = BTGameController.Instance.m_shopC;
@@ -143,14 +141,14 @@ public class ShopTests
 			Assert.Equal("14:59", Offer(10)._tbtnAds.text);
 
 			// The offerwall (Tapjoy, or NAS in Korean) has no offers here; back in the app nothing is credited.
-			dia = Tokens(TOKEN.DIAMOND);
+			dia = HostSession.Tokens(TOKEN.DIAMOND);
 			session.Run("click IngameWallAd");
 			PlayerPrefs.SetInt("lang", (int)LANGUAGE.KOREA);
 			session.Run("click IngameWallAd");
 			Engine.ApplicationPause(true);
 			Engine.ApplicationPause(false);
 			session.Run("wait 1");
-			Assert.Equal(dia, Tokens(TOKEN.DIAMOND));
+			Assert.Equal(dia, HostSession.Tokens(TOKEN.DIAMOND));
 		}
 	}
 
@@ -163,7 +161,7 @@ public class ShopTests
 			string server = Path.Combine(session.DataPath, "gameserver.json");
 			Func<JArray> purchases = () => (JArray)JObject.Parse(File.ReadAllText(server))["purchases"];
 			session.Run("click TabStart.toggleShop", "wait 1");
-			long dia = Tokens(TOKEN.DIAMOND);
+			long dia = HostSession.Tokens(TOKEN.DIAMOND);
 
 			// Before the stage-50 tutorial real-money offers are closed; the server is not asked.
 			Press(Offer(2)._btnCash);
@@ -192,7 +190,7 @@ public class ShopTests
 			Assert.False(shop.IsSpeed2State());
 			Assert.Equal(1f, Time.timeScale);
 			Assert.Equal(0, BTLocalUser.Instance.GetNumBuyShopItem(2));
-			Assert.Equal(dia, Tokens(TOKEN.DIAMOND));
+			Assert.Equal(dia, HostSession.Tokens(TOKEN.DIAMOND));
 		}
 	}
 }

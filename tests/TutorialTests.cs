@@ -8,8 +8,6 @@ using Xunit;
 [Collection("Engine")]
 public class TutorialTests
 {
-	static long Tokens(TOKEN t) { return BTLocalUser.Instance.GetToken(t).GetLongForSecure(); }
-
 	static BTTutorial Shown() { return UnityEngine.Object.FindObjectOfType<BTTutorial>(); }
 
 	// The tutorials' reward popup, confirmed: its text, and the diamonds it paid.
@@ -17,11 +15,11 @@ public class TutorialTests
 	{
 		PopupCommon popup = PopupManager.Instance.FindShowedPopup(POPUP.COMMON_STRICT).GetComponent<PopupCommon>();
 		Assert.Equal(HostSession.Text("uiPopup51"), popup._desc.text);
-		long dia = Tokens(TOKEN.DIAMOND);
+		long dia = HostSession.Tokens(TOKEN.DIAMOND);
 		popup._btnConfirm.onClick.Invoke();
 		HostSession.Frame();
 		Assert.Null(PopupManager.Instance.FindShowedPopup(POPUP.COMMON_STRICT));
-		return Tokens(TOKEN.DIAMOND) - dia;
+		return HostSession.Tokens(TOKEN.DIAMOND) - dia;
 	}
 
 	[Fact]
@@ -45,18 +43,18 @@ public class TutorialTests
 			Assert.Equal(500, ConfirmReward());
 
 			// The minion tab explains itself, and gives 1000 gold at every visit until its tutorial is read.
-			long gold = Tokens(TOKEN.GOLD);
+			long gold = HostSession.Tokens(TOKEN.GOLD);
 			session.Run("click TabStart.toggleMinion");
-			Assert.Equal(gold + 1000, Tokens(TOKEN.GOLD));
+			Assert.Equal(gold + 1000, HostSession.Tokens(TOKEN.GOLD));
 			session.Run("wait 0.1", "click TabStart.toggleInit", "click TabStart.toggleMinion");
-			Assert.Equal(gold + 2000, Tokens(TOKEN.GOLD));
+			Assert.Equal(gold + 2000, HostSession.Tokens(TOKEN.GOLD));
 			session.Run("wait 0.1");
 			Assert.Equal(HostSession.Text("tuto_minion_0"), Shown()._tText.text);
 			HostSession.ReadTutorial();
 			Assert.True(BTLocalUser.Instance.GetTutorialDone(TUTORIAL_INDEX.FIRST_MINION));
 			Assert.Equal(500, ConfirmReward());
 			session.Run("click TabStart.toggleInit", "click TabStart.toggleMinion", "wait 0.1");
-			Assert.Equal(gold + 2000, Tokens(TOKEN.GOLD));
+			Assert.Equal(gold + 2000, HostSession.Tokens(TOKEN.GOLD));
 			Assert.Null(Shown());
 
 			// The dungeon tab is closed before the stage-50 tutorial: its refusal, and its tutorial waits.
@@ -76,10 +74,10 @@ public class TutorialTests
 			session.Restart();
 			session.Run("wait 2");
 			Assert.Null(Shown());
-			gold = Tokens(TOKEN.GOLD);
+			gold = HostSession.Tokens(TOKEN.GOLD);
 			session.Run("click TabStart.toggleMinion", "wait 0.1", "click TabStart.toggleShop", "wait 0.1");
 			Assert.Null(Shown());
-			Assert.Equal(gold, Tokens(TOKEN.GOLD));
+			Assert.Equal(gold, HostSession.Tokens(TOKEN.GOLD));
 		}
 	}
 }
