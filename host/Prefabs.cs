@@ -6,7 +6,7 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 
 // The prefab table: each path the code passes to Resources.Load for a prefab -> the components the code looks up on
-// the loaded or instantiated object (notes/jobs.md §5; each caller's GetComponent). The engine fills their
+// the loaded or instantiated object (each caller's GetComponent). The engine fills their
 // serialized fields as the prefab file would; art stays a blank placeholder.
 public static partial class Program
 {

@@ -1193,7 +1193,7 @@ public class BTGameController : MonoBehaviour {
 	}
 
 	public void Start_Timer (GameObject target, string func, float dur, bool isLoop = false, System.Object userData = null) {
-		// Timers call func by name on target and pass obj. TrashDone is scheduled this way with
+		// Timers call func by name on target and pass userData. TrashDone is scheduled this way with
 		// the minion as its argument.
 		this.m_timerC.Start_Timer (target, func, dur, isLoop, userData);
 	}

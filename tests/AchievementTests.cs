@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Achievements and leaderboards (J20): the game signs the player in to the platform at the start, reports crossed
+// Achievements and leaderboards: the game signs the player in to the platform at the start, reports crossed
 // achievement tiers and new best scores, and shows the platform's lists from the option popup. The platform's records
 // of the player outlive a restart, and a tier it holds as done is not reported again.
 [Collection("Engine")]

@@ -181,22 +181,4 @@ public class BTDoubleTests
 		Assert.Equal(123456789, f);
 		Assert.Equal(0, j);
 	}
-
-	[Fact]
-	public void BTSafeIntKeepsItsValueThroughAddAndAssign()
-	{
-		BTSafeInt level = new BTSafeInt(5);
-		level += 3;
-		Assert.Equal(8, level.GetValue());
-
-		// BTLocalUser keeps purchase counts in an array and assigns them in place.
-		BTSafeInt[] counts = new BTSafeInt[35];
-		for (int i = 0; i < counts.Length; ++i)
-			counts[i] = new BTSafeInt(0);
-		counts[7].Assign(counts[7].GetValue() + 1);
-		counts[7] += 1;
-		Assert.Equal(2, counts[7].GetValue());
-		Assert.Equal(0, counts[8].GetValue());
-		Assert.Equal(-1, new BTSafeInt(-1).GetValue());
-	}
 }

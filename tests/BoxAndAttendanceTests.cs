@@ -3,7 +3,7 @@ using System.Globalization;
 using UnityEngine;
 using Xunit;
 
-// The map's treasure box and the attendance reward (J14). A stage may put a box on the map; a tap on it (the
+// The map's treasure box and the attendance reward. A stage may put a box on the map; a tap on it (the
 // camera turns the touch into a map point) pays 15 s of the quests' income in gold, or 1 to 4 diamonds, once. The
 // attendance button shows 15 s after its time has run out, pays 100 to 200 diamonds and comes back 4 h later, also
 // while the game is closed.

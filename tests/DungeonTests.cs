@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The dungeon (J8), the way a registered player runs it on the dungeon tab: a search opens a dungeon for a day and
+// The dungeon, the way a registered player runs it on the dungeon tab: a search opens a dungeon for a day and
 // rests 8 hours; a stage of an open dungeon is entered with a ticket; its boss is fought for 150 s at most; a won
 // fight spends the ticket, pays the dungeon's material and opens the next stage; tickets come back every 600 s.
 [Collection("Engine")]

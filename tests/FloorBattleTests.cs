@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// The stage battle and floor progression (J1), run the way `dotnet run --project host` runs it: the host's scene and
+// The stage battle and floor progression, run the way `dotnet run --project host` runs it: the host's scene and
 // prefab tables, typed commands, the screen as text. A new user starts, reads the intro, arrives in UI10, the first
 // floor is fought until it is won, kills pay gold, the next floor loads; after quitting and starting again the floor
 // and the gold are still there (the autosave, SAVELOAD_1).

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Magic (J2), run the way the host runs the game: the magic tab opens after the stage-50 tutorial; a magic is unlocked
+// Magic, run the way the host runs the game: the magic tab opens after the stage-50 tutorial; a magic is unlocked
 // for diamonds and levelled for honor on its cell, a second slot is bought and filled in the select popup, a slotted
 // magic is cast from its button in battle and cools down, a slot is cleared for diamonds; after a restart the saved
 // magics and slots are there.

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The mail box (J15) through its popup: the main screen's mail button opens PopupMailBox, which fetches the server's
+// The mail box through its popup: the main screen's mail button opens PopupMailBox, which fetches the server's
 // mail into a table of CellMail rows; a row's detail and take buttons. (ServerClientTests takes mail by the calls.)
 [Collection("Engine")]
 public class MailTests

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-// The minion deck (J3), run the way the host runs the game: the minion tab's cells level a minion for gold, the
+// The minion deck, run the way the host runs the game: the minion tab's cells level a minion for gold, the
 // shop sells minions for medals (or diamonds), the detail popup reinforces for medals and gives them back, moves a
 // minion between deck and barracks, evolves it with its materials and sells it; closing the popup saves.
 [Collection("Engine")]

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// The tips ticker of the main scene (J23): a random tip of the 41 (tip0..tip40) slides in, stays, scrolls when
+// The tips ticker of the main scene: a random tip of the 41 (tip0..tip40) slides in, stays, scrolls when
 // long, fades, and the next one follows.
 [Collection("Engine")]
 public class NoticeBarTests

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The options (J19): the main screen's option button opens PopupOption with its buttons; the language list and its
+// The options: the main screen's option button opens PopupOption with its buttons; the language list and its
 // confirm popup; sound; my info; the contact and community links.
 [Collection("Engine")]
 public class OptionsTests

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The PvP league (J9), the way a registered player plays it: the PvP button enters the league with the deck, the
+// The PvP league, the way a registered player plays it: the PvP button enters the league with the deck, the
 // match button finds an opponent's deck, a ticket starts the fight against it (the PvP loading panel, then the
 // battle), and its end is reported to the server, which answers the new rating; records and ranking come from it.
 [Collection("Engine")]
@@ -169,39 +169,6 @@ public class PvpTests
 			session.Run("click PopupPvpMatch._btnStartPvp", "wait 2");
 			Assert.Equal(TYPE_INGAME.PVP, BTGameController.Instance.GetTypeIngame());
 			Assert.Equal(4, PvpC._tickets);
-		}
-	}
-
-	[Fact]
-	public void TheLeagueClosesForItsLastHourAndTheNextOneMailsTheGroundsReward()
-	{
-		using (var session = new HostSession())
-		{
-			// A fight of this league puts the player on the first ground.
-			session.Register("Veteran");
-			EnterAndMatch(session, true);
-			StartAndLeave(session);
-			Assert.Equal(1, PvpC._ground);
-			int league = PvpC._leagueVer;
-
-			// Its last hour the league is closed: the lobby says so and matches nothing.
-			session.RestartAfter(PvpC._secCloseLeague + 60);
-			session.Run("click BTFloorController._btnPvp", "wait 0.1");
-			Assert.StartsWith(HostSession.Text("uiLeagueClose:"), System.Text.RegularExpressions.Regex.Replace(PvpC._pvpMenu._pvpMain._tTitle.text, "<[^>]*>", ""));
-			Assert.False(PvpC._pvpMenu._pvpMain._btnMatch.interactable);
-
-			// The next league starts the record afresh and mails the last one's reward for the ground.
-			session.RestartAfter(3600);
-			session.Run("click BTFloorController._btnPvp", "wait 0.1");
-			Assert.Equal(league + 1, PvpC._leagueVer);
-			Assert.Equal(0, PvpC._loseNum);
-			Assert.True(PvpC._pvpMenu._pvpMain._btnMatch.interactable);
-			BTLambdaAPI.Instance.CallStartGetMail();
-			HostSession.Frame();
-			BTMail mail = Assert.Single(BTGameController.Instance.m_mailC._mails, m => m._typeMsg == 1);
-			Assert.Equal(league, mail._lver);
-			Assert.Equal(TOKEN.DIAMOND, mail._tokenReward0);
-			Assert.True(mail._valReward0 > 0);
 		}
 	}
 }

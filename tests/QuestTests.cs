@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-// The quests (J5), the way a player runs them on the quest tab: open a quest, start it, its timer pays gold; the
+// The quests, the way a player runs them on the quest tab: open a quest, start it, its timer pays gold; the
 // upgrade button levels it up for gold; the diamond button automates it, so it runs again by itself, and an
 // automated quest pays (60% of) what it earned while the game was closed, reported in a popup.
 [Collection("Engine")]

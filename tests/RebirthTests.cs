@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Rebirth (J6), the way a player reaches it: the stage-50 tutorial's name (which unlocks it), then the rebirth
+// Rebirth, the way a player reaches it: the stage-50 tutorial's name (which unlocks it), then the rebirth
 // button of the floor head at stage 30 or more, the rebirth popup, and the server's answer: medals for the floor,
 // the quests, gold and floor start over, the rebirth level and the quest buff grow with the floor, and the save
 // made before it stays on the server under a rebirth code.

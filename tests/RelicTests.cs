@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Relics (J4) and the relic treasure boxes (J11), run the way the host runs the game: the relic shop sells for the
+// Relics and the relic treasure boxes, run the way the host runs the game: the relic shop sells for the
 // relic's material, the detail popup upgrades, equips, evolves and sells, a locked gear slot and more inventory are
 // bought for diamonds; the shop's treasure boxes draw a relic for honor.
 [Collection("Engine")]

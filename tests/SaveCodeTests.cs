@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Save code / load code (J17): the option popup's save button uploads the save (SAVELOAD_1) to the server for a code;
+// Save code / load code: the option popup's save button uploads the save (SAVELOAD_1) to the server for a code;
 // the load button's keypad sends a code back, the answer overwrites the save, saving stops, and the next start plays
 // the loaded progress. Run the way the host runs the game: typed commands on the popups' buttons.
 [Collection("Engine")]

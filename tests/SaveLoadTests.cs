@@ -6,7 +6,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// The local save (J18): the legacy save SAVELOAD_0 (im_0.dat, through SF) and its temporary save imtmp_0.dat, read at
+// The local save: the legacy save SAVELOAD_0 (im_0.dat, through SF) and its temporary save imtmp_0.dat, read at
 // the start (BTLocalUser.LoadMB) when there is no current save im_1.dat or the flag "imtmp_0" is set. The current save
 // SAVELOAD_1 across a restart is FloorBattleTests'.
 [Collection("Engine")]

@@ -8,7 +8,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
-// The shop (J10), its real-money offers (J12) and its ad offers and the offerwall (J13), the way a player uses them:
+// The shop, its real-money offers and its ad offers and the offerwall, the way a player uses them:
 // the shop tab, a category toggle, an offer's button, the confirm popup.
 [Collection("Engine")]
 public class ShopTests

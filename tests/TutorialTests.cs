@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// The tutorials a new player sees (J21): the welcome at the first start, and each tab's own on its first visit, read
+// The tutorials a new player sees: the welcome at the first start, and each tab's own on its first visit, read
 // page by page; a read tutorial is done for good (saved) and pays its diamonds. (The stage-50 one, which asks for the
 // name, is in ServerClientTests.)
 [Collection("Engine")]

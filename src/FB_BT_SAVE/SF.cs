@@ -4,7 +4,7 @@ namespace FB_BT_SAVE
 {
 /// <summary>
 /// The cipher of the save file im_0.dat and its Base64 save code (SAVELOAD_0): AES-128 in CBC mode
-/// with PKCS7 padding, under the file format's own fixed key and IV.
+/// with PKCS7 padding, under a fixed key and IV of this project's own (the original ones aren't here).
 /// </summary>
 public static class SF
 {
