@@ -6,23 +6,11 @@ namespace UnityEngine
 {
 	public class Animator : Behaviour
 	{
-		/// <summary>Host: told of every trigger (e.g. to send the animation events its clip would).</summary>
-		public static Action<Animator, string> TriggerHook;
-
 		[NonSerialized] string m_State;
-
-		/// <summary>Host: the state last triggered, null before any.</summary>
-		public string CurrentState
-		{
-			get { return m_State; }
-		}
 
 		public void SetTrigger(string name)
 		{
 			m_State = name;
-			var hook = TriggerHook;
-			if (hook != null)
-				hook(this, name);
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

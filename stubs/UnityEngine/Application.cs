@@ -8,7 +8,6 @@ namespace UnityEngine
 		public static SystemLanguage systemLanguage { get { return Engine.SystemLanguage; } }
 		public static string version { get { return Engine.Version; } }
 		public static string bundleIdentifier { get { return Engine.BundleIdentifier; } }
-		public static bool isPlaying { get { return true; } }
 
 		/// <summary>No browser here: the address is logged and kept in Engine.OpenedUrls.</summary>
 		public static void OpenURL(string url)

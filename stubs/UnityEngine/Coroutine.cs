@@ -13,8 +13,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour m_owner;
-		internal readonly IEnumerator m_routine;
-		internal readonly string m_methodName;
 		internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
 		internal bool m_done;
 		internal int m_yieldFrame;
@@ -22,11 +20,9 @@ namespace UnityEngine
 		internal bool m_endOfFrame;
 		internal Coroutine m_waitFor;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			m_owner = owner;
-			m_routine = routine;
-			m_methodName = methodName;
 			m_stack.Push(routine);
 		}
 	}

@@ -37,7 +37,6 @@ namespace UnityEngine
 			public MonoBehaviour owner;
 			public string method;
 			public float time;
-			public float repeat;
 			public bool cancelled;
 		}
 
@@ -261,7 +260,7 @@ namespace UnityEngine
 					c.m_startQueued = false;
 					c.m_started = true;
 					IEnumerator routine = Call(c, Of(c.GetType()).Start, null) as IEnumerator;
-					if (routine != null && c is MonoBehaviour) StartCoroutine((MonoBehaviour)c, routine, null);
+					if (routine != null && c is MonoBehaviour) StartCoroutine((MonoBehaviour)c, routine);
 				}
 				bool anyNew = s_startQueue.Count > 0;
 				s_startQueue.InsertRange(0, waiting);
@@ -283,7 +282,7 @@ namespace UnityEngine
 
 		// ---- coroutines ----
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) throw new NullReferenceException("routine is null");
 			if (!owner || owner.m_gameObject.m_isAsset || !owner.m_gameObject.activeInHierarchy)
@@ -291,7 +290,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + (owner ? owner.name : "null") + "' is inactive!");
 				return null;
 			}
-			var co = new Coroutine(owner, routine, methodName);
+			var co = new Coroutine(owner, routine);
 			s_coroutines.Add(co);
 			Advance(co);
 			return co;
@@ -316,7 +315,7 @@ namespace UnityEngine
 				Report(ex);
 				return null;
 			}
-			return StartCoroutine(owner, routine, methodName);
+			return StartCoroutine(owner, routine);
 		}
 
 		static void Advance(Coroutine co)
@@ -379,16 +378,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine, Coroutine coroutine, string methodName)
-		{
-			foreach (Coroutine co in s_coroutines)
-			{
-				if (co.m_done || co.m_owner != owner) continue;
-				if ((routine != null && co.m_routine == routine) || (coroutine != null && co == coroutine) || (methodName != null && co.m_methodName == methodName))
-					co.m_done = true;
-			}
-		}
-
 		internal static void StopAllCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in s_coroutines)
@@ -397,9 +386,9 @@ namespace UnityEngine
 
 		// ---- Invoke ----
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string method, float time)
 		{
-			s_invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + time, repeat = repeat });
+			s_invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + time });
 		}
 
 		internal static void CancelInvoke(MonoBehaviour owner, string method)
@@ -422,8 +411,7 @@ namespace UnityEngine
 				if (e.cancelled) continue;
 				if (!e.owner) { e.cancelled = true; continue; }
 				if (Time.time < e.time) continue;
-				if (e.repeat > 0f) e.time += e.repeat;
-				else e.cancelled = true;
+				e.cancelled = true;
 				MethodInfo mi = FindMethod(e.owner.GetType(), e.method, 0);
 				if (mi == null) Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
 				else Call(e.owner, mi, null);
@@ -483,7 +471,7 @@ namespace UnityEngine
 						continue;
 					}
 					IEnumerator routine = Call(mb, chosen, args) as IEnumerator;
-					if (routine != null && mb && mb.m_gameObject.activeInHierarchy) StartCoroutine(mb, routine, null);
+					if (routine != null && mb && mb.m_gameObject.activeInHierarchy) StartCoroutine(mb, routine);
 				}
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)

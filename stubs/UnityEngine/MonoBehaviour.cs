@@ -8,7 +8,7 @@ namespace UnityEngine
 	{
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			return Lifecycle.StartCoroutine(this, routine, null);
+			return Lifecycle.StartCoroutine(this, routine);
 		}
 
 		public Coroutine StartCoroutine(string methodName)
@@ -21,17 +21,9 @@ namespace UnityEngine
 			return Lifecycle.StartCoroutine(this, methodName, value, true);
 		}
 
-		public void StopCoroutine(IEnumerator routine) { Lifecycle.StopCoroutines(this, routine, null, null); }
-
-		public void StopCoroutine(Coroutine routine) { Lifecycle.StopCoroutines(this, null, routine, null); }
-
-		public void StopCoroutine(string methodName) { Lifecycle.StopCoroutines(this, null, null, methodName); }
-
 		public void StopAllCoroutines() { Lifecycle.StopAllCoroutines(this); }
 
-		public void Invoke(string methodName, float time) { Lifecycle.AddInvoke(this, methodName, time, -1f); }
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Lifecycle.AddInvoke(this, methodName, time, repeatRate); }
+		public void Invoke(string methodName, float time) { Lifecycle.AddInvoke(this, methodName, time); }
 
 		public void CancelInvoke() { Lifecycle.CancelInvoke(this, null); }
 

@@ -9,8 +9,6 @@ namespace UnityEngine
 	{
 		[NonSerialized] string m_name;
 		[NonSerialized] internal bool m_destroyed;
-		[NonSerialized] int m_instanceID = ++s_nextID;
-		static int s_nextID;
 
 		public virtual string name
 		{
@@ -18,12 +16,9 @@ namespace UnityEngine
 			set { m_name = value; }
 		}
 
-		public int GetInstanceID() { return m_instanceID; }
-
 		internal Object ShallowCopy()
 		{
 			Object o = (Object)MemberwiseClone();
-			o.m_instanceID = ++s_nextID;
 			o.m_destroyed = false;
 			return o;
 		}

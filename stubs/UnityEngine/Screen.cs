@@ -1,18 +1,12 @@
 // Stand-in for Unity's Screen: a 1080x1920 portrait phone screen (the size the scripts' comments work
-// their layout examples on); the host may change it with SetResolution.
+// their layout examples on).
 namespace UnityEngine
 {
 	public static class Screen
 	{
-		public static int width { get; private set; } = 1080;
-		public static int height { get; private set; } = 1920;
+		public static int width { get { return 1080; } }
+		public static int height { get { return 1920; } }
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-
-		public static void SetResolution(int width, int height, bool fullscreen)
-		{
-			Screen.width = width;
-			Screen.height = height;
-		}
 	}
 
 	public static class SleepTimeout

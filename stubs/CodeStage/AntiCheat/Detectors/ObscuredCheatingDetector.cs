@@ -1,16 +1,13 @@
-// Stand-in for the CodeStage Anti-Cheat Toolkit's ObscuredCheatingDetector: StartDetection keeps the callback to call on a
-// detection, and nothing is ever detected here.
+// Stand-in for the CodeStage Anti-Cheat Toolkit's ObscuredCheatingDetector: StartDetection takes the callback to call on a
+// detection; nothing is ever detected here, so it is never called.
 using System;
 
 namespace CodeStage.AntiCheat.Detectors
 {
 	public static class ObscuredCheatingDetector
 	{
-		private static Action s_onDetected;
-
 		public static void StartDetection(Action callback)
 		{
-			s_onDetected = callback;
 		}
 	}
 }
