@@ -46,7 +46,7 @@ public static partial class Program
 			.Child("BtnMail", typeof(OptionShowMail)).Child("BtnCoupon", typeof(OptionShowCoupon)).Child("BtnMyInfo", typeof(OptionShowMyInfo))
 			.Child("BtnContact", typeof(OptionShowContact)).Child("BtnCommunity", typeof(OptionShowCommunity))
 			.Child("BtnAchievement", typeof(OptionShowAchievement)).Child("BtnLeaderBoard", typeof(OptionShowLeaderBoard))
-			.Child("ToggleSound", typeof(OptionToggleSound)) },
+			.Child("BtnLanguage", typeof(OptionShowLanguage)).Child("ToggleSound", typeof(OptionToggleSound)) },
 		{ "UI/Popup/Minion Rev", Popup(typeof(PopupMinionRev)) },
 		{ "UI/Popup/Minion Change", Popup(typeof(PopupMinionRevChange)) },
 		{ "UI/Popup/CommonDia", Popup(typeof(PopupCommonDia)) },
@@ -171,6 +171,7 @@ public static partial class Program
 		{ typeof(OptionShowCommunity), T(typeof(Button)) },
 		{ typeof(OptionShowContact), T(typeof(Button)) },
 		{ typeof(OptionShowCoupon), T(typeof(Button)) },
+		{ typeof(OptionShowLanguage), T(typeof(Button)) },
 		{ typeof(OptionShowLeaderBoard), T(typeof(Button)) },
 		{ typeof(OptionShowLoad), T(typeof(Button)) },
 		{ typeof(OptionShowMail), T(typeof(Button)) },

@@ -18,7 +18,8 @@ public class BoxAndAttendanceTests
 			bool sawGold = false, sawDia = false;
 			for (int floor = 0; floor < 40 && !(sawGold && sawDia); floor++)
 			{
-				session.Run("call BTGameController.Test_SkipStage 1", "wait 3");
+				BTGameController.Instance.Test_SkipStage(1);
+				session.Run("wait 3");
 				BTBox box = UnityEngine.Object.FindObjectOfType<BTBox>();
 				if (box == null || box._type == BoxController.BoxType.ADS) continue;
 				string tap = HostSession.Tap(box.transform.position + new Vector3(0, 40, 0));

@@ -20,8 +20,8 @@ public class OptionsTests
 			byte[] saved = File.ReadAllBytes(saveFile);
 			Assert.Equal("Language", HostSession.Text("uiLanguage"));
 
-			// Nothing in the scripts opens the language list; the popup table has it (POPUP.OPTION_LANGUAGE).
-			session.Run("click IngameOption", "wait 0.1", "call PopupManager.Show OPTION_LANGUAGE", "wait 0.1");
+			// The option popup's language button opens the language list.
+			session.Run("click IngameOption", "wait 0.1", "click OptionShowLanguage", "wait 0.1");
 			CellLanguage[] cells = UnityEngine.Object.FindObjectsOfType<CellLanguage>();
 			Assert.Equal(new[] { "한국어", "日本語", "中文(繁体)", "English" }, cells.Select(c => c._tLang.text).ToArray());
 			Assert.Equal(new[] { false, false, false, true }, cells.Select(c => c._imgSelected.gameObject.activeSelf).ToArray());
@@ -38,7 +38,7 @@ public class OptionsTests
 
 			session.Start();
 			Assert.Equal("言語", HostSession.Text("uiLanguage"));
-			session.Run("click IngameOption", "wait 0.1", "call PopupManager.Show OPTION_LANGUAGE", "wait 0.1");
+			session.Run("click IngameOption", "wait 0.1", "click OptionShowLanguage", "wait 0.1");
 			Assert.Equal("言語", UnityEngine.Object.FindObjectOfType<PopupOptionLanguage>()._tTitle.text);
 			cells = UnityEngine.Object.FindObjectsOfType<CellLanguage>();
 			Assert.Equal(new[] { false, true, false, false }, cells.Select(c => c._imgSelected.gameObject.activeSelf).ToArray());

@@ -26,7 +26,9 @@ public class RebirthTests
 
 			// Stage 50 with an automated quest: the popup offers 215 medals (100, +50 at 40, +65 at 50).
 			BTLocalUser.Instance.AddToken(TOKEN.GOLD, new BTDouble(1000));
-			session.Run("click QuestElement#1.btnOpen", "wait 0.1", "click TopMenuQuest.m_BtnCostAuto", "call BTGameController.Test_SkipStage 49", "wait 3");
+			session.Run("click QuestElement#1.btnOpen", "wait 0.1", "click TopMenuQuest.m_BtnCostAuto");
+			BTGameController.Instance.Test_SkipStage(49);
+			session.Run("wait 3");
 			Assert.Equal(1, questC.GetAutoQuestNextIndex());
 			long medals = HostSession.Tokens(TOKEN.MEDAL);
 			session.Run("call BTFloorController.ClickRebirthButton");

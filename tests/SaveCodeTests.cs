@@ -57,7 +57,8 @@ public class SaveCodeTests
 			session.Run("key Escape", "wait 0.4", "key Escape", "wait 0.4");
 
 			// Played on: floors further, autosaved. Then the code is typed on the load popup's keypad.
-			session.Run("call BTGameController.Test_SkipStage 5", "wait 1");
+			BTGameController.Instance.Test_SkipStage(5);
+			session.Run("wait 1");
 			Assert.Equal(6, Floor());
 			Option(session, "OptionShowLoad");
 			PopupOptionLoad load = UnityEngine.Object.FindObjectOfType<PopupOptionLoad>();
@@ -67,7 +68,8 @@ public class SaveCodeTests
 			Assert.Equal(HostSession.Text("uiPopup58"), Shown(POPUP.COMMON));
 			Assert.False(load._btnClose.interactable);
 			// Saving stops until the restart: the floor reached now is not kept.
-			session.Run("call BTGameController.Test_SkipStage 3", "wait 1");
+			BTGameController.Instance.Test_SkipStage(3);
+			session.Run("wait 1");
 
 			session.Restart();
 			Assert.Equal(1, Floor());
@@ -106,7 +108,8 @@ public class SaveCodeTests
 			session.Run("click PopupOptionLoad._btnConfirm", "wait 0.1");
 			Assert.Equal(HostSession.Text("uiPopup55"), Shown(POPUP.COMMON));
 			Assert.Equal(0, PlayerPrefs.GetInt(MBPrefsKey.IMTMP_0, 0));
-			session.Run("call BTGameController.Test_SkipStage 2", "wait 1");
+			BTGameController.Instance.Test_SkipStage(2);
+			session.Run("wait 1");
 			session.Restart();
 			Assert.Equal(3, Floor());
 		}
@@ -119,7 +122,8 @@ public class SaveCodeTests
 		{
 			// A rebirth at floor 36 leaves the save made before it on the server under a code.
 			Unlock(session);
-			session.Run("call BTGameController.Test_SkipStage 35", "wait 1", "call PopupManager.Show REBIRTH", "wait 0.1",
+			BTGameController.Instance.Test_SkipStage(35);
+			session.Run("wait 1", "call BTFloorController.ClickRebirthButton", "wait 0.1",
 				"click PopupRebirth._btnRebirth", "wait 1");
 			Assert.Equal(1, Floor());
 			string code = BTLocalUser.Instance.GetTmpCode();

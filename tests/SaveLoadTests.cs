@@ -66,7 +66,8 @@ public class SaveLoadTests
 			Assert.Equal(saved, State());
 			Assert.Equal(minions, BTGameController.Instance.m_myDeckC.GetAllItemList().Select(m => m.GetId()).OrderBy(id => id).ToArray());
 			Assert.False(File.Exists(Path("im_1.dat")));
-			session.Run("call BTGameController.Test_SkipStage 1", "wait 1");
+			BTGameController.Instance.Test_SkipStage(1);
+			session.Run("wait 1");
 			Assert.True(File.Exists(Path("im_1.dat")));
 			File.Delete(Path("im_0.dat"));
 			session.Restart();
@@ -81,7 +82,8 @@ public class SaveLoadTests
 		using (var session = new HostSession())
 		{
 			SaveCodeTests.Unlock(session);
-			session.Run("call BTGameController.Test_SkipStage 7", "wait 1");
+			BTGameController.Instance.Test_SkipStage(7);
+			session.Run("wait 1");
 			BTLocalUser.Instance.AddToken(TOKEN.DIAMOND, new BTDouble(500));
 			string dia = BTLocalUser.Instance.GetToken(TOKEN.DIAMOND).GetData();
 			// A save code of the game's earlier version: the legacy save, sent as version 0.
@@ -90,7 +92,8 @@ public class SaveLoadTests
 			string answer = new GameServer.Server().Handle(JsonConvert.SerializeObject(new { cmd = "save", uid = BTLocalUser.Instance.GetUserId(), data = data, ver = 0 }));
 			string code = (string)JObject.Parse(answer)["code"];
 
-			session.Run("call BTGameController.Test_SkipStage 3", "wait 1");
+			BTGameController.Instance.Test_SkipStage(3);
+			session.Run("wait 1");
 			Assert.Equal(11, BTLocalUser.Instance.GetCurrentFloor());
 			SaveCodeTests.Option(session, "OptionShowLoad");
 			SaveCodeTests.TypeCode(session, code);
@@ -105,7 +108,8 @@ public class SaveLoadTests
 			Assert.Equal(dia, BTLocalUser.Instance.GetToken(TOKEN.DIAMOND).GetData());
 			Assert.True(BTLocalUser.Instance.GetTutorialDone(TUTORIAL_INDEX.FIRST_STAGE50));
 			// The first autosave moves it to im_1.dat and clears the flag.
-			session.Run("call BTGameController.Test_SkipStage 1", "wait 1");
+			BTGameController.Instance.Test_SkipStage(1);
+			session.Run("wait 1");
 			Assert.Equal(0, PlayerPrefs.GetInt(MBPrefsKey.IMTMP_0, 1));
 			session.Restart();
 			Assert.Equal(9, BTLocalUser.Instance.GetCurrentFloor());

@@ -101,7 +101,8 @@ public class ShopTests
 			BTBox box = null;
 			for (int floor = 0; floor < 40 && (box == null || box._type != BoxController.BoxType.ADS); floor++)
 			{
-				session.Run("call BTGameController.Test_SkipStage 1", "wait 3");
+				BTGameController.Instance.Test_SkipStage(1);
+				session.Run("wait 3");
 				box = UnityEngine.Object.FindObjectOfType<BTBox>();
 			}
 			Assert.Equal(BoxController.BoxType.ADS, box._type);

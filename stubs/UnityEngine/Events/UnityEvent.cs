@@ -4,6 +4,7 @@
 // on the list as it was when it began.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -22,8 +23,12 @@ namespace UnityEngine.Events
 			get { return m_RuntimeCalls ?? (m_RuntimeCalls = new List<Delegate>()); }
 		}
 
+		/// <summary>Host: the methods of the calls the scene and prefab files wire (the host's `call` runs no other).</summary>
+		public static readonly HashSet<MethodInfo> PersistentMethods = new HashSet<MethodInfo>();
+
 		protected void AddCall(Delegate call, bool persistent)
 		{
+			if (persistent) PersistentMethods.Add(call.Method);
 			(persistent ? m_PersistentCalls : RuntimeCalls).Add(call);
 		}
 
