@@ -32,11 +32,6 @@ namespace UnityEngine.Events
 			(persistent ? m_PersistentCalls : RuntimeCalls).Add(call);
 		}
 
-		protected void RemoveCall(Delegate call)
-		{
-			RuntimeCalls.Remove(call);
-		}
-
 		protected Delegate[] PrepareInvocation()
 		{
 			var calls = new Delegate[m_PersistentCalls.Count + RuntimeCalls.Count];
@@ -54,7 +49,6 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) { AddCall(call, false); }
-		public void RemoveListener(UnityAction call) { RemoveCall(call); }
 
 		/// <summary>Host: a call the scene file wires to this event in the inspector.</summary>
 		public void AddPersistentListener(UnityAction call) { AddCall(call, true); }
@@ -69,7 +63,6 @@ namespace UnityEngine.Events
 	public abstract class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { AddCall(call, false); }
-		public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
 
 		/// <summary>Host: a call the scene file wires to this event in the inspector.</summary>
 		public void AddPersistentListener(UnityAction<T0> call) { AddCall(call, true); }
