@@ -24,14 +24,20 @@ public static partial class Program
 		{ "UI/Common/CheatingDetector", new P(typeof(Image)) },
 		{ "UI/Common/ServerRepair", new P(typeof(Image)) },
 		{ "UI/Common/DetectAbusing", new P(typeof(Image)) },
-		{ "UI/Common/VersionUpdate", new P(typeof(Image)) },
+		{ "UI/Common/VersionUpdate", new P(typeof(Image)).Child("BtnUpdate", typeof(Button), typeof(GotoUpdate)) },
 		{ "UI/Tutorial/Tutorial", new P(typeof(Image), typeof(BTTutorial)) },
 		{ "UI/Tutorial/InputName", new P(typeof(Image), typeof(BTInputName)) },
 		{ "UI/Popup/NetLoading", new P(typeof(Image), typeof(PopupNetLoading)) },
 
 		// Popups (PopupManager.Show, one per POPUP value): an Image, PanelParam and the IPopup.
 		{ "UI/Popup/Minion Detail", Popup(typeof(PopupMinionDetail)).Part("_minionBasic", typeof(PanelMinionBasic), "_owerPanel")
-			.Child("Close", typeof(PanelCloseForMinionDetail)) },
+			.Child("Close", typeof(PanelCloseForMinionDetail))
+			// The owned minion's buttons (hidden for a catalogue view), and the evolution materials' counts.
+			.Child("_minionDetail", typeof(PanelMinionDetail)).Child("_minionDetail/_btns").Child("_minionDetail/_btns/_btnSell", typeof(Button))
+			.Child("_minionDetail/_btns/_btnMove", typeof(Button)).Child("_minionDetail/_btns/_btnMove/_tuiBtnMove", typeof(Text))
+			.Child("_minionDetail/_btns/_btnShowInforce", typeof(Button)).Child("_minionDetail/_btns/_btnWithDrawMedal", typeof(Button))
+			.Child("_minionRev", typeof(PanelMinionRev)).Children("_minionRev/_imgFrameMaterials[{0}]", 5, typeof(Image))
+			.Children("_minionRev/_imgFrameMaterials[{0}]/_tNum", 5, typeof(Text)) },
 		{ "UI/Popup/Relic Detail", Popup(typeof(PopupRelicDetail)).Child("Close", typeof(PanelCloseForRelicDetail))
 			.ButtonWith("_relicDetail", typeof(PanelRelicDetail), "_btnUpgrade", "_btnUpgradeRelic", typeof(ButtonRelic)) },
 		{ "UI/Popup/Rebirth", Popup(typeof(PopupRebirth)) },
@@ -62,7 +68,7 @@ public static partial class Program
 		{ "UI/Popup/Dungeon Detail", Popup(typeof(PopupDungeonDetail)) },
 		{ "UI/Popup/Exit", Popup(typeof(PopupExit)).Button("BtnExit", "Exit") },
 		{ "UI/Popup/Quest Detail", Popup(typeof(PopupQuestDetail)) },
-		{ "UI/Popup/Relic Slot Change", Popup(typeof(PopupRelicSlotChange)) },
+		{ "UI/Popup/Relic Slot Change", Popup(typeof(PopupRelicSlotChange)).Cell("m_cellPrefab", typeof(CellRelicSlotChange)) },
 		{ "UI/Popup/Mail Box", Popup(typeof(PopupMailBox)).Cell("m_cellPrefab", typeof(CellMail)) },
 		{ "UI/Popup/ReportGold", Popup(typeof(PopupReportGold)) },
 		{ "UI/Popup/Option Info", Popup(typeof(PopupOptionInfo)) },
@@ -279,9 +285,18 @@ public static partial class Program
 			return this;
 		}
 
+		// A child of the root, or for "a/b/name" of its descendant a/b (built before).
 		public P Child(string name, params Type[] types)
 		{
-			_steps.Add(go => Engine.BuildChild(go, name, types));
+			int slash = name.LastIndexOf('/');
+			_steps.Add(go => Engine.BuildChild(slash < 0 ? go : go.transform.Find(name.Substring(0, slash)).gameObject, name.Substring(slash + 1), types));
+			return this;
+		}
+
+		// Children string.Format(name, i) for i from 0 to count-1, as Child.
+		public P Children(string name, int count, params Type[] types)
+		{
+			for (int i = 0; i < count; i++) Child(string.Format(name, i), types);
 			return this;
 		}
 
@@ -341,8 +356,9 @@ public static partial class Program
 	static void RegisterPrefabs()
 	{
 		foreach (var kv in Companions) Engine.SetCompanions(kv.Key, kv.Value);
-		// DisableButton greys out the Button it sits next to.
+		// DisableButton greys out the Button it sits next to; GotoUpdate wires the one it sits next to.
 		Engine.SetFieldOnOwnObject(typeof(DisableButton), "_btn");
+		Engine.SetFieldOnOwnObject(typeof(GotoUpdate), "_btnGotoUpdate");
 		foreach (var kv in FieldParts)
 		{
 			int dot = kv.Key.IndexOf('.');
