@@ -32,10 +32,14 @@ public static partial class Program
 		// Popups (PopupManager.Show, one per POPUP value): an Image, PanelParam and the IPopup.
 		{ "UI/Popup/Minion Detail", Popup(typeof(PopupMinionDetail)).Part("_minionBasic", typeof(PanelMinionBasic), "_owerPanel")
 			.Child("Close", typeof(PanelCloseForMinionDetail))
-			// The owned minion's buttons (hidden for a catalogue view), and the evolution materials' counts.
+			// The owned minion's buttons (hidden for a catalogue view) with its reinforce panel, and the evolution materials' counts.
 			.Child("_minionDetail", typeof(PanelMinionDetail)).Child("_minionDetail/_btns").Child("_minionDetail/_btns/_btnSell", typeof(Button))
 			.Child("_minionDetail/_btns/_btnMove", typeof(Button)).Child("_minionDetail/_btns/_btnMove/_tuiBtnMove", typeof(Text))
 			.Child("_minionDetail/_btns/_btnShowInforce", typeof(Button)).Child("_minionDetail/_btns/_btnWithDrawMedal", typeof(Button))
+			.Child("_minionDetail/_panelReinforce").Child("_minionDetail/_panelReinforce/_btnInforce1", typeof(Button))
+			.Child("_minionDetail/_panelReinforce/_btnInforce1/_tCostReinforce1", typeof(Text))
+			.Child("_minionDetail/_panelReinforce/_btnInforce10", typeof(Button)).Child("_minionDetail/_panelReinforce/_btnInforce10/_tCostReinforce10", typeof(Text))
+			.Child("_minionDetail/_panelReinforce/_btnInforce100", typeof(Button)).Child("_minionDetail/_panelReinforce/_btnInforce100/_tCostReinforce100", typeof(Text))
 			.Child("_minionRev", typeof(PanelMinionRev)).Children("_minionRev/_imgFrameMaterials[{0}]", 5, typeof(Image))
 			.Children("_minionRev/_imgFrameMaterials[{0}]/_tNum", 5, typeof(Text)) },
 		{ "UI/Popup/Relic Detail", Popup(typeof(PopupRelicDetail)).Child("Close", typeof(PanelCloseForRelicDetail))
