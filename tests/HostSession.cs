@@ -4,12 +4,13 @@ using UnityEngine;
 using Xunit;
 
 // A start of the game the way `dotnet run --project host` starts it, for the tests: a fresh engine, a persistent
-// data folder of its own (saves, PlayerPrefs, the game server's file), the host's scene and prefab tables and its
-// typed commands, script exceptions thrown. Tests that use it belong to the collection "Engine" (one engine).
+// data folder of its own (saves, PlayerPrefs) and a game server folder of its own, the host's scene and prefab tables
+// and its typed commands, script exceptions thrown. Tests that use it belong to the collection "Engine" (one engine).
 public sealed class HostSession : IDisposable
 {
 	readonly bool _throwing = Engine.ThrowExceptions;
 	public readonly string DataPath = Path.Combine(Path.GetTempPath(), "host-" + Guid.NewGuid().ToString("N"));
+	public readonly string ServerPath = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid().ToString("N"));
 
 	public bool SawIntro;	// whether the last Start showed the intro
 
@@ -24,6 +25,7 @@ public sealed class HostSession : IDisposable
 	{
 		Engine.Reset();
 		Engine.PersistentDataPath = DataPath;
+		GameServer.Server.FolderPath = ServerPath;
 		Program.Boot();
 		Run("wait 1");
 		SawIntro = Engine.ActiveSceneName == "Title";
@@ -115,6 +117,8 @@ public sealed class HostSession : IDisposable
 		Engine.ThrowExceptions = _throwing;
 		Engine.Reset();
 		Engine.PersistentDataPath = null;
+		GameServer.Server.FolderPath = null;
 		if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
+		if (Directory.Exists(ServerPath)) Directory.Delete(ServerPath, true);
 	}
 }

@@ -158,7 +158,7 @@ public class ShopTests
 		using (var session = new HostSession())
 		{
 			BTShopController shop = BTGameController.Instance.m_shopC;
-			string server = Path.Combine(session.DataPath, "gameserver.json");
+			string server = Path.Combine(session.ServerPath, "gameserver.json");
 			Func<JArray> purchases = () => (JArray)JObject.Parse(File.ReadAllText(server))["purchases"];
 			session.Run("click TabStart.toggleShop", "wait 1");
 			long dia = HostSession.Tokens(TOKEN.DIAMOND);

@@ -1,7 +1,8 @@
 // Stand-in for the game's server (a remote service that the shipped game reached through BTLambdaAPI).
 // A plain in-process server: it takes each request as JSON text and answers JSON text, from what it was
 // sent and what it holds. Its state (players and names, mail, coupons, save codes, rebirth saves,
-// purchases, the PvP league and its bot decks) is kept in persistentDataPath/gameserver.json.
+// purchases, the PvP league and its bot decks) is kept in gameserver.json in a folder of its own, one for every
+// device (each device a persistentDataPath): FolderPath, else env GAME_SERVER_PATH, else ./server.
 // No validation beyond what the answers need.
 using System;
 using System.Collections.Generic;
@@ -34,7 +35,16 @@ namespace GameServer
 
 		readonly Random _random = new Random();
 
-		static string FilePath { get { return Path.Combine(UnityEngine.Application.persistentDataPath, "gameserver.json"); } }
+		public static string FolderPath;
+
+		static string FilePath
+		{
+			get
+			{
+				string folder = FolderPath ?? Environment.GetEnvironmentVariable("GAME_SERVER_PATH");
+				return Path.Combine(string.IsNullOrEmpty(folder) ? "server" : folder, "gameserver.json");
+			}
+		}
 
 		public string Handle(string request)
 		{
