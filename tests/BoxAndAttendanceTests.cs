@@ -4,14 +4,15 @@ using UnityEngine;
 using Xunit;
 
 // The map's treasure box and the attendance reward (J14). A stage may put a box on the map; a tap on it (the
-// camera turns the touch into a map point) pays 15 s of the quests' income in gold, or 1 to 4 diamonds, once. The
+// camera turns the touch into a map point; the screen shows where, a drag pans the view) pays 15 s of the quests'
+// income in gold, or 1 to 4 diamonds, once. The
 // attendance button shows 15 s after its time has run out, pays 100 to 200 diamonds and comes back 4 h later, also
 // while the game is closed.
 [Collection("Engine")]
 public class BoxAndAttendanceTests
 {
 	[Fact]
-	public void ATappedBoxPaysGoldOrDiamondsOnce()
+	public void ABoxFoundOnTheScreenAndDraggedToPaysGoldOrDiamondsOnceTapped()
 	{
 		using (var session = new HostSession())
 		{
@@ -21,7 +22,14 @@ public class BoxAndAttendanceTests
 				session.Run("call BTGameController.Test_SkipStage 1", "wait 3");
 				BTBox box = UnityEngine.Object.FindObjectOfType<BTBox>();
 				if (box == null || box._type == BoxController.BoxType.ADS) continue;
-				string tap = HostSession.Tap(box.transform.position + new Vector3(0, 40, 0));
+				// The screen shows where to tap it; a drag from the centre away from that point pans the view towards
+				// the box: the map, and the box's point, move with the finger.
+				Func<string, Vector2> point = s => new Vector2(float.Parse(s.Split(' ')[1], CultureInfo.InvariantCulture), float.Parse(s.Split(' ')[2], CultureInfo.InvariantCulture));
+				Vector2 shown = point(session.BoxTap()), finger = (new Vector2(540, 960) - shown).normalized * 200;
+				session.Run(string.Format(CultureInfo.InvariantCulture, "drag 540 960 {0:0} {1:0}", 540 + finger.x, 960 + finger.y));
+				string tap = session.BoxTap();
+				Vector2 moved = point(tap) - shown;
+				Assert.InRange((moved.x * finger.x + moved.y * finger.y) / 200, 300, 1000);
 				long gold = HostSession.Tokens(TOKEN.GOLD), dia = HostSession.Tokens(TOKEN.DIAMOND);
 				if (box._type == BoxController.BoxType.GOLD)
 				{

@@ -100,12 +100,10 @@ public sealed class HostSession : IDisposable
 
 	public static void Frame() { Engine.Step(1f / 30f); }
 
-	// The tap command on the screen point the main camera shows the map point at.
-	public static string Tap(Vector3 point)
+	// The tap command that `screen` shows for the map box.
+	public string BoxTap()
 	{
-		Camera camera = Camera.main;
-		Vector3 d = (point - camera.transform.position) * (Screen.height / (2f * camera.orthographicSize));
-		return string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", Screen.width / 2f + d.x, Screen.height / 2f + d.y);
+		return System.Text.RegularExpressions.Regex.Match(Run("screen"), @"== map box \w+: (tap -?\d+ -?\d+)").Groups[1].Value;
 	}
 
 	public static string Text(string key) { return BTDataManager.Instance.GetLocalizedString(key); }

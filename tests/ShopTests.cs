@@ -106,7 +106,7 @@ public class ShopTests
 			}
 			Assert.Equal(BoxController.BoxType.ADS, box._type);
 			long dia = HostSession.Tokens(TOKEN.DIAMOND);
-			session.Run(HostSession.Tap(box.transform.position + new Vector3(0, 40, 0)), "wait 0.1");
+			session.Run(session.BoxTap(), "wait 0.1");
 			Assert.Equal(HostSession.Text("uiPopup" + (int)POPUP_COMMON.AD_SHOW_NOW), TopCommonText());
 			Press(Top<PopupCommon>()._btnConfirm);
 			Assert.NotNull(PopupManager.Instance.FindShowedPopup(POPUP.NO_AD));

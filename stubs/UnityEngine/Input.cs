@@ -1,8 +1,9 @@
 // Stand-in for Unity's Input (keys, mouse button 0 and touches) with Touch, TouchPhase and KeyCode,
 // fed by the host. What the host feeds between frames shows from the next frame on: a key press is
-// down for one frame; a tap is a touch that Begins on one frame and Ends on the next, seen also as
-// mouse button 0 going down and up (Unity simulates the mouse from touches). Input.NextFrame() runs
-// at the start of each frame, before any Update (hooked to Engine.BeforeFrame on first use).
+// down for one frame; a tap is a touch that Begins on one frame and Ends on the next, a drag one that
+// Moves on the frames between, seen also as mouse button 0 going down and up (Unity simulates the mouse
+// from touches). Input.NextFrame() runs at the start of each frame, before any Update (hooked to
+// Engine.BeforeFrame on first use).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -75,8 +76,17 @@ namespace UnityEngine
 		/// <summary>Host: a touch at a screen point (pixels, origin bottom left): Began on the next frame, Ended on the one after.</summary>
 		public static void Tap(Vector2 position)
 		{
-			s_PendingTouches.Enqueue(new Touch { fingerId = 0, position = position, phase = TouchPhase.Began });
-			s_PendingTouches.Enqueue(new Touch { fingerId = 0, position = position, phase = TouchPhase.Ended });
+			Drag(position, position, 0);
+		}
+
+		/// <summary>Host: a touch that Begins at `from`, Moves on each of the `moves` frames after in even steps to `to`,
+		/// and Ends there on the frame after them.</summary>
+		public static void Drag(Vector2 from, Vector2 to, int moves)
+		{
+			s_PendingTouches.Enqueue(new Touch { fingerId = 0, position = from, phase = TouchPhase.Began });
+			for (int i = 1; i <= moves; i++)
+				s_PendingTouches.Enqueue(new Touch { fingerId = 0, position = from + (to - from) * (i / (float)moves), phase = TouchPhase.Moved });
+			s_PendingTouches.Enqueue(new Touch { fingerId = 0, position = to, phase = TouchPhase.Ended });
 		}
 
 		/// <summary>At the start of each frame, before Update: what was fed since the last frame becomes current.</summary>
