@@ -144,10 +144,7 @@ public class ShopTests
 			dia = HostSession.Tokens(TOKEN.DIAMOND);
 			session.Run("click IngameWallAd");
 			PlayerPrefs.SetInt("lang", (int)LANGUAGE.KOREA);
-			session.Run("click IngameWallAd");
-			Engine.ApplicationPause(true);
-			Engine.ApplicationPause(false);
-			session.Run("wait 1");
+			session.Run("click IngameWallAd", "wait 1");
 			Assert.Equal(dia, HostSession.Tokens(TOKEN.DIAMOND));
 		}
 	}

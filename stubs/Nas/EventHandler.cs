@@ -1,5 +1,5 @@
-// Stand-in for the NAS offerwall plugin's callback receiver base class: the plugin would call these on the
-// handler object; the stand-in plugin (Nas.Plugin) never does.
+// Stand-in for the NAS offerwall plugin's callback receiver base class: the plugin calls these on the handler
+// object; the stand-in plugin (Nas.Plugin) calls only OnUserPointSuccess, with a balance of 0.
 using UnityEngine;
 
 namespace Nas

@@ -1,6 +1,7 @@
 // Stand-in for the Tapjoy SDK's Tapjoy class (namespace TapjoyUnity only: a namespace called Tapjoy would
 // capture the game's Tapjoy.Connect() calls). No service is reached: Connect succeeds at once, the
-// currency balance and spend requests get no answer, so no currency is ever credited.
+// currency balance request is answered with 0 at once and spend requests get no answer, so no currency is
+// ever credited.
 using System;
 
 namespace TapjoyUnity
@@ -25,6 +26,8 @@ namespace TapjoyUnity
 
 		public static void GetCurrencyBalance()
 		{
+			if (OnGetCurrencyBalanceResponse != null)
+				OnGetCurrencyBalanceResponse("", 0);
 		}
 
 		public static void SpendCurrency(int amount)
