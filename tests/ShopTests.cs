@@ -107,7 +107,7 @@ public class ShopTests
 			}
 			Assert.Equal(BoxController.BoxType.ADS, box._type);
 			long dia = HostSession.Tokens(TOKEN.DIAMOND);
-			session.Run(HostSession.Tap(box.transform.position + new Vector3(0, 40, 0)), "wait 0.1");
+			session.Run(session.BoxTap(), "wait 0.1");
 			Assert.Equal(HostSession.Text("uiPopup" + (int)POPUP_COMMON.AD_SHOW_NOW), TopCommonText());
 			Press(Top<PopupCommon>()._btnConfirm);
 			Assert.NotNull(PopupManager.Instance.FindShowedPopup(POPUP.NO_AD));
@@ -145,10 +145,7 @@ public class ShopTests
 			dia = HostSession.Tokens(TOKEN.DIAMOND);
 			session.Run("click IngameWallAd");
 			PlayerPrefs.SetInt("lang", (int)LANGUAGE.KOREA);
-			session.Run("click IngameWallAd");
-			Engine.ApplicationPause(true);
-			Engine.ApplicationPause(false);
-			session.Run("wait 1");
+			session.Run("click IngameWallAd", "wait 1");
 			Assert.Equal(dia, HostSession.Tokens(TOKEN.DIAMOND));
 		}
 	}
