@@ -44,57 +44,31 @@ public class ServerClientTests
 	}
 
 	[Fact]
-	public void ANameIsRegisteredThroughTheStage50TutorialAndTheServersWelcomeMailPaysOnce()
+	public void ANameIsRegisteredThroughTheStage50TutorialAndATooLongOneIsRefused()
 	{
 		using (var session = new HostSession())
 		{
 			// The first tutorial is read, then the stage-50 one, whose last page asks for the name.
 			session.Run("wait 2");
-			BTTutorial tutorial = UnityEngine.Object.FindObjectOfType<BTTutorial>();
-			while (tutorial._btnContinue.gameObject.activeSelf) tutorial._btnContinue.onClick.Invoke();
-			tutorial._btnConfirm.onClick.Invoke();
+			HostSession.ReadTutorial();
 			BTGameController.Instance.m_tutoC.ShowTutorial(TUTORIAL_INDEX.FIRST_STAGE50, 0f);
 			HostSession.Frame();
-			while (tutorial._btnContinue.gameObject.activeSelf) tutorial._btnContinue.onClick.Invoke();
-			tutorial._btnConfirm.onClick.Invoke();
-			HostSession.Frame();
+			HostSession.ReadTutorial();
 			BTInputName input = UnityEngine.Object.FindObjectOfType<BTInputName>();
-
 			long medals = HostSession.Tokens(TOKEN.MEDAL);
-			input._ifName.text = "Tester";
-			input._btnConfirm.onClick.Invoke();
+
+			// Eleven letters are one too many: the popup warns and the server is not asked.
+			session.Run("type BTInputName._ifName Elevenchars", "click BTInputName._btnConfirm", "wait 1");
+			Assert.Equal(HostSession.Text("uiLenNotAllow"), input._tWarnning.text);
+			Assert.False(BTLocalUser.Instance.GetTutorialDone(TUTORIAL_INDEX.FIRST_STAGE50));
+
+			session.Run("type BTInputName._ifName Tester", "click BTInputName._btnConfirm");
 			HostSession.Frame();
 			// The server's uid and the name are the player's; the tutorial pays its medals and is done.
-			string uid = BTLocalUser.Instance.GetUserId();
-			Assert.NotEqual("770414", uid);
+			Assert.NotEqual("770414", BTLocalUser.Instance.GetUserId());
 			Assert.Equal("Tester", BTLocalUser.Instance.GetUserName());
 			Assert.True(BTLocalUser.Instance.GetTutorialDone(TUTORIAL_INDEX.FIRST_STAGE50));
 			Assert.Equal(medals + 1000, HostSession.Tokens(TOKEN.MEDAL));
-
-			// The mail the server holds for the new player (fetched as the map's ad box fetches it), taken as a mail
-			// cell takes it: its rewards are paid once, a second take is refused.
-			BTMailController mailC = BTGameController.Instance.m_mailC;
-			BTLambdaAPI.Instance.CallStartGetMail();
-			Assert.False(mailC.IsLoadedMail());
-			HostSession.Frame();
-			Assert.True(mailC.IsLoadedMail());
-			BTMail mail = Assert.Single(mailC._mails);
-			Assert.Equal(TOKEN.DIAMOND, mail._tokenReward0);
-			Assert.Equal(100, mail._valReward0);
-			Assert.Equal(TOKEN.MEDAL, mail._tokenReward1);
-			Assert.Equal(1000, mail._valReward1);
-
-			long dia = HostSession.Tokens(TOKEN.DIAMOND);
-			medals = HostSession.Tokens(TOKEN.MEDAL);
-			BTLambdaAPI.Instance.CallStartTakeMail(mail._mailId);
-			BTLambdaAPI.Instance.CallStartTakeMail(mail._mailId);
-			HostSession.Frame();
-			Assert.True(mail._isDeleted);
-			Assert.Equal(dia + 100, HostSession.Tokens(TOKEN.DIAMOND));
-			Assert.Equal(medals + 1000, HostSession.Tokens(TOKEN.MEDAL));
-			BTLambdaAPI.Instance.CallStartGetMail();
-			HostSession.Frame();
-			Assert.Empty(mailC._mails);
 		}
 	}
 

@@ -15,7 +15,6 @@ namespace GameServer
 {
 	public class Server
 	{
-		const string UNREGISTERED_UID = "770414";
 		const string CODE_CHARS = "ABCDEFGHJKLMNPQRSTUVWXYZ23456789";
 		const int MAX_TICKETS = 5;
 		const int SEC_TICKET = 1800;

@@ -8,16 +8,13 @@ namespace TapjoyUnity
 	{
 		public static event Action<TJPlacement> OnRequestSuccess;
 
-		private readonly string m_name;
-
-		private TJPlacement(string name)
+		private TJPlacement()
 		{
-			m_name = name;
 		}
 
 		public static TJPlacement CreatePlacement(string placementName)
 		{
-			return new TJPlacement(placementName);
+			return new TJPlacement();
 		}
 
 		public void RequestContent()

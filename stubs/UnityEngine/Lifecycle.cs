@@ -78,8 +78,6 @@ namespace UnityEngine
 		internal static void Report(Exception ex)
 		{
 			while (ex is TargetInvocationException && ex.InnerException != null) ex = ex.InnerException;
-			Engine.ExceptionCount++;
-			Engine.LastException = ex;
 			if (Engine.ThrowExceptions) ExceptionDispatchInfo.Capture(ex).Throw();
 			Engine.Write(LogType.Exception, ex);
 		}

@@ -7,9 +7,7 @@ namespace UnityEngine
 
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float unscaledTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
-		public static float realtimeSinceStartup { get; internal set; }
 		public static int frameCount { get; internal set; }
 
 		public static float timeScale
@@ -23,15 +21,13 @@ namespace UnityEngine
 			unscaledDeltaTime = dt;
 			deltaTime = dt * s_timeScale;
 			time += deltaTime;
-			unscaledTime += dt;
-			realtimeSinceStartup += dt;
 			frameCount++;
 		}
 
 		internal static void Reset()
 		{
 			s_timeScale = 1f;
-			time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
+			time = deltaTime = unscaledDeltaTime = 0f;
 			frameCount = 0;
 		}
 	}

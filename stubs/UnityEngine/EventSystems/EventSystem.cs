@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.EventSystems (EventSystem, PointerEventData, RaycastResult and the
-// pointer handler interfaces). There is no UI raycaster here: RaycastAll answers the objects that the
-// host reports under a screen point (EventSystem.RaycastHook), nothing when it reports none.
+// pointer handler interfaces). There is no UI raycaster here: RaycastAll finds nothing under a screen point.
 using System;
 using System.Collections.Generic;
 
@@ -11,18 +10,9 @@ namespace UnityEngine.EventSystems
 	{
 		public static EventSystem current { get; set; } = new EventSystem();
 
-		/// <summary>Host: the objects under a screen point, topmost first. Null: nothing is hit.</summary>
-		public static Func<Vector2, IEnumerable<GameObject>> RaycastHook;
-
 		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
 		{
 			raycastResults.Clear();
-			var hook = RaycastHook;
-			if (hook == null) return;
-			var hits = hook(eventData.position);
-			if (hits == null) return;
-			foreach (var go in hits)
-				raycastResults.Add(new RaycastResult { gameObject = go });
 		}
 	}
 
