@@ -1,7 +1,7 @@
 public enum TYPE_INGAME
 {
 	NONE,
-	STAGE,
+	STAGE = NONE,	// the floor battle; the scripts test for it under either name
 	DUNGEON,
 	PVP,
 }

@@ -17,6 +17,12 @@ public class MagicTests
 		return Object.FindObjectsOfType<BTMinion>().Count(m => m.name.StartsWith("minion_" + index + "(") && m.GetAllyIndex() == ally && m.IsAlive());
 	}
 
+	// The enemy's minions alive on the field.
+	static BTMinion[] Enemies()
+	{
+		return Object.FindObjectsOfType<BTMinion>().Where(m => m.GetAllyIndex() == Defs.BTALLY_TYPE.ENEMY && m.IsAlive()).ToArray();
+	}
+
 	// A registered player who has read the magic tab's tutorial and holds honor (PvP's reward) and diamonds.
 	internal static void OpenMagicTab(HostSession session, string name)
 	{
@@ -94,6 +100,34 @@ public class MagicTests
 			Assert.True(MagicC.IsOpened(1));
 			Assert.Equal(1, MagicC.GetMagicLevel(0));
 			Assert.Equal(1, MagicC.GetUnlocakMagicIndex());
+		}
+	}
+
+	[Fact]
+	public void ArrowRainHurtsTheEnemiesItHitsInAFloorBattle()
+	{
+		using (var session = new HostSession())
+		{
+			// A new player's first floor is fought until an enemy stands fighting (arrows aim ahead of a walking one);
+			// then Arrow Rain (magic 1) is cast in the floor battle as its button casts it.
+			session.Run("wait 2");
+			HostSession.ReadTutorial();
+			HostSession.ConfirmRewards();
+			for (int i = 0; i < 300 && !Enemies().Any(m => m.Get_UnderAttacker() != null && m.GetOffsetVetor2() == Vector2.zero); i++) HostSession.Frame();
+			Assert.Equal(TYPE_INGAME.STAGE, BTGameController.Instance.GetTypeIngame());
+			BTBaseActor hero = BTGameController.Instance.GetHero();
+			MagicC.ClickMagicButton(1);
+
+			// Within 5 s an arrow lands: in the frame the caster becomes an enemy's attacker, the enemy loses most of the
+			// level's attack (the sheet's 100, less a first-floor minion's defence), more than our minions' blows or a poison tick.
+			bool hurt = false;
+			for (int i = 0; i < 150 && !hurt; i++)
+			{
+				var before = Enemies().ToDictionary(m => m, m => new { hp = m.Get_CurrentHp().GetLongForSecure(), by = m.Get_UnderAttacker() });
+				HostSession.Frame();
+				hurt = before.Any(e => e.Value.by != hero && e.Key.Get_UnderAttacker() == hero && e.Value.hp - e.Key.Get_CurrentHp().GetLongForSecure() >= 50);
+			}
+			Assert.True(hurt);
 		}
 	}
 
