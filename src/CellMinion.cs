@@ -173,7 +173,7 @@ public class CellMinion : TableViewCell{
 		// Stats include relic effects, reinforce, species and the ranged flag.
 		bool isRanger = (param.IsRanger!=0)?true:false;
 		SpecMinion spec = Formula.GetSpecRelicEffected(_minionData._index, 
-			_minionData._level, _minionData._reinforce.GetValue(), (Defs.SPECIES)param.Species, isRanger);
+			_minionData._reinforce.GetValue(), _minionData._level, (Defs.SPECIES)param.Species, isRanger);
 		_tAtk.text = spec.atkNum.GetStringNum();
 		_tHp.text = spec.hpNum.GetStringNum();
 		if( param.IsMagicAtk == 0 ){

@@ -214,9 +214,9 @@ public class PanelMinionDetail : MonoBehaviour
 		// Catalogue views show base stats; owned minions include relic effects for their species
 		// and ranged flag.
 		if(_minionID == 0){
-			spec = Formula.GetSpecOrigin ( _md._index, _md._level, _md._reinforce.GetValue());
+			spec = Formula.GetSpecOrigin ( _md._index, _md._reinforce.GetValue(), _md._level);
 		}else{
-			spec = Formula.GetSpecRelicEffected ( _md._index, _md._level, _md._reinforce.GetValue(), (Defs.SPECIES)mp.Species, isRanger);
+			spec = Formula.GetSpecRelicEffected ( _md._index, _md._reinforce.GetValue(), _md._level, (Defs.SPECIES)mp.Species, isRanger);
 		}
 		int effHP = BTGameController.Instance.m_relicC.GetEffectHP((Defs.SPECIES)mp.Species,isRanger);
 		int effAtk = BTGameController.Instance.m_relicC.GetEffectAtk((Defs.SPECIES)mp.Species,isRanger);
