@@ -123,6 +123,7 @@ public class BTLambdaAPI : MonoBehaviour {
 			}
 			BTLocalUser.Instance.AddToken(TOKEN.MEDAL, new BTDouble(medals));
 			BTLocalUser.Instance.SetRebirthMedals_ForLogTemp(medals);
+			BTLocalUser.Instance.SetArchievement_totalMedal(BTLocalUser.Instance.GetArchievement_totalMedal() + medals);
 			BTLocalUser.Instance.SetTmpCode(Convert.ToString(dict["code"]));
 
 			PopupManager.Instance.ClosePopupIfAlive(POPUP.REBIRTH);
