@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.UI.Dropdown: the index of the option picked (the host sets it).
+// Stand-in for Unity's UnityEngine.UI.Dropdown: the index of the option picked (the host's `type` sets it).
 namespace UnityEngine.UI
 {
 	public class Dropdown : Selectable
