@@ -23,15 +23,21 @@ public sealed class HostSession : IDisposable
 	// Boot scene: the server answers START_FIRST; a new user clicks through the intro, whose last page loads UI10.
 	public void Start()
 	{
+		Boot();
+		SawIntro = Engine.ActiveSceneName == "Title";
+		if (SawIntro)
+			Run("click BTIntro1._btnNext", "click BTIntro2._btnNext", "click BTIntro3._btnNext", "click BTIntro4._btnNext", "wait 1");
+		Assert.Equal("UI10", Engine.ActiveSceneName);
+	}
+
+	// The boot scene's first second in this session's folders, where the server's first answer has arrived.
+	public void Boot()
+	{
 		Engine.Reset();
 		Engine.PersistentDataPath = DataPath;
 		GameServer.Server.FolderPath = ServerPath;
 		Program.Boot();
 		Run("wait 1");
-		SawIntro = Engine.ActiveSceneName == "Title";
-		if (SawIntro)
-			Run("click BTIntro1._btnNext", "click BTIntro2._btnNext", "click BTIntro3._btnNext", "click BTIntro4._btnNext", "wait 1");
-		Assert.Equal("UI10", Engine.ActiveSceneName);
 	}
 
 	// Quit and start again in the same data folder.
