@@ -85,7 +85,7 @@ public class BTAbility : MonoBehaviour {
 				continue;
 			// Initial hits are recorded so that later re-checks refresh their effect instead of
 			// adding a second one.
-			if(Formula.OverlapCircle_inCircle(pos, m_radius, minion.GetPos(), minion.m_radiusSelf)) {
+			if(Formula.OverlapCircle_inCircle(new Vector2(m_transfrom.position.x, m_transfrom.position.y), m_radius, minion.GetPos(), minion.m_radiusSelf)) {
 				RunAbility(minion);
 				m_effectedActors.Add(minion);
 			}
