@@ -37,6 +37,9 @@ public class BTBullet : BTWeapon
         m_offsetV.y = (targetPoint.y - posStart.y) * m_bulletSpeed;
 
         HeadFromTo(posStart, targetPoint);
+
+        SetBulletPos(posStart);
+        m_isMoving = true;
     }
 
     protected override void Update()
