@@ -195,13 +195,13 @@ public class BTDataManager : MonoBehaviour
 
             // Format is one entry per line: tab-separated columns with the key in column 1 and the
             // text in column 2. Lines whose first column is "//" are comments. A line with fewer
-            // than three columns, including a trailing blank line, throws. A duplicate key throws
+            // than three columns, including a trailing blank line, is skipped. A duplicate key throws
             // in Add.
             string[] entrys = local.text.Split('\n');
             for (int i = 0; i < entrys.Length; i++)
             {
                 string[] entry = entrys[i].Split('\t');
-                if (entry[0] == "//")
+                if (entry.Length < 3 || entry[0] == "//")
                 {
                     continue;
                 }
@@ -433,11 +433,11 @@ public class BTDataManager : MonoBehaviour
     {
         BTDouble cost = new BTDouble(0);
 
-        // Sums costs for levels from up to, but not including, to; from >= to yields zero. There
-        // is no end-of-table clamp here, unlike GetCostReinforceMinion.
+        // Sums costs for levels from up to, but not including, to; from >= to yields zero. Levels
+        // beyond the table pay the last listed cost, as in GetCostReinforceMinion.
         for (int i = fromReinfroce; i < toReinforce; i++)
         {
-            int rCost = m_upgradeDB.GetCostReinforceList(i);
+            int rCost = GetCostReinforceMinion(i);
             cost.Add(rCost);
         }
         return cost;
@@ -446,7 +446,7 @@ public class BTDataManager : MonoBehaviour
     /// <summary>
     /// Greedy walk: subtracts successive reinforce costs while the budget covers them, and returns
     /// how many levels fit. medalCost is modified in place, so the caller's value ends up holding
-    /// the remainder. Unlike GetCostReinforceMinion, there is no clamp at the table end.
+    /// the remainder. Levels beyond the table pay the last listed cost, as in GetCostReinforceMinion.
     /// </summary>
     public int GetPossibleReinfoce_byMedalCost(BTDouble medalCost)
     {
@@ -454,7 +454,7 @@ public class BTDataManager : MonoBehaviour
 
         while (true)
         {
-            int cost = m_upgradeDB.GetCostReinforceList(rein);
+            int cost = GetCostReinforceMinion(rein);
 
             if (medalCost.IsLess(new BTDouble(cost)))
             {
