@@ -98,9 +98,9 @@ public class BTDeckController : BTItemController, ITableViewDataSource
             double prev = BTLocalUser.Instance.GetLoadedTicketEndTime(this._ticketToken);
             double cur = Formula.GetUnixTimeStampUTC();
 
-            // Offline ticket refill: each whole hour since the saved end time adds one ticket.
-            // Example: 2.5 hours elapsed gives cnt = 2 and remainTime = 1800 seconds before the
-            // next one.
+            // Offline ticket refill: the ticket due at the saved end time plus one for each whole
+            // hour since. Example: 2.5 hours elapsed gives cnt = 3 and remainTime = 1800 seconds
+            // before the next one.
             double interval = cur - prev;
             // A negative interval means the saved end time is still in the future, so the running
             // countdown resumes toward that end time instead of crediting tickets.
@@ -111,7 +111,7 @@ public class BTDeckController : BTItemController, ITableViewDataSource
             else
             {
                 const int TIME = 3600;
-                int cnt = 0;
+                int cnt = 1;
                 double remainTime = 0;
                 // Subtracts one hour per pass until the interval goes negative; remainTime is the
                 // part of the current hour still left to wait.
@@ -127,7 +127,7 @@ public class BTDeckController : BTItemController, ITableViewDataSource
                     }
                     else
                     {
-                        remainTime = TIME + interval;
+                        remainTime = -interval;
                         break;
                     }
                 }
@@ -755,6 +755,9 @@ public class BTDeckController : BTItemController, ITableViewDataSource
 
         AddNewItem(index);
 
+        ReloadMainList();
+        ReloadMainTableV();
+
         BTLocalUser.Instance.SpendToken(TOKEN.DIAMOND, new BTDouble(Defs.COST_MINION_DIA));
 
         BTLocalUser.Instance.NotifySubTokenChanged(SUB_TOKEN.DECK_MINION);
@@ -766,6 +769,8 @@ public class BTDeckController : BTItemController, ITableViewDataSource
         paramD.Add("num_dia", Defs.COST_MINION_DIA);
         paramD.Add("timing", "buy_minion_by_dia");
         UnityEngine.Analytics.Analytics.CustomEvent(evt, paramD);
+
+        BTLocalUser.Instance.SaveMB();
     }
 
     /// <summary>
