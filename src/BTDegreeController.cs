@@ -47,17 +47,19 @@ public class BTDegreeController : MonoBehaviour
 
 
 		double dt = Time.deltaTime;
-		// Absolute mode divides out timeScale so countdowns run in real time; a timeScale of 0
-		// gives infinity or NaN.
+		// Absolute mode uses unscaled frame time so countdowns run in real time.
 		if(_isAbsoluteTime == true)
 		{
-			dt = Time.deltaTime / Time.timeScale;
+			dt = Time.unscaledDeltaTime;
 		}
 			
 		foreach(KeyValuePair<int, DegreeElem> kvp in _map)
 		{
 			DegreeElem elm = kvp.Value;
-			elm.Refresh(dt);
+			if(!elm.IsPause())
+			{
+				elm.Refresh(dt);
+			}
 
 			// A finished element is queued rather than removed here, since removing from _map
 			// during the foreach would throw.
