@@ -88,9 +88,8 @@ public class BTDrill : BTWeapon
     private bool IsAlreadDrilled(BTBaseActor enemy)
     {
         uint enemyId = enemy.GetID();
-        // Scans a fixed m_maxDrillNum slots, so the list must already hold that many entries
-        // before this is called.
-        for(int i = 0 ; i < m_maxDrillNum ; i++)
+        // Scans only the ids recorded so far.
+        for(int i = 0 ; i < m_drilledEnemyIdList.Count ; i++)
         {
             if (m_drilledEnemyIdList[i] == enemyId)
                 return true; //이미 드릴에 적중됬었음.
