@@ -80,8 +80,8 @@ public class BTDungeonController : MonoBehaviour
 	{
 		_menuDungeon.Clear();
 
-		// Offline refill: each 600 seconds past the saved end time adds one ticket, and the
-		// leftover seconds seed the next timer.
+		// Offline refill: the ticket due at the saved end time plus one for each 600 seconds past
+		// it, and the rest of the current 600 seconds seeds the next timer.
 		if (BTLocalUser.Instance.IsFullToken(TOKEN.DUNGEON_TICKET, BTLocalUser.Instance.GetDungoneTotalTicketNum()) == false)
 		{
 			double elapsedTime = BTLocalUser.Instance.GetLoadedTicketEndTime(TOKEN.DUNGEON_TICKET);
@@ -95,11 +95,11 @@ public class BTDungeonController : MonoBehaviour
 			}
 			else
 			{
-				int addTicket = 0;
+				int addTicket = 1;
 				double remainTime = 0;
 				while (true)
 				{
-					// Example: timeDiff 1500 gives addTicket 2 and remainTime 300, so the next
+					// Example: timeDiff 1500 gives addTicket 3 and remainTime 300, so the next
 					// ticket arrives in 5 minutes.
 					timeDiff -= 600;
 
@@ -109,7 +109,7 @@ public class BTDungeonController : MonoBehaviour
 					}
 					else
 					{
-						remainTime = 600+timeDiff;
+						remainTime = -timeDiff;
 						break;
 					}
 				}
@@ -200,7 +200,7 @@ public class BTDungeonController : MonoBehaviour
 	public void MakeDungeonTicketFull()
 	{
 		int maxNum = BTLocalUser.Instance.GetDungoneTotalTicketNum();
-		BTLocalUser.Instance.AddToken(TOKEN.DUNGEON_TICKET, new BTDouble(maxNum));
+		BTLocalUser.Instance.AssignToken(TOKEN.DUNGEON_TICKET, new BTDouble(maxNum));
 		_upgradeC.ForceClear(INDEX_TICKET_TIME);
 	}
 
