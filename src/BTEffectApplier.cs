@@ -211,11 +211,11 @@ public class BTEffectApplier {
 			switch(effect.GetEffectType()) {
 			case Defs.TYPE_EFFECT.UNSPEED_DOWN:
 				{
-					m_additional_indexSpeed = 0;
 					for(int j=0; j<m_effectList.Count; j++) {
 						BTEffect aEffect = m_effectList[j];
-						if(aEffect.GetEffectType() == Defs.TYPE_EFFECT.SPEED_DOWN) {
+						if(aEffect.GetEffectType() == Defs.TYPE_EFFECT.SPEED_DOWN && !trashEffects.Contains(aEffect)) {
 							trashEffects.Add(aEffect);
+							m_additional_indexSpeed ++;
 						}
 					}
 				}
@@ -233,13 +233,15 @@ public class BTEffectApplier {
 				break;
 			case Defs.TYPE_EFFECT.UNPOISON:
 				{
-					// POISON and DAMAGE share this total, so DAMAGE is zeroed too until the next
-					// recalculation.
+					// POISON and DAMAGE share this total, so it is rebuilt from DAMAGE alone.
 					m_damage_per_sec = new BTDouble(0);
 					for(int j=0; j<m_effectList.Count; j++) {
 						BTEffect aEffect = m_effectList[j];
 						if(aEffect.GetEffectType() == Defs.TYPE_EFFECT.POISON) {
 							trashEffects.Add(aEffect);
+						} else if(aEffect.GetEffectType() == Defs.TYPE_EFFECT.DAMAGE) {
+							WValue num = aEffect.GetValue();
+							m_damage_per_sec.Add(new BTDouble(num.m_atkF, num.m_atkJ));
 						}
 					}
 				}
