@@ -171,10 +171,9 @@ public class BTGroupAssist : BTBase {
     private void UpdateStateWalk() {
         if (m_isContracting_forWalk == true) {
             float src = m_radius_minionCurrBoundary;
-            float dst = m_radius_minionBoundary;
-            // Lerp toward m_radius_minionBoundary (100) moves the value up, or holds it at 100. It
-            // never reaches 16.5 from 15 or above, so the snap to 15 only fires if the current
-            // radius starts below 16.5.
+            float dst = 15f;
+            // Lerp toward 15 closes 10% of the gap each frame. Once the radius is at or below
+            // 16.5 it snaps to 15 and the contraction ends.
             m_radius_minionCurrBoundary = Mathf.Lerp(src, dst, 0.1f);
             if (m_radius_minionCurrBoundary <= 16.5f) {
                 m_radius_minionCurrBoundary = 15f;
