@@ -1754,6 +1754,7 @@ public class BTMinion : BTBaseActor, IEffectable, IWeapon
 		// HP is zeroed first so IsAlive checks elsewhere already see the unit as dead. If it
 		// revives, HP is restored below.
 		m_currentHp.AssignIntNum(0);
+		bool wasStunOrFreeze = m_effectApplier.Is_Stun() || m_effectApplier.Is_Freeze();
 		m_effectApplier.Reset();
 		GetComponent<AudioSource>().PlayOneShot(m_sound_die);
 		
@@ -1771,7 +1772,7 @@ public class BTMinion : BTBaseActor, IEffectable, IWeapon
 
 		// Only undead that are not necromancer-raised may revive, and only when they were not
 		// stunned or frozen at death.
-		if( !notAllowRebirth && !m_effectApplier.Is_Stun() && !m_effectApplier.Is_Freeze() && m_species == Defs.SPECIES.UNDEAD && _isNecromenserUnit == false)
+		if( !notAllowRebirth && !wasStunOrFreeze && m_species == Defs.SPECIES.UNDEAD && _isNecromenserUnit == false)
 		{
 			// The range is -2 to 1, so only the top third gives a positive roll. An eligible
 			// undead revives about one time in three.
