@@ -4,7 +4,7 @@ using UnityEngine;
 
 // 메모리 캐쉬 되는 일반 오브젝트 생성용 풀
 public class BTPool<T> {
-    private Stack<T> m_pool;
+    private Stack<T> m_pool = new Stack<T>();
 	
 	public BTPool(){}
 	
