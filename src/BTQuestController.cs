@@ -495,11 +495,11 @@ public class BTQuestController : MonoBehaviour, ITableViewDataSource
         var prmQuest = BTDataManager.Instance.GetQuestInfo(index);
 
         BTDouble total = new BTDouble(0);
-        // The cost is read at the current level on every pass because the level only rises
-        // afterwards; n steps cost n times one step's price.
+        // Each pass prices the step at the level it upgrades from, so n steps cost the same as
+        // n single upgrades.
         for (int i = 0; i < add; ++i)
         {
-            BTDouble upgradeCost = GetCurrUpgradeCost(prmQuest, questInfo._level.GetValue());
+            BTDouble upgradeCost = GetCurrUpgradeCost(prmQuest, questInfo._level.GetValue() + i);
 
             total.Add(upgradeCost);
         }
