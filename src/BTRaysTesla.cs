@@ -8,10 +8,9 @@ public class BTRaysTesla : BTWeapon, IWeapon
 {	
 	const int INDEX_SKILL_RAY_TESLA = 4;
 	/// <summary>
-	/// The value is already squared (400), and it is squared again when compared against the
-	/// squared distance, so the real reach is 400 units.
+	/// The reach in units; it is squared when compared against the squared distance.
 	/// </summary>
-	const float DISTANCE_RAY = 20 * 20;
+	const float DISTANCE_RAY = 20;
 
 	private BTPoolScript<BTWeapon> m_rangePool;
 
@@ -74,7 +73,7 @@ public class BTRaysTesla : BTWeapon, IWeapon
         Vector2 posEnd = nextTarget.GetPos_Core();
 
         float length = Formula.LengthDoubleVector2(posStart, posEnd);
-        // Compares squared distances: (20*20)^2 = 160000 means a hop of up to 400 units.
+        // Compares squared distances: 20^2 = 400 means a hop of up to 20 units.
         if (length > DISTANCE_RAY * DISTANCE_RAY)
             return;
         
