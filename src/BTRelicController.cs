@@ -181,9 +181,9 @@ public class BTRelicController : MonoBehaviour, Tacticsoft.ITableViewDataSource
             }
             else
             {
-                // Counts the whole hours that passed after the due time. For betweenDiff 5400 the
-                // loop leaves count 1 and betweenDiff -1800, so useSec becomes 1800.
-                int count = 0;
+                // Counts the due ticket plus the whole hours that passed after the due time. For
+                // betweenDiff 5400 the loop leaves count 2 and betweenDiff -1800, so useSec becomes 1800.
+                int count = 1;
                 double useSec = 0;
                 while (true)
                 {
@@ -199,9 +199,9 @@ public class BTRelicController : MonoBehaviour, Tacticsoft.ITableViewDataSource
                 }   // while
 
 
-                // After the loop betweenDiff lies in [-3600, 0), so useSec is the part of the
-                // current hour already elapsed, in [0, 3600).
-                useSec = 3600 + betweenDiff;
+                // After the loop betweenDiff lies in [-3600, 0), so useSec is the time still left
+                // in the current hour, in (0, 3600].
+                useSec = -betweenDiff;
 
                 int currToken = BTLocalUser.Instance.GetToken(TOKEN.RELIC_TICKET).GetInt1000ForSecure();
                 // The ticket is capped at one. Reaching it leaves no timer running, and falling
@@ -605,6 +605,7 @@ public class BTRelicController : MonoBehaviour, Tacticsoft.ITableViewDataSource
         m_gc.m_questC.Notify_RelicEffects();
 
         BTLocalUser.Instance.NotifySubTokenChanged(SUB_TOKEN.INVEN_RELIC);
+        BTLocalUser.Instance.SaveMB();
 
         UnityEngine.Analytics.Analytics.CustomEvent("UseDia", new Dictionary<string, object> { { "num_dia", Defs.COST_RELIC_DIA }, { "timing", "buy_relic_by_dia" } });
         return;
@@ -958,11 +959,11 @@ public class BTRelicController : MonoBehaviour, Tacticsoft.ITableViewDataSource
     private void ClickBuyDia(int row)
     {
         PopupManager.Instance.Show( POPUP.COMMON_DIAMOND
-                                    , (uint)Defs.COST_MINION_DIA
+                                    , (uint)Defs.COST_RELIC_DIA
                                     , UIHandlerPopupCommon.TYPE_MESSAGE.BUY_RELIC_BY_DIA
                                     , () =>
                                      {
-                                         if (BTLocalUser.Instance.IsFullToken(TOKEN.DIAMOND, Defs.COST_MINION_DIA) == false)
+                                         if (BTLocalUser.Instance.IsFullToken(TOKEN.DIAMOND, Defs.COST_RELIC_DIA) == false)
                                          {
                                              PopupManager.Instance.Show(POPUP.COMMON, 0u, UIHandlerPopupCommon.TYPE_MESSAGE.LACK_DIAMOND);
                                              return;
