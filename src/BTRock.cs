@@ -34,16 +34,12 @@ public class BTRock : BTWeapon
 		if(m_gc !=null && m_target != null){
 
 			BTMinion minion = m_target as BTMinion;
-			// The attacker must be a minion; if it is not, GetPosAttack is called on null.
-			BTMinion attacker = m_attacker as BTMinion;
-			Vector2 posAttack = attacker.GetPosAttack();
 
 			BTAbility abil = m_gc.ReuseAbility();
 			if(abil !=null){
 				abil.Reset_Ability(m_gc, m_attacker, m_gc.GetAbilityId(), new BTEffectData(Defs.TYPE_EFFECT.STUN , 0, 0, m_duration));			
-				// The stun is centred on the attacker's attack point, not on the rock, although it
-				// uses the same radius.
-				abil.RunAbility_Area(minion, false, posAttack, m_radius_multiDamage, 0);
+				// The stun is centred on the rock, with the same radius as the area damage.
+				abil.RunAbility_Area(minion, false, GetPos(), m_radius_multiDamage, 0);
 			}
 		}
 		// The camera object must have a receiver for ShakeCamera_weak.
