@@ -21,8 +21,8 @@ public class BTSpotMultiStun : BTWeapon
 	public override void ApplyAttack()
 	{
 		BTMinion attacker = m_attacker as BTMinion;
-		// This line reads the radius before the null check, so the attacker must be a minion.
-		float radiusAttack = attacker.m_radiusAttack;
+		// The radius is read only when the attacker is a minion; it is used inside the null check below.
+		float radiusAttack = attacker != null ? attacker.m_radiusAttack : 0f;
 
 		if(attacker !=null){			
 			Vector2 posAttack = attacker.GetPosAttack();
