@@ -115,6 +115,17 @@ public class BTTimerController : MonoBehaviour
 
 	public void Stop_TimerAll(GameObject target)
 	{
+		for(int i = m_timerAppendList.Count - 1; i >= 0; i--)
+		{
+			BTTimer pending = m_timerAppendList[i];
+			if(pending.m_target == target)
+			{
+				pending.Pause();
+				m_timerAppendList.RemoveAt(i);
+				m_poolTimer.Push(pending);
+			}
+		}
+
 		for(int i = 0; i < m_timerList.Count; i++)
 		{
 			BTTimer timer = m_timerList[i];
@@ -131,6 +142,17 @@ public class BTTimerController : MonoBehaviour
 
 	public void Stop_Timer(GameObject target, string func, System.Object obj = null)
 	{
+		for(int i = m_timerAppendList.Count - 1; i >= 0; i--)
+		{
+			BTTimer pending = m_timerAppendList[i];
+			if(pending.m_target == target && pending.m_doneFunc == func && (obj == null || Equals(pending.m_obj, obj)))
+			{
+				pending.Pause();
+				m_timerAppendList.RemoveAt(i);
+				m_poolTimer.Push(pending);
+			}
+		}
+
 		for(int i = 0; i < m_timerList.Count; i++)
 		{
 			BTTimer timer = m_timerList[i];
@@ -138,7 +160,7 @@ public class BTTimerController : MonoBehaviour
 			{
 				if(obj != null)
 				{
-					if(timer.m_obj == obj)
+					if(Equals(timer.m_obj, obj))
 					{
 						if(m_timerRemoveList.Contains(timer) == false)
 						{
