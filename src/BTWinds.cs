@@ -30,8 +30,8 @@ public class BTWinds : BTWeapon,IWeapon
 
 		m_nextTargets = new List<BTBaseActor>();
 
-		// Pools exactly m_numWinds bolts, each reporting back to this object as its trasher.
-		for ( int i=0; i<m_numWinds; ++i )
+		// Pools m_numWinds bolts plus one for the first target, each reporting back to this object as its trasher.
+		for ( int i=0; i<m_numWinds+1; ++i )
 		{
 			GameObject				tObj = (GameObject)GameObject.Instantiate( m_windGO );
 			tObj.transform.parent = m_gc.m_allObjects.transform;
