@@ -9,8 +9,8 @@ public class BTZoneFreeze : BTZoneSkill
 	public override void	ApplyAttack()
 	{
 		BTMinion		tMinion = m_attacker as BTMinion;
-		// Reads the radius before the null check, so this requires the caster to be a minion.
-		float			rr = tMinion.m_radiusAttack;
+		// Reads the radius only when the caster is a minion.
+		float			rr = tMinion != null ? tMinion.m_radiusAttack : 0f;
 		
 		if ( tMinion != null )
 		{
