@@ -567,6 +567,10 @@ public class Formula : MonoBehaviour
 		float t = t2/tt;
 		if( t < 0.0f || t > 1.0f)	return false;       // 범위밖
 		
+		float s2 = (srcEndPt.x - srcStartPt.x) * (srcStartPt.y - dstStartPt.y) - (srcEndPt.y - srcStartPt.y) * (srcStartPt.x - dstStartPt.x);
+		float s = s2/tt;
+		if( s < 0.0f || s > 1.0f)	return false;
+		
 		return true;
 	}
 	#endregion
