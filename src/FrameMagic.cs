@@ -22,10 +22,11 @@ public class FrameMagic : MonoBehaviour {
 			_imgMagic.sprite = BTGameController.Instance.m_spriteProvider._iconMagicDisable[index];
 		}
 		// Without a callback the old listeners stay, but the button is disabled; a later call with
-		// a callback does not re-enable it.
+		// a callback re-enables it.
 		if (ua != null) {
 			_btn.onClick.RemoveAllListeners();
 			_btn.onClick.AddListener(ua);
+			_btn.interactable = true;
 		}else {
 			_btn.interactable = false;
 		}
