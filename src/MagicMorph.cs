@@ -117,6 +117,12 @@ public class MagicMorph : MonoBehaviour, IMagicCaller
         // over.
         _isTrackSheep = false;
 
+        if (m_sheep == null || !m_sheep.IsAlive())
+        {
+            m_minionTarget.MakeDie(true);
+            return;
+        }
+
         Vector2 posSheep = m_sheep.GetPos();
         m_minionTarget.MoveInstantly(posSheep);
         BTGameController.Instance.AddActor_fromAllAliveActors(m_minionTarget);
@@ -155,6 +161,13 @@ public class MagicMorph : MonoBehaviour, IMagicCaller
 
     private void Morph()
     {
+        if (!m_minionTarget.IsAlive())
+        {
+            BTGameController.Instance.Stop_Timer(gameObject, "Done_Morph");
+            Finish_Morph();
+            return;
+        }
+
         uint id = BTGameController.Instance.GetSeqIdForEnemy();
         // Draw ids until one is not already in use by the player's deck.
         while (!BTGameController.Instance.m_myDeckC.CheckNewID(id))
