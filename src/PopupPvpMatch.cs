@@ -77,9 +77,12 @@ public class PopupPvpMatch : MonoBehaviour, IPopup {
 		});
 
 		_btnChange.onClick.RemoveAllListeners();
-		// Re-rolling the opponent always spends 3 diamonds; the shown code does no balance check
-		// here.
+		// Re-rolling the opponent spends 3 diamonds once the balance check below has passed.
 		_btnChange.onClick.AddListener( ()=> {
+			if (!BTLocalUser.Instance.IsFullToken (TOKEN.DIAMOND, 3)) {
+				PopupManager.Instance.Show (POPUP.COMMON, (uint)BTDefine.TOSTRING.NONE_DIA, (int)POPUP_EVENT.COMMON.NONE_BUY_DIA, null);
+				return;
+			}
 			BTGameController.Instance.m_pvpC.RequestPVPMatch(true);
 
 			BTLocalUser.Instance.SpendToken(TOKEN.DIAMOND, new BTDouble(3));
