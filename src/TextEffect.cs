@@ -8,6 +8,7 @@ public class TextEffect: MonoBehaviour {
 
 	public Text _effectT;
 	private bool isRun = false;
+	private Vector3 _startPos;
 
 
 	private int _preInt = 0;
@@ -18,6 +19,7 @@ public class TextEffect: MonoBehaviour {
 	void Awake()
 	{
 		_effectT.color = Color.clear;
+		_startPos = _effectT.transform.localPosition;
 	}
 
 	public void Assign(BTDouble num)
@@ -57,6 +59,8 @@ public class TextEffect: MonoBehaviour {
 			return;
 		}
 		
+		iTween.Stop(_effectT.gameObject);
+		_effectT.transform.localPosition = _startPos;
 		iTween.MoveBy(_effectT.gameObject, iTween.Hash("y",  10, "easeType",  "linear", "time", 1));
 
 		isRun = true;
@@ -86,6 +90,8 @@ public class TextEffect: MonoBehaviour {
 			return;
 		}
 
+		iTween.Stop(_effectT.gameObject);
+		_effectT.transform.localPosition = _startPos;
 		iTween.MoveBy(_effectT.gameObject, iTween.Hash("y",  10, "easeType",  "linear", "time", 1));
 
 		isRun = true;
