@@ -113,6 +113,7 @@ class UpgradeElem
 			return;
 		}
 
+		_endTime = Formula.GetUnixTimeStampUTC() + _remainTime;
 		_isPause = false;
 	}
 };
