@@ -103,7 +103,7 @@ public class DungeonTests
 			for (int i = 0; i < 60 && BTLocalUser.Instance.GetCurrentFloor() == floor; i++) session.Run("wait 2");
 
 			// Closed for twenty minutes: the progress, the material and the open dungeons are kept, the ticket is back
-			// (a start credits one ticket for every full 600 s past the refill's saved end time).
+			// (a start credits the ticket due at the refill's saved end time and one more for every full 600 s past it).
 			session.RestartAfter(1200);
 			Assert.Equal(1, DungeonC.GetDungeonProgress(1));
 			Assert.Equal(material + 10, HostSession.Tokens(TOKEN.MATERIAL_1));

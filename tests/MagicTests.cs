@@ -138,6 +138,30 @@ public class MagicTests
 		Assert.Equal(on, button._btn.interactable);
 	}
 
+	// An undead enemy killed while Freeze (magic 3) holds it stays dead, even on the roll that raises an unfrozen one.
+	[Fact]
+	public void AnUndeadKilledFrozenDoesNotRiseAgain()
+	{
+		using (var session = new HostSession())
+		{
+			OpenMagicTab(session, "Warden");
+			session.Run("key escape", "wait 20");
+			foreach (BTMagicData magic in MagicC.GetAllMagicDatas()) magic.Open();
+			// An enemy of the sheet's minion 3, undead, where the path ends.
+			BTMinion undead = BTGameController.Instance.SpawnInstanceMinion(Defs.BTALLY_TYPE.ENEMY, new BTMinionData(BTGameController.Instance.GetSeqIdForEnemy(), 3, 1, 1), BTGameController.Instance.GetPosLast(0));
+			Assert.Equal((int)Defs.SPECIES.UNDEAD, BTDataManager.Instance.GetMinionInfo(undead.GetIndex()).Species);
+			MagicC.ClickMagicButton(3);
+			session.Run("wait 0.2");
+			Assert.True(undead.IsAlive());
+			// The next random roll is one that raises an unfrozen undead (above 0 in -2..1).
+			int seed = 0;
+			do Random.InitState(++seed); while (Random.Range(-2f, 1f) <= 0);
+			Random.InitState(seed);
+			undead.MakeDie();
+			Assert.False(undead.m_isRebirthing);
+		}
+	}
+
 	[Fact]
 	public void MorphTurnsTheStrongestEnemyIntoASheepForAWhileAndTeleportAndMorphCoolDown()
 	{
@@ -162,6 +186,18 @@ public class MagicTests
 			session.Run("wait 1");
 			Assert.InRange(MagicC.GetDegreeTime(7), 85, 90);
 			Assert.InRange(MagicC.GetDegreeTime(8), 75, 80);
+
+			// Cast again at a target that dies while the bolt falls: no sheep, and the spell ends at once.
+			session.Run("wait 80");
+			BTBaseActor target = null;
+			for (int i = 0; i < 30 && !BTGameController.Instance.DetectStrongestEnemy_Global(BTGameController.Instance.GetHero(), out target); i++) session.Run("wait 1");
+			Assert.NotNull(target);
+			MagicC.ClickMagicButton(8);
+			session.Run("wait 0.2");
+			if (target.IsAlive()) ((BTMinion)target).MakeDie(true);
+			session.Run("wait 1");
+			Assert.Equal(0, Minions(107, Defs.BTALLY_TYPE.ENEMY));
+			Assert.Null(Object.FindObjectOfType<MagicMorph>());
 		}
 	}
 }

@@ -162,9 +162,13 @@ public class MinionDeckTests
 			Assert.Single(Minions(40));
 			Assert.Equal(diamonds - Defs.COST_MINION_DIA, HostSession.Tokens(TOKEN.DIAMOND));
 
+			// The purchase is saved at once: it is there after a restart.
+			session.Restart();
+			Assert.Single(Minions(40));
+
 			// Too few medals: popup 1, nothing bought.
 			Offer(false, 3);
-			session.Run("click TopMenuMinion._btnExitShop", "click TopMenuMinion._btnBuyMain", "wait 0.1");
+			session.Run("click TabStart.toggleMinion", "wait 0.1", "click TopMenuMinion._btnBuyMain", "wait 0.1");
 			BTLocalUser.Instance.SpendToken(TOKEN.MEDAL, BTLocalUser.Instance.GetToken(TOKEN.MEDAL));
 			session.Run("click CellMinion#1._btnBuy", "wait 0.1");
 			Assert.Equal(HostSession.Text("uiPopup1"), PopupManager.Instance.GetLastPopup().GetComponent<PopupCommon>()._desc.text);
@@ -194,6 +198,10 @@ public class MinionDeckTests
 			Assert.Equal(diamonds - 50, HostSession.Tokens(TOKEN.DIAMOND));
 			session.Run("click TopMenuMinion._btnExitInven", "click TopMenuMinion._btnBuyMain", "wait 0.1", "click CellMinion#1._btnBuy");
 			Assert.Single(Minions(11));
+
+			// The ticket that the refresh started to refill is due an hour later; a start 60 s after that has it.
+			session.RestartAfter(3660);
+			Assert.Equal(1, HostSession.Tokens(TOKEN.MINION_TICKET));
 		}
 	}
 }

@@ -137,6 +137,16 @@ public class PvpTests
 			session.Run("click PopupPvpMatch._btnChange", "wait 0.1");
 			Assert.NotEqual(first, PvpC.GetLastEnemyName());
 			Assert.Equal(dia - 3, HostSession.Tokens(TOKEN.DIAMOND));
+
+			// With fewer than 3 diamonds the change is refused: the opponent and the diamonds stay.
+			string second = PvpC.GetLastEnemyName();
+			BTLocalUser.Instance.AssignToken(TOKEN.DIAMOND, new BTDouble(2));
+			session.Run("click PopupPvpMatch._btnChange", "wait 0.1");
+			Assert.Equal(HostSession.Text("uiPopup0"), PopupManager.Instance.GetLastPopup().GetComponent<PopupCommon>()._desc.text);
+			Assert.Equal(second, PvpC.GetLastEnemyName());
+			Assert.Equal(2, HostSession.Tokens(TOKEN.DIAMOND));
+			session.Run("key escape", "wait 0.1");
+			BTLocalUser.Instance.AssignToken(TOKEN.DIAMOND, new BTDouble((int)dia - 3));
 			int loss = PvpC._loaseRating;
 			StartAndLeave(session);
 			Assert.NotNull(PopupManager.Instance.FindShowedPopup(POPUP.DEFEATED_PVP));

@@ -73,6 +73,22 @@ public class QuestTests
 			Assert.InRange(offline, 719 * 9 * 6 / 10, 720 * 9 * 6 / 10);
 			Assert.Equal("3.88A", report._tGold.text);
 			Assert.True(BTGameController.Instance.m_questC.GetQuestData(0)._isAuto);
+
+			// Held, the button levels up once a frame, and after 3 s ten levels a frame, each at its own level's
+			// price (10 gold more a level): ten at once cost what ten taps would. (A kill in the same frame pays 10.)
+			questC = BTGameController.Instance.m_questC;
+			herbs = (QuestElement)questC.m_tableView.GetCellAtRow(0);
+			BTLocalUser.Instance.AddToken(TOKEN.GOLD, new BTDouble(1000000));
+			herbs._btnQuestUp.OnPointerDown(tap);
+			int from;
+			do
+			{
+				from = questC.GetQuestData(0)._level.GetValue();
+				gold = Gold();
+				HostSession.Frame();
+			} while (questC.GetQuestData(0)._level.GetValue() - from < 10);
+			herbs._btnQuestUp.OnPointerUp(tap);
+			Assert.InRange(gold - Gold(), 100 * from + 550 - 10, 100 * from + 550);
 		}
 	}
 
