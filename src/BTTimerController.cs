@@ -115,16 +115,7 @@ public class BTTimerController : MonoBehaviour
 
 	public void Stop_TimerAll(GameObject target)
 	{
-		for(int i = m_timerAppendList.Count - 1; i >= 0; i--)
-		{
-			BTTimer pending = m_timerAppendList[i];
-			if(pending.m_target == target)
-			{
-				pending.Pause();
-				m_timerAppendList.RemoveAt(i);
-				m_poolTimer.Push(pending);
-			}
-		}
+		StopPending(target, null, null);
 
 		for(int i = 0; i < m_timerList.Count; i++)
 		{
@@ -142,16 +133,7 @@ public class BTTimerController : MonoBehaviour
 
 	public void Stop_Timer(GameObject target, string func, System.Object obj = null)
 	{
-		for(int i = m_timerAppendList.Count - 1; i >= 0; i--)
-		{
-			BTTimer pending = m_timerAppendList[i];
-			if(pending.m_target == target && pending.m_doneFunc == func && (obj == null || Equals(pending.m_obj, obj)))
-			{
-				pending.Pause();
-				m_timerAppendList.RemoveAt(i);
-				m_poolTimer.Push(pending);
-			}
-		}
+		StopPending(target, func, obj);
 
 		for(int i = 0; i < m_timerList.Count; i++)
 		{
@@ -175,6 +157,22 @@ public class BTTimerController : MonoBehaviour
 						m_timerRemoveList.Add(timer);
 					}
 				}
+			}
+		}
+	}
+
+	// Timers started this frame have not joined the list yet, so they are pooled at once. A null func
+	// matches any.
+	void StopPending(GameObject target, string func, System.Object obj)
+	{
+		for(int i = m_timerAppendList.Count - 1; i >= 0; i--)
+		{
+			BTTimer pending = m_timerAppendList[i];
+			if(pending.m_target == target && (func == null || pending.m_doneFunc == func) && (obj == null || Equals(pending.m_obj, obj)))
+			{
+				pending.Pause();
+				m_timerAppendList.RemoveAt(i);
+				m_poolTimer.Push(pending);
 			}
 		}
 	}
