@@ -255,8 +255,7 @@ public class BTEnemyController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Both effect slots read param.Effect, so every relic adds its value twice to the same slot,
-	/// and the -1 check never skips the second add.
+	/// A relic has one effect, so the second slot is NONE and each relic adds its value once.
 	/// </summary>
 	void CalcAllEnemyEffects()
 	{
@@ -269,7 +268,7 @@ public class BTEnemyController : MonoBehaviour {
 			BT_DB.RelicParam param = BTDataManager.Instance.GetRelicInfo(relicData._index);
 
 			int effect1 = param.Effect;
-			int effect2 = param.Effect;
+			int effect2 = (int)Defs.RELIC_EFFECT.NONE;
 
 			// Level scales linearly. With EffectV 5, EffectUp 2 and level 3, v1 is 11.
 			int v1 = param.EffectV + param.EffectUp * relicData._level;

@@ -137,6 +137,8 @@ public class PvpTests
 			session.Run("click PopupPvpMatch._btnChange", "wait 0.1");
 			Assert.NotEqual(first, PvpC.GetLastEnemyName());
 			Assert.Equal(dia - 3, HostSession.Tokens(TOKEN.DIAMOND));
+			// (Changed on until that is AshWarden, whose relics add to its minions' stats.)
+			for (int i = 0; i < 15 && PvpC.GetLastEnemyName() != "AshWarden"; i++) session.Run("click PopupPvpMatch._btnChange", "wait 0.1");
 
 			// With fewer than 3 diamonds the change is refused: the opponent and the diamonds stay.
 			string second = PvpC.GetLastEnemyName();
@@ -150,6 +152,10 @@ public class PvpTests
 			int loss = PvpC._loaseRating;
 			StartAndLeave(session);
 			Assert.NotNull(PopupManager.Instance.FindShowedPopup(POPUP.DEFEATED_PVP));
+			// Its minions fought with each relic counted once: relic 5 (attack) at level 2 gives 7 + 1 * 2, relic 10
+			// (melee hp) at level 1 gives 9 + 1.
+			Assert.Equal(9, BTGameController.Instance.m_enemyC.GetEffectAtk(Defs.SPECIES.HUMAN, false));
+			Assert.Equal(10, BTGameController.Instance.m_enemyC.GetEffectHP(Defs.SPECIES.HUMAN, false));
 			Assert.Equal(Math.Max(0, rating - loss), PvpC._rating);
 			Assert.Equal(TYPE_INGAME.STAGE, BTGameController.Instance.GetTypeIngame());
 			Assert.Equal(3, PvpC._tickets);
