@@ -46,7 +46,7 @@ public class PopupDungeonDetail : MonoBehaviour, IPopup
 			paramIndex, 
 			BTDataManager.Instance.GetLocalizedString(string.Format("uiDifficulty{0}", _currDifficulty)));
 		
-		if(minionParam.IsMagicAtk == 0)
+		if(minionParam.IsMagicAtk != 0)
 			_iconAtk.sprite = BTGameController.Instance.m_spriteProvider._iconAtkMagic;
 		else
 			_iconAtk.sprite = BTGameController.Instance.m_spriteProvider._iconAtkPhysic;

@@ -63,8 +63,9 @@ public class DungeonTests
 			Assert.InRange(DungeonC.GetDungeonEndTime(101) - Now, 24 * 3600 - 5, 24 * 3600);
 			Assert.InRange(DungeonC.GetSearchEndTime() - Now, 8 * 3600 - 5, 8 * 3600);
 
-			// Its first stage: the boss (the sheet's minion 85 at +5) guards 10 of the dungeon's material.
+			// Its first stage: the boss (the sheet's minion 85 at +5, a physical attacker) guards 10 of the dungeon's material.
 			PopupDungeonDetail detail = Detail(session, 1, 0);
+			Assert.Same(BTGameController.Instance.m_spriteProvider._iconAtkPhysic, detail._iconAtk.sprite);
 			Assert.Contains("Dungeon Detail: " + HostSession.Text("m85") + " 0 (" + HostSession.Text("uiDifficulty0") + ") | +5 |", session.Run("screen"));
 			Assert.Equal("10", detail._tReward.text);
 			Assert.True(detail._btnEnter.interactable);
