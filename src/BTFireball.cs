@@ -276,7 +276,7 @@ public class BTFireball : BTWeapon, IReuserParticle
         m_isMoving = false;
 
         // The burn area is created before the impact damage. If the attacker is dead, no burn is
-        // applied and no fade timer starts, so this path never calls DestroyDropedArrow.
+        // applied, but the fade timer still starts.
         BurnNow();
         ApplyAttack();
 
@@ -321,11 +321,11 @@ public class BTFireball : BTWeapon, IReuserParticle
 
                 ability.RunAbility_Area(m_target, false, posArrow, 30.0f, m_timeBurn);                
             }
-
-            // The fade starts only after the burn ends, so the total lifetime after landing is
-            // m_timeBurn + 1.5 s.
-            BTGameController.Instance.Start_Timer(this.gameObject, "DestroyDropedArrow", m_timeBurn);
         }
+
+        // The fade starts only after the burn ends, so the total lifetime after landing is
+        // m_timeBurn + 1.5 s.
+        BTGameController.Instance.Start_Timer(this.gameObject, "DestroyDropedArrow", m_timeBurn);
     }
 
     private void DestroyDropedArrow()
